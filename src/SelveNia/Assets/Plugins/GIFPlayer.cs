@@ -1,0 +1,83 @@
+using UnityEngine;
+using System.Threading;
+
+public class GIFPlayer
+{
+    private GUIStyle gifGUIStyle;
+
+    private Texture2D[] gifFrames;
+    private bool gifPlaying = false;
+
+    private Thread gifThread;
+
+    private float gifFrameRate = 3.0f;
+
+    //---------------------------------------------------------------------------------
+    public GIFPlayer(Texture2D[] passedGIFFrames, float passedFrameRate)
+    {
+        gifFrames = passedGIFFrames;
+
+        gifFrameRate = passedFrameRate;
+
+        gifGUIStyle = new GUIStyle();
+    }
+
+    //---------------------------------------------------------------------------------
+    public void Display(Rect passedRect)
+    {
+        if (gifPlaying)
+            GUI.Label(passedRect, string.Empty, gifGUIStyle);
+    }
+
+    //---------------------------------------------------------------------------------
+    public void Play()
+    {
+        gifPlaying = true;
+
+        if (gifThread == null)
+        {
+            gifThread = new Thread(FrameRate);
+            gifThread.Start();
+
+            while (!gifThread.IsAlive) ;
+        }
+    }
+
+    //---------------------------------------------------------------------------------
+    public void Stop()
+    {
+        if (gifPlaying)
+        {
+            gifPlaying = false;
+
+            gifThread.Abort();
+            gifThread = null;
+        }
+    }
+
+    //---------------------------------------------------------------------------------
+    private void FrameRate()
+    {
+        int numFrames = 0;
+        int lengthFrames = gifFrames.Length;
+
+        float sleepTime = 1.0f / gifFrameRate;
+
+        while (gifPlaying)
+        {
+            for (numFrames = 0 ; numFrames < lengthFrames; numFrames++)
+            {
+                if (gifPlaying)
+                {
+                    gifGUIStyle.normal.background = gifFrames[numFrames];
+                    gifGUIStyle.hover.background = gifFrames[numFrames];
+                    gifGUIStyle.active.background = gifFrames[numFrames];
+                }
+
+                Thread.Sleep((int)(sleepTime * 1000.0f));
+            }
+
+            Thread.Sleep(2);
+        }
+    }
+}
