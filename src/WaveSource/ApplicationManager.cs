@@ -4,7 +4,6 @@ using System.Collections;
 using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Serialization;
-using FrameServer;
 
 public class ApplicationManager : MonoBehaviour {
     public enum BuildSelection {BUILD_UNKNOWN = -1, BUILD_FULL, BUILD_NO_HEADSET, BUILD_SAMPLE};

@@ -1,0 +1,1 @@
+namespace FFT_managed { public class FFT {} }

@@ -1,0 +1,4 @@
+// Stand-in for the Unity engine (namespace UnityEngine): only what the scripts use, doing its plain work.
+namespace UnityEngine {
+public sealed class GameObject : Object {}
+}

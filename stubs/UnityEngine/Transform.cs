@@ -1,0 +1,5 @@
+// Stand-in for the Unity engine (namespace UnityEngine): only what the scripts use, doing its plain work.
+namespace UnityEngine {
+public class Transform : Component {}
+public enum Space { World, Self }
+}
