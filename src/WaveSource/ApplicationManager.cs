@@ -6,7 +6,7 @@ using System.Xml.XPath;
 using System.Xml.Serialization;
 
 public class ApplicationManager : MonoBehaviour {
-    public enum BuildSelection {BUILD_UNKNOWN = -1, BUILD_FULL, BUILD_NO_HEADSET, BUILD_SAMPLE};
+    public enum BuildSelection {BUILD_UNKNOWN = -1, BUILD_FULL, BUILD_NO_HEADSET, BUILD_SAMPLE, Floating, BUILD_WIN = BUILD_FULL, superscore = BUILD_FULL, BUILD_BRAINWAVE_STARTUP_KIT = BUILD_FULL};
     // !!! Do not change the following 5 lines without reading them fist! &&&
     private const string CURRENT_VERSION_NUMBER = "127"; // ensure the SVN build, the version is recorded in the WebPlayer and in the Version Controller too &&&
     private const string OperatingSystemName = "mac";

@@ -1758,7 +1758,6 @@ public class GUIDisplay : MonoBehaviour {
 	private void Stop() {
 	     if (gifPlaying) {
 	         gifPlaying = false;
-	         gifThread.Abort();
 	         gifThread = null;
 	     }
 	 }	
@@ -1767,7 +1766,7 @@ public class GUIDisplay : MonoBehaviour {
 		int i = 0;
 		int j = gifFrames.Length;
 		float frameRate = 1/gifFrameRate;		
-	    while(gifPlaying) {
+	    while(gifPlaying && gifThread == Thread.CurrentThread) {
 	        for(i = 0; i < j; i++) {
 				if (gifPlaying){
 			        gifGUIStyle.normal.background = gifFrames[i];

@@ -50,7 +50,6 @@ public class GIFPlayer
         {
             gifPlaying = false;
 
-            gifThread.Abort();
             gifThread = null;
         }
     }
@@ -63,7 +62,7 @@ public class GIFPlayer
 
         float sleepTime = 1.0f / gifFrameRate;
 
-        while (gifPlaying)
+        while (gifPlaying && gifThread == Thread.CurrentThread)
         {
             for (numFrames = 0 ; numFrames < lengthFrames; numFrames++)
             {

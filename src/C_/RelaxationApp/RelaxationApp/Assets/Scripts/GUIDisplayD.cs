@@ -1282,7 +1282,6 @@ public class GUIDisplayD : MonoBehaviour {
 		if(gifPlaying)
 		{
 			gifPlaying = false;
-			gifThread.Abort();
 			gifThread = null;
 		}
 	}
@@ -1293,7 +1292,7 @@ public class GUIDisplayD : MonoBehaviour {
 		int length = gifFrames.Length;
 		float rate = 1f/gifFrameRate;
 		
-		while(gifPlaying)
+		while(gifPlaying && gifThread == Thread.CurrentThread)
 		{
 			for(i=0; i<length; i++)
 			{

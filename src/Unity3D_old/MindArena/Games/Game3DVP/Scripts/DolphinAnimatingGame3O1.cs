@@ -116,7 +116,7 @@ public class DolphinAnimatingGame3O1 : MonoBehaviour {
 			
 			underCameraStep1done = false;
 			
-			if(ApplicationManager.thisBuildSelection == BuildSelection.Floating)
+			if(ApplicationManager.thisBuildSelection == ApplicationManager.BuildSelection.Floating)
 			{
 				if(thisDolphinActive && Input.anyKey && thisDolphin.scenarios.FreeRide(Input.GetAxis("Vertical"), Input.GetAxis("Horizontal"), Input.anyKey, KeyCode.Joystick1Button0))
 				{
