@@ -147,6 +147,19 @@ public class EmbeddedPlayer : MonoBehaviour
 
     void Update()
     {
+        // Esc: during the media asks to save the part played (again: go on), else back to the main menu
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (!mediaStarted)
+            {
+                applicationManagerScript.requestedMainMenu = true;
+            }
+            else if (!mediaDone && !screenCleared && !collectAndSendData.sendingReport)
+            {
+                collectAndSendData.partialPlaySave = !collectAndSendData.partialPlaySave;
+            }
+        }
+
         if (currentMedia == null || mediaLoading || mediaDone || screenCleared)
         {
             return;
@@ -213,7 +226,7 @@ public class EmbeddedPlayer : MonoBehaviour
         {
             if (currentMedia != null && currentMedia.mediaType == currentMedia.VIDEO)
             {
-                GUI.DrawTexture(playerScreenRect, currentMedia.movieClip, ScaleMode.ScaleToFit);
+                GUI.DrawTexture(playerScreenRect, currentMedia.movieClip, ScaleMode.ScaleToFit, false, 0.0F);
             }
             if (mediaLoading || mediaLoadError != null)
             {
@@ -222,19 +235,6 @@ public class EmbeddedPlayer : MonoBehaviour
             if (currentMedia != null && (isVisible || TimerRectAdapted.Contains(Input.mousePosition)))
             {
                 GUI.Label(TimerRect, new GUIContent(TimeText(currentMediaTime) + " / " + TimeText(currentMediaDuration)), TimerTextStyle);
-            }
-        }
-
-        // Esc: during the media asks to save the part played (again: go on), else back to the main menu
-        if (Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape)
-        {
-            if (!mediaStarted)
-            {
-                applicationManagerScript.requestedMainMenu = true;
-            }
-            else if (!mediaDone && !screenCleared && !collectAndSendData.sendingReport)
-            {
-                collectAndSendData.partialPlaySave = !collectAndSendData.partialPlaySave;
             }
         }
 

@@ -77,7 +77,7 @@ public class FrameManagerScript : MonoBehaviour {
 		lastScreenHeight = Screen.height;
 		foreach (GameObject go in FindObjectsOfType<GameObject>()) {
 			if (go.transform.parent == null) {
-				go.BroadcastMessage("UpdateResolution", null);
+				go.BroadcastMessage("UpdateResolution");
 			}
 		}
 	}
@@ -104,7 +104,7 @@ public class FrameManagerScript : MonoBehaviour {
 			if (!dolphinEffectsOn) b.GetComponent<ParticleEmitter>().emit = false;
 		}
 		foreach (move_sphere_v2 toy in FindObjectsOfType<move_sphere_v2>()) {
-			foreach (Renderer r in toy.sparkleHead.GetComponents<Renderer>()) r.enabled = helixEffectsOn;
+			toy.sparkleHead.gameObject.SetActive(helixEffectsOn);
 		}
 	}
 
