@@ -32,6 +32,7 @@ public class FrameManagerScript : MonoBehaviour {
 		foreach (FrameManagerScript other in FindObjectsOfType<FrameManagerScript>()) {
 			if (other != this) {
 				gameObject.name = "ToDie";
+				enabled = false;
 				Destroy(gameObject);
 				return;
 			}
