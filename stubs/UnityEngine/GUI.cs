@@ -100,7 +100,7 @@ public class GUI {
 		if (c.tooltip != null && c.tooltip.Length > 0 && Hover(sr)) tooltip = c.tooltip;
 		if (!listed || sr.width <= 0 || sr.height <= 0) return;
 		recorded.Add(new GUIScreen.Control { Kind = kind, Rect = sr, Text = c.text ?? "", Tooltip = c.tooltip ?? "", Image = c.image != null ? c.image.name : null,
-			Enabled = enabled, Value = value, Focused = focused, layer = window == Plain ? (0, -depth) : (1, zOrder.IndexOf(window)) });
+			Enabled = enabled, Value = value, Focused = focused, layer = window == Plain ? -1 : zOrder.IndexOf(window) });
 	}
 
 	// A button-like control: pressed on MouseDown inside it, true on the MouseUp that follows inside it.
@@ -241,7 +241,7 @@ public static class GUIScreen {
 		public string Kind, Text, Tooltip, Image, Value; // Value: a field's text, a toggle's on/off, a scrollbar's position
 		public Rect Rect; // on screen, GUI space (top-left origin)
 		public bool Enabled, Focused;
-		internal (int, int) layer;
+		internal int layer; // -1 outside windows, else the window's place, back to front
 	}
 	public static List<Control> Controls = new List<Control>();
 
