@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Text;
 
-// On "FrameManager" (lives through level loads): tells every object "UpdateResolution" when the screen size
-// changes, measures the fps (lowering the quality level while it stays low), keeps the user's config file
-// and switches the dolphin and helix effects.
+// On "FrameManager" (lives through level loads): tells every object "UpdateResolution" on a level's first
+// frame and when the screen size changes, measures the fps (lowering the quality level while it stays low),
+// keeps the user's config file and switches the dolphin and helix effects.
 public class FrameManagerScript : MonoBehaviour {
 
 	// fps, measured over FPS_INTERVAL seconds
@@ -49,12 +49,14 @@ public class FrameManagerScript : MonoBehaviour {
 	}
 
 	void Update () {
-		if (Screen.width != lastScreenWidth || Screen.height != lastScreenHeight) {
-			BroadcastUpdateResolution();
-		}
+		// a level's objects get the layout on its first frame, as everyone does when the screen size changes
 		if (Application.loadedLevelName != lastLevelName) {
 			lastLevelName = Application.loadedLevelName;
 			ApplyEffects();
+			BroadcastUpdateResolution();
+		}
+		else if (Screen.width != lastScreenWidth || Screen.height != lastScreenHeight) {
+			BroadcastUpdateResolution();
 		}
 
 		fpsTime += Time.deltaTime;
