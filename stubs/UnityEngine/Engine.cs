@@ -58,6 +58,7 @@ public static class Engine {
 			LoadLevel(level);
 			op.isDone = true;
 		}
+		FlushDestroys();   // what was destroyed in Awake (or by the host) gets no Start
 		RunStarts();
 		Call("Update");
 		foreach (MonoBehaviour b in Scripts())
