@@ -111,6 +111,7 @@ public static class Engine {
 		Time.clock.Restart();
 		lastFrameTime = 0;
 		Input.Reset();
+		GUIScreen.Reset();
 	}
 
 	static List<MonoBehaviour> Scripts() {
