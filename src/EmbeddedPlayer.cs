@@ -188,10 +188,10 @@ public class EmbeddedPlayer : MonoBehaviour
         {
             currentMediaTime += Time.deltaTime;
             realTime += Time.deltaTime;
-            collectAndSendData.SetCollectingOn();
             if (realTime >= mediaUpdatingPeriod || currentMediaTime >= currentMediaDuration)
             {
                 realTime = 0.0f;
+                collectAndSendData.SetCollectingOn();
                 collectAndSendData.SetMediaInfo(movieNameList[currentMovieIndex], movieIDList[currentMovieIndex], Mathf.Min(currentMediaTime, currentMediaDuration));
             }
             if (currentMediaTime >= currentMediaDuration)
