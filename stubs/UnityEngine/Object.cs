@@ -32,6 +32,17 @@ public class Object {
 		if (Alive(obj)) Engine.pendingDestroy.Add(obj);
 	}
 
+	// The live objects active in the hierarchy (for a component type: their components, disabled ones too).
+	public static T[] FindObjectsOfType<T>() where T : Object {
+		var found = new List<T>();
+		foreach (GameObject go in GameObject.All) {
+			if (!go.activeInHierarchy) continue;
+			if (go is T) found.Add((T)(Object)go);
+			else foreach (Component c in go.components) if (c is T && !c.destroyed) found.Add((T)(Object)c);
+		}
+		return found.ToArray();
+	}
+
 	// The object survives scene loads (for a component: its GameObject).
 	public static void DontDestroyOnLoad(Object target) {
 		GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
