@@ -96,10 +96,14 @@ public sealed class WWWForm {
 		}
 		var multi = new MultipartFormDataContent();
 		foreach (Field f in fields) {
-			if (f.data == null) { multi.Add(new StringContent(f.value ?? ""), f.name); continue; }
-			var part = new ByteArrayContent(f.data);
-			part.Headers.ContentType = new MediaTypeHeaderValue(f.mimeType);
-			multi.Add(part, f.name, f.fileName);
+			HttpContent part = f.data == null ? new StringContent(f.value ?? "") : new ByteArrayContent(f.data);
+			var disposition = new ContentDispositionHeaderValue("form-data") { Name = "\"" + f.name + "\"" };
+			if (f.data != null) {
+				disposition.FileName = "\"" + f.fileName + "\"";
+				part.Headers.ContentType = new MediaTypeHeaderValue(f.mimeType);
+			}
+			part.Headers.ContentDisposition = disposition;
+			multi.Add(part);
 		}
 		return multi;
 	}
