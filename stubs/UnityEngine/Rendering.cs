@@ -14,7 +14,7 @@ public class Texture2D : Texture {
 	public readonly TextureFormat format;
 	Color[] pixels;
 	internal Color[] shown;
-	public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) {}
+	public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) {}
 	public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
 		w = width; h = height; this.format = format;
 		pixels = new Color[w * h];
