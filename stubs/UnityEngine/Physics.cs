@@ -11,7 +11,7 @@ public static class Physics {
 	static List<Collider> Live() {
 		var list = new List<Collider>();
 		foreach (GameObject go in GameObject.All)
-			if (go.activeInHierarchy)
+			if (go != null && go.activeInHierarchy)
 				foreach (Collider c in go.GetComponents<Collider>())
 					if (c.enabled) list.Add(c);
 		return list;

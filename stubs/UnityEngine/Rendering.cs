@@ -33,6 +33,7 @@ public class Material : Object {
 	public Color color = Color.white;
 	public Vector2 mainTextureScale = new Vector2(1f, 1f);
 	readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+	internal Renderer owner;    // the renderer this is an instance for
 	public Material() {}
 	public Material(Material source) {
 		name = source.name; color = source.color; mainTextureScale = source.mainTextureScale;
@@ -41,30 +42,26 @@ public class Material : Object {
 	public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 }
 
-// As in Unity, material/materials hand out this renderer's own copies of the shared materials.
+// As in Unity, material/materials hand out this renderer's own copies of its shared materials.
 public class Renderer : Component {
 	public bool enabled = true;
 	Material[] shared = new Material[0];
-	bool instanced;
 	public Material sharedMaterial {
 		get { return shared.Length > 0 ? shared[0] : null; }
 		set { sharedMaterials = new Material[] { value }; }
 	}
 	public Material[] sharedMaterials {
 		get { return (Material[])shared.Clone(); }
-		set { shared = (Material[])value.Clone(); instanced = false; }
+		set { shared = (Material[])value.Clone(); }
 	}
 	public Material[] materials {
 		get {
-			if (!instanced) {
-				for (int i = 0; i < shared.Length; i++)
-					if (shared[i] != null) shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)" };
-				instanced = true;
-			}
+			for (int i = 0; i < shared.Length; i++)
+				if (shared[i] != null && shared[i].owner != this) shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)", owner = this };
 			return (Material[])shared.Clone();
 		}
 	}
-	public Material material { get { var m = materials; return m.Length > 0 ? m[0] : null; } }
+	public Material material { get { Material[] m = materials; return m.Length > 0 ? m[0] : null; } }
 }
 
 public class MeshRenderer : Renderer {}
