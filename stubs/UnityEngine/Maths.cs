@@ -188,6 +188,8 @@ public static class Mathf {
 	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
 	public static int Max(int a, int b) { return a > b ? a : b; }
+	public static float Min(params float[] v) { float m = v.Length > 0 ? v[0] : 0f; foreach (float f in v) m = Min(m, f); return m; }
+	public static float Max(params float[] v) { float m = v.Length > 0 ? v[0] : 0f; foreach (float f in v) m = Max(m, f); return m; }
 	public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 	public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 	public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
