@@ -1,0 +1,103 @@
+// The start: does Unity's part (builds the scenes, runs the frame loop) and follows a script on standard input.
+// dotnet run --project player -- [SCENE] [--mode APPMODE]; lines: wait S, screen, click N|TEXT, hover N|TEXT,
+// type TEXT, key NAME, hold NAME S, quit. End of input quits.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		string scene = "Start";
+		for (int i = 0; i < args.Length; i++) {
+			if (args[i] == "--mode" && i + 1 < args.Length) Scenes.Mode = args[++i];
+			else scene = args[i];
+		}
+		if (!Scenes.Names.Contains(scene) || (Scenes.Mode != null && !Scenes.IsMode(Scenes.Mode))) {
+			Console.Error.WriteLine("usage: player [" + string.Join("|", Scenes.Names) + "] [--mode APPMODE]");
+			return 2;
+		}
+		Scenes.Install();
+		Engine.LoadLevel(scene);
+		Engine.Frame();
+		string line;
+		while (!Engine.HasQuit && (line = Console.ReadLine()) != null) {
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			int sp = line.IndexOf(' ');
+			string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+			if (!Do(cmd, arg)) Console.Error.WriteLine("player: cannot do: " + line);
+		}
+		if (!Engine.HasQuit) Quit();
+		return Engine.HasQuit ? 0 : 1;
+	}
+
+	static bool Do(string cmd, string arg)
+	{
+		switch (cmd) {
+		case "wait":
+			Engine.Run(Seconds(arg));
+			return true;
+		case "screen":
+			Console.Write(GUIScreen.Render());
+			return true;
+		case "click":
+		case "hover": {
+			int n = Control(arg);
+			if (n < 0) return false;
+			if (cmd == "click") GUIScreen.Click(n);
+			else {
+				Rect r = GUIScreen.Controls[n].rect;
+				Input.SetMousePosition(new Vector3(r.center.x, Screen.height - r.center.y, 0f));
+			}
+			Frames(3);
+			return true;
+		}
+		case "type":
+			Input.AddInputString(arg);
+			Frames(2);
+			return true;
+		case "key":
+		case "hold": {
+			string[] a = arg.Split(' ');
+			KeyCode k = Input.KeyFromName(a[0]);
+			if (k == KeyCode.None) return false;
+			Input.PressKey(k);
+			if (cmd == "hold" && a.Length > 1) Engine.Run(Seconds(a[1]));
+			else Frames(1);
+			Input.ReleaseKey(k);
+			Frames(1);
+			return true;
+		}
+		case "quit":
+			Quit();
+			return true;
+		}
+		return false;
+	}
+
+	// Quits as the program does (the scripts may first show LogoFinal and quit again themselves).
+	static void Quit()
+	{
+		Application.Quit();
+		for (int i = 0; i < 60 * 30 && !Engine.HasQuit; i++) Engine.Run(1f / 60f);
+	}
+
+	// The control by its number on the screen listing, or by its text or tooltip (exact first, then a part of it).
+	static int Control(string arg)
+	{
+		int n;
+		var cs = GUIScreen.Controls;
+		if (int.TryParse(arg, out n)) return n >= 0 && n < cs.Count ? n : -1;
+		Func<string, bool> exact = s => string.Equals(s?.Trim(), arg, StringComparison.OrdinalIgnoreCase);
+		Func<string, bool> part = s => s != null && s.IndexOf(arg, StringComparison.OrdinalIgnoreCase) >= 0;
+		n = cs.FindIndex(c => exact(c.text) || exact(c.tooltip));
+		return n >= 0 ? n : cs.FindIndex(c => part(c.text) || part(c.tooltip));
+	}
+
+	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+
+	static float Seconds(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+}

@@ -1,0 +1,281 @@
+// The scenes Unity would load: each scene's GameObjects (name, tag, place), their components and inspector setup.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Scenes
+{
+	// The thisAppMode a scene's inspector sets on Main/MainD (the player's --mode); null keeps each scene's own.
+	public static string Mode;
+
+	public static void Install() { Engine.SceneBuilder = Build; }
+
+	public static IEnumerable<string> Names { get { return table.Keys; } }
+
+	// True when some scene's Main or MainD takes this mode.
+	public static bool IsMode(string mode)
+	{
+		return new[] { typeof(Main.AppMode), typeof(MainD.AppMode) }.Any(t => Enum.GetNames(t).Any(n => Same(n, mode)));
+	}
+
+	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent ...";
+	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (inactive, kept).
+	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ',').
+	// Public fields still null afterwards get a blank placeholder named after the field.
+	static readonly Dictionary<string, Func<IEnumerable<string>>> table = new Dictionary<string, Func<IEnumerable<string>>> {
+		{ "Start", () => new[] { "Main Camera #MainCamera : Camera", "LoadNextLevel : LoadNextLevel" } },
+		{ "MainScene", () => Helix("MainScene", "", "AutoUpdater + : AutoUpdater", "IntroWizard : IntroWizard") },
+		{ "PlayBwApp", () => Helix("PlayBwApp", " PlayBackControlFlags") },
+		{ "RecordManually", () => Helix("RecordManually", "") },
+		{ "DolphinsApp", () => Ocean("Simple") },
+		{ "DolphinGame", () => Ocean("Game3Objects1") },
+		{ "LogoFinal", () => new[] { "Main Camera #MainCamera : Camera" } },
+	};
+
+	// Objects every working scene has; ApplicationManager and its HUD come from the first scene that has them.
+	static readonly string[] Managers = {
+		"TempSelectVersion #TempSelectVersion + : GUIText",
+		"ApplicationManager #ApplicationManager + : AssetLibrary SendSessionRecords GUITexture ApplicationManager",
+		"FrameManager + : FrameManagerScript OnTheRunQLs",
+		"ApplicationManager.buildSelectionHUD = TempSelectVersion",
+	};
+
+	// The helix scenes: five toys in front of the cameras, the player screen, MainObject with Main (mode = scene).
+	static IEnumerable<string> Helix(string mode, string mainExtra, params string[] extra)
+	{
+		foreach (string l in Managers.Concat(extra)) yield return l;
+		yield return "IntroWizardPrefab ! : IntroWizard";
+		yield return "Main Camera #MainCamera @0,0,-30 : Camera";
+		yield return "CameraHelixes @0,0,-30 : Camera select_toy";
+		yield return "PlayerScreen : GUITexture EmbeddedPlayer Emulator_embeddedPlayer";
+		yield return "MetallicFrame : GUITexture";
+		for (int i = 1; i <= 5; i++) {
+			yield return "Toy" + i + " @" + (i - 3) * 8 + ",0,0 : SphereCollider move_sphere_v2";
+			yield return "Toy" + i + "/ball : MeshRenderer";
+			yield return "Toy" + i + "/ball/pSphere1 : ParticleEmitter ParticleAnimator";
+			yield return "Toy" + i + "/helix : MeshRenderer";
+			yield return "Toy" + i + "/sparkleHead : TrailRenderer ParticleEmitter";
+		}
+		yield return "MainObject : Main CollectAndSendData GUIDisplay WaitingConnecting ContinuousPerformanceTest" + mainExtra;
+		yield return "Main.thisAppMode = " + mode;
+	}
+
+	// The ocean scenes: dolphins, buoys, zones, water; MainD switches the mode's scripts on (they are saved off).
+	static IEnumerable<string> Ocean(string mode)
+	{
+		foreach (string l in Managers) yield return l;
+		yield return "Main Camera #MainCamera @0,2,-20 : Camera SphereCollider SelectCameraMode";
+		yield return "Main Camera/CameraBubble : Camera";
+		yield return "CameraGUIBuoy @0,-100,-10 : Camera";
+		yield return "GUIBuoy @0,-100,0 : MeshFilter MeshRenderer";
+		yield return "OceanCenter @0,0,10 :";
+		yield return "BreatheTarget @0,10,0 :";
+		yield return "UnderTheCameraPoint1 :";
+		yield return "UnderTheCameraPoint2 :";
+		yield return "skybox : moveSkybox";
+		yield return "skybox/pCylinder1 : MeshFilter MeshRenderer";
+		yield return "Floor @0,-10,0 : MeshRenderer MirrorReflection";
+		yield return "WaterSurface @0,10,0 : MeshRenderer BoxCollider MoveWaterSurface RightAboveWaterSurface";
+		yield return "Dolphins : DolphinSoundLibrary -SelectDolphin -ManageDolphins -ManageDolphins2 -ManageDolphins3";
+		yield return "Buoys : -BuoyScript -BuoyScript2 -BuoyScript3";
+		yield return "Buoys/BuoyModel @0,0,15 : MeshFilter MeshRenderer SphereCollider targetscript targetscript2 targetscript3";
+		string models = "", guiBuoys = "";
+		for (int i = 1; i <= 5; i++) {
+			string d = "Dolphins/dolphin@swim" + i, x = ((i - 3) * 6).ToString();
+			yield return "PlayZones/PlayZone" + i + " @" + x + ",0,10 :";
+			yield return "BaseZones/BaseZone" + i + " @" + x + ",-5,30 :";
+			yield return d + " @" + x + ",0,20 : AudioSource SphereCollider -DolphinAnimating -DolphinAnimatingGame -DolphinAnimatingGame2";
+			foreach (string bone in new[] { "dolphin : MeshRenderer", "root/head/jaw :", "root/tail01/tail02/L fin :", "root/tail01/tail02/R fin :",
+				"root/tail01/tail02/tail03/tail04/tail05/tail06 :", "CameraPointAt @0,1,-4 :", "Bubbles : ParticleEmitter BubbleGenerator" })
+				yield return d + "/" + bone;
+			yield return "Buoys/BuoyModel" + i + " @" + x + ",0,15 : MeshFilter MeshRenderer SphereCollider targetscript2";
+			yield return "GUIBuoys/GUIBuoy" + i + " @" + x + ",-100,0 : MeshFilter MeshRenderer";
+			models += (i > 1 ? ", " : "") + "Buoys/BuoyModel" + i;
+			guiBuoys += (i > 1 ? ", " : "") + "GUIBuoys/GUIBuoy" + i;
+		}
+		yield return "MainObject : DolphinsAppsLibrary MainD CollectAndSendDataD GUIDisplayD WaitingConnectingD Emulator_embeddedPlayerD PRMessageHC";
+		yield return "*.buoysModels = " + models;
+		yield return "*.GUIBuoys = " + guiBuoys;
+		yield return "*.dolphin = Dolphins/dolphin@swim2";
+		yield return "*.dolphinHead = Dolphins/dolphin@swim2/root/head";
+		yield return "*.recognisedDolphin = Dolphins/dolphin@swim2";
+		yield return "*.GUIBuoyCamera = CameraGUIBuoy";
+		yield return "SelectCameraMode.gameCamera = Main Camera";
+		yield return "moveSkybox.skyboxCube = skybox";
+		yield return "MainD.thisAppMode = " + mode;
+	}
+
+	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+	// Builds the named scene as Unity loads it: every object and component first, inspector fields set, then activated
+	// (Awake, OnEnable) root by root in table order. False for an unknown scene.
+	public static bool Build(string scene)
+	{
+		Func<IEnumerable<string>> lines;
+		if (!table.TryGetValue(scene, out lines)) return false;
+		var objs = new List<GameObject>();
+		var roots = new List<GameObject>();
+		var comps = new List<Component>();
+		var setups = new List<string>();
+		foreach (string line in lines()) {
+			if (line.Contains(" = ")) { setups.Add(line); continue; }
+			int colon = line.IndexOf(" :");
+			string[] left = line.Substring(0, colon).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			string path = string.Join(" ", left.Where(t => "#@+!".IndexOf(t[0]) < 0));
+			bool prefab = left.Contains("!");
+			GameObject old;
+			if (left.Contains("+") && GameObject.Find(path) != null) continue;
+			if (prefab && prefabs.TryGetValue(path, out old) && old != null) continue;
+			GameObject go = Make(path, objs, roots);
+			foreach (string t in left) {
+				if (t[0] == '#') go.tag = t.Substring(1);
+				if (t[0] == '@') {
+					float[] v = t.Substring(1).Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+					go.transform.localPosition = new Vector3(v[0], v[1], v[2]);
+				}
+			}
+			if (prefab) {
+				prefabs[path] = go;
+				Object.DontDestroyOnLoad(go);
+				roots.Remove(go);
+			}
+			foreach (string n in line.Substring(colon + 2).Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
+				Component c = Add(go, TypeOf(n.TrimStart('-')));
+				if (n[0] == '-') ((Behaviour)c).enabled = false;
+				comps.Add(c);
+			}
+		}
+		foreach (string s in setups) {
+			int eq = s.IndexOf(" = ");
+			string[] tf = s.Substring(0, eq).Split('.');
+			foreach (Component c in comps) {
+				FieldInfo f = c.GetType().GetField(tf[1]);
+				if (f != null && (tf[0] == "*" || c.GetType().Name == tf[0])) f.SetValue(c, Value(f.FieldType, s.Substring(eq + 3), objs));
+			}
+		}
+		foreach (Component c in comps) {
+			FieldInfo f = c.GetType().GetField("thisAppMode");
+			if (Mode != null && f != null && Enum.GetNames(f.FieldType).Any(n => Same(n, Mode))) f.SetValue(c, Enum.Parse(f.FieldType, Mode, true));
+			if (c.GetType().Assembly != typeof(GameObject).Assembly) Fill(c, objs);
+		}
+		foreach (GameObject r in roots) r.SetActive(true);
+		return true;
+	}
+
+	// Creates the object at path (parents too, reusing those made in this build); new roots start inactive.
+	static GameObject Make(string path, List<GameObject> objs, List<GameObject> roots)
+	{
+		GameObject go = null;
+		foreach (string n in path.Split('/')) {
+			Transform parent = go == null ? null : go.transform;
+			go = objs.FirstOrDefault(o => o.name == n && o.transform.parent == parent);
+			if (go != null) continue;
+			go = new GameObject(n);
+			objs.Add(go);
+			if (parent != null) go.transform.parent = parent;
+			else {
+				go.SetActive(false);
+				roots.Add(go);
+			}
+		}
+		return go;
+	}
+
+	// A setup value: an enum name, a plain value, or object paths for object fields (arrays take a list).
+	static object Value(Type t, string v, List<GameObject> objs)
+	{
+		if (t.IsEnum) return Enum.Parse(t, v, true);
+		Type el = t.IsArray ? t.GetElementType() : t;
+		if (!typeof(Object).IsAssignableFrom(el)) return Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
+		object[] refs = v.Split(',').Select(p => p.Trim()).Select(p => Ref(el, objs.FirstOrDefault(o => PathOf(o) == p) ?? GameObject.Find(p))).ToArray();
+		if (!t.IsArray) return refs[0];
+		Array a = Array.CreateInstance(el, refs.Length);
+		Array.Copy(refs, a, refs.Length);
+		return a;
+	}
+
+	// Every public object field (and array element) of a script still null gets a placeholder.
+	static void Fill(Component c, List<GameObject> objs)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
+			Type el = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+			if (!typeof(Object).IsAssignableFrom(el)) continue;
+			if (!f.FieldType.IsArray) {
+				if ((Object)f.GetValue(c) == null) f.SetValue(c, Placeholder(el, f.Name, c, objs));
+				continue;
+			}
+			Array a = (Array)f.GetValue(c) ?? Array.CreateInstance(el, 5);
+			for (int i = 0; i < a.Length; i++)
+				if ((Object)a.GetValue(i) == null) a.SetValue(Placeholder(el, f.Name + (i + 1), c, objs), i);
+			f.SetValue(c, a);
+		}
+	}
+
+	// An object field's value: the scene object of that name (own children first, then the scene, prefabs), else a
+	// blank new object; art (textures, skins, fonts, clips, materials, meshes...) is a blank instance named after the field.
+	static Object Placeholder(Type t, string name, Component owner, List<GameObject> objs)
+	{
+		if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) {
+			GameObject go = Below(owner.transform, name) ?? objs.FirstOrDefault(o => Same(o.name, name));
+			if (go == null && !prefabs.TryGetValue(name, out go)) objs.Add(go = new GameObject(name));
+			return Ref(t, go) ?? Add(go, t);
+		}
+		if (t == typeof(Texture)) t = typeof(Texture2D);
+		Object art;
+		if (typeof(ScriptableObject).IsAssignableFrom(t)) art = (Object)Generic(typeof(ScriptableObject), "CreateInstance", t).Invoke(null, null);
+		else {
+			ConstructorInfo ci = t.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).OrderBy(k => k.GetParameters().Length).First();
+			art = (Object)ci.Invoke(ci.GetParameters().Select(p => p.ParameterType == typeof(int) ? 8 : p.ParameterType == typeof(string) ? (object)name
+				: p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+		}
+		art.name = name;
+		return art;
+	}
+
+	static GameObject Below(Transform t, string name)
+	{
+		foreach (Transform c in t) {
+			if (Same(c.name, name)) return c.gameObject;
+			GameObject g = Below(c, name);
+			if (g != null) return g;
+		}
+		return null;
+	}
+
+	static Object Ref(Type t, GameObject go)
+	{
+		if (go == null || t == typeof(GameObject)) return go;
+		if (t == typeof(Transform)) return go.transform;
+		return (Object)Generic(typeof(GameObject), "GetComponent", t).Invoke(go, null);
+	}
+
+	static Component Add(GameObject go, Type t) { return (Component)Generic(typeof(GameObject), "AddComponent", t).Invoke(go, null); }
+
+	static MethodInfo Generic(Type on, string name, Type arg)
+	{
+		return on.GetMethods().First(m => m.Name == name && m.IsGenericMethodDefinition && m.GetParameters().Length == 0).MakeGenericMethod(arg);
+	}
+
+	static string PathOf(GameObject go)
+	{
+		Transform p = go.transform.parent;
+		return p == null ? go.name : PathOf(p.gameObject) + "/" + go.name;
+	}
+
+	static bool Same(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
+
+	static readonly Assembly[] assemblies = { typeof(ApplicationManager).Assembly, typeof(GameObject).Assembly, typeof(MirrorReflection).Assembly };
+
+	static Type TypeOf(string name)
+	{
+		foreach (Assembly a in assemblies) {
+			Type t = a.GetTypes().FirstOrDefault(k => k.Name == name && typeof(Component).IsAssignableFrom(k));
+			if (t != null) return t;
+		}
+		throw new ArgumentException("no component type " + name);
+	}
+}
