@@ -49,10 +49,10 @@ static class Program
 			if (n < 0) return false;
 			if (cmd == "click") GUIScreen.Click(n);
 			else {
-				Rect r = GUIScreen.Controls[n].rect;
+				Rect r = GUIScreen.Controls[n].Rect;
 				Input.SetMousePosition(new Vector3(r.center.x, Screen.height - r.center.y, 0f));
 			}
-			Frames(3);
+			Frames(2);
 			return true;
 		}
 		case "type":
@@ -93,8 +93,8 @@ static class Program
 		if (int.TryParse(arg, out n)) return n >= 0 && n < cs.Count ? n : -1;
 		Func<string, bool> exact = s => string.Equals(s?.Trim(), arg, StringComparison.OrdinalIgnoreCase);
 		Func<string, bool> part = s => s != null && s.IndexOf(arg, StringComparison.OrdinalIgnoreCase) >= 0;
-		n = cs.FindIndex(c => exact(c.text) || exact(c.tooltip));
-		return n >= 0 ? n : cs.FindIndex(c => part(c.text) || part(c.tooltip));
+		n = cs.FindIndex(c => exact(c.Text) || exact(c.Tooltip));
+		return n >= 0 ? n : cs.FindIndex(c => part(c.Text) || part(c.Tooltip));
 	}
 
 	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }

@@ -23,7 +23,7 @@ public static class Scenes
 	}
 
 	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent ...";
-	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (inactive, kept).
+	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (made once).
 	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ',').
 	// Public fields still null afterwards get a blank placeholder named after the field.
 	static readonly Dictionary<string, Func<IEnumerable<string>>> table = new Dictionary<string, Func<IEnumerable<string>>> {
@@ -138,10 +138,11 @@ public static class Scenes
 					go.transform.localPosition = new Vector3(v[0], v[1], v[2]);
 				}
 			}
-			if (prefab) {
-				prefabs[path] = go;
-				Object.DontDestroyOnLoad(go);
+			if (prefab) {   // out of the scene, but active: its copies are
 				roots.Remove(go);
+				go.SetActive(true);
+				Engine.MakePrefab(go);
+				prefabs[path] = go;
 			}
 			foreach (string n in line.Substring(colon + 2).Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
 				Component c = Add(go, TypeOf(n.TrimStart('-')));
@@ -226,7 +227,7 @@ public static class Scenes
 		}
 		if (t == typeof(Texture)) t = typeof(Texture2D);
 		Object art;
-		if (typeof(ScriptableObject).IsAssignableFrom(t)) art = (Object)Generic(typeof(ScriptableObject), "CreateInstance", t).Invoke(null, null);
+		if (typeof(ScriptableObject).IsAssignableFrom(t)) art = (Object)typeof(ScriptableObject).GetMethod("CreateInstance").MakeGenericMethod(t).Invoke(null, null);
 		else {
 			ConstructorInfo ci = t.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).OrderBy(k => k.GetParameters().Length).First();
 			art = (Object)ci.Invoke(ci.GetParameters().Select(p => p.ParameterType == typeof(int) ? 8 : p.ParameterType == typeof(string) ? (object)name
@@ -250,15 +251,10 @@ public static class Scenes
 	{
 		if (go == null || t == typeof(GameObject)) return go;
 		if (t == typeof(Transform)) return go.transform;
-		return (Object)Generic(typeof(GameObject), "GetComponent", t).Invoke(go, null);
+		return go.GetComponent(t);
 	}
 
-	static Component Add(GameObject go, Type t) { return (Component)Generic(typeof(GameObject), "AddComponent", t).Invoke(go, null); }
-
-	static MethodInfo Generic(Type on, string name, Type arg)
-	{
-		return on.GetMethods().First(m => m.Name == name && m.IsGenericMethodDefinition && m.GetParameters().Length == 0).MakeGenericMethod(arg);
-	}
+	static Component Add(GameObject go, Type t) { return go.AddComponent(t); }
 
 	static string PathOf(GameObject go)
 	{
