@@ -22,7 +22,7 @@ public static class Scenes
 		return new[] { typeof(Main.AppMode), typeof(MainD.AppMode) }.Any(t => Enum.GetNames(t).Any(n => Same(n, mode)));
 	}
 
-	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent ...";
+	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent Renderer*MaterialCount ...";
 	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (made once).
 	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ',').
 	// Public fields still null afterwards get a blank placeholder named after the field.
@@ -51,7 +51,7 @@ public static class Scenes
 		yield return "IntroWizardPrefab ! : IntroWizard";
 		yield return "Main Camera #MainCamera @0,0,-30 : Camera";
 		yield return "CameraHelixes @0,0,-30 : Camera select_toy";
-		yield return "PlayerScreen : GUITexture EmbeddedPlayer Emulator_embeddedPlayer";
+		yield return "PlayerScreen : GUITexture AudioSource EmbeddedPlayer Emulator_embeddedPlayer";
 		yield return "MetallicFrame : GUITexture";
 		for (int i = 1; i <= 5; i++) {
 			yield return "Toy" + i + " @" + (i - 3) * 8 + ",0,0 : SphereCollider move_sphere_v2";
@@ -79,9 +79,10 @@ public static class Scenes
 		yield return "skybox : moveSkybox";
 		yield return "skybox/pCylinder1 : MeshFilter MeshRenderer";
 		yield return "Floor @0,-10,0 : MeshRenderer MirrorReflection";
-		yield return "WaterSurface @0,10,0 : MeshRenderer BoxCollider MoveWaterSurface RightAboveWaterSurface";
+		yield return "WaterSurface @0,10,0 : MeshRenderer*2 BoxCollider MoveWaterSurface RightAboveWaterSurface";
 		yield return "Dolphins : DolphinSoundLibrary -SelectDolphin -ManageDolphins -ManageDolphins2 -ManageDolphins3";
 		yield return "Buoys : -BuoyScript -BuoyScript2 -BuoyScript3";
+		foreach (string colly in new[] { "AttentionColly", "InnerCalmColly", "JoyColly" }) yield return colly + " : MeshFilter MeshRenderer";
 		yield return "Buoys/BuoyModel @0,0,15 : MeshFilter MeshRenderer SphereCollider targetscript targetscript2 targetscript3";
 		string models = "", guiBuoys = "";
 		for (int i = 1; i <= 5; i++) {
@@ -97,15 +98,17 @@ public static class Scenes
 			models += (i > 1 ? ", " : "") + "Buoys/BuoyModel" + i;
 			guiBuoys += (i > 1 ? ", " : "") + "GUIBuoys/GUIBuoy" + i;
 		}
-		yield return "MainObject : DolphinsAppsLibrary MainD CollectAndSendDataD GUIDisplayD WaitingConnectingD Emulator_embeddedPlayerD PRMessageHC";
+		yield return "MainObject : AudioSource DolphinsAppsLibrary MainD CollectAndSendDataD GUIDisplayD WaitingConnectingD Emulator_embeddedPlayerD PRMessageHC";
 		yield return "*.buoysModels = " + models;
 		yield return "*.GUIBuoys = " + guiBuoys;
+		yield return "*.algorithmsAssociatedObjects = AttentionColly, InnerCalmColly, JoyColly";
 		yield return "*.dolphin = Dolphins/dolphin@swim2";
 		yield return "*.dolphinHead = Dolphins/dolphin@swim2/root/head";
 		yield return "*.recognisedDolphin = Dolphins/dolphin@swim2";
 		yield return "*.GUIBuoyCamera = CameraGUIBuoy";
 		yield return "SelectCameraMode.gameCamera = Main Camera";
 		yield return "moveSkybox.skyboxCube = skybox";
+		yield return "PRMessageHC.japaneeseAsset = 0;";
 		yield return "MainD.thisAppMode = " + mode;
 	}
 
@@ -145,8 +148,11 @@ public static class Scenes
 				prefabs[path] = go;
 			}
 			foreach (string n in line.Substring(colon + 2).Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
-				Component c = Add(go, TypeOf(n.TrimStart('-')));
+				string[] tn = n.TrimStart('-').Split('*');
+				Component c = Add(go, TypeOf(tn[0]));
 				if (n[0] == '-') ((Behaviour)c).enabled = false;
+				if (c is Renderer)   // its material(s), blank, named after the object
+					((Renderer)c).sharedMaterials = Enumerable.Range(1, tn.Length > 1 ? int.Parse(tn[1]) : 1).Select(i => new Material { name = go.name + " " + i }).ToArray();
 				comps.Add(c);
 			}
 		}
@@ -186,10 +192,11 @@ public static class Scenes
 		return go;
 	}
 
-	// A setup value: an enum name, a plain value, or object paths for object fields (arrays take a list).
+	// A setup value: an enum name, a plain value, a text asset's text, or object paths for object fields (arrays take a list).
 	static object Value(Type t, string v, List<GameObject> objs)
 	{
 		if (t.IsEnum) return Enum.Parse(t, v, true);
+		if (t == typeof(TextAsset)) return new TextAsset(v);
 		Type el = t.IsArray ? t.GetElementType() : t;
 		if (!typeof(Object).IsAssignableFrom(el)) return Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 		object[] refs = v.Split(',').Select(p => p.Trim()).Select(p => Ref(el, objs.FirstOrDefault(o => PathOf(o) == p) ?? GameObject.Find(p))).ToArray();
@@ -199,20 +206,27 @@ public static class Scenes
 		return a;
 	}
 
-	// Every public object field (and array element) of a script still null gets a placeholder.
+	// Every public object field (and array element) of a script still null gets a placeholder; other serialized
+	// fields (strings, GUIContent, GUIStyle, [Serializable] classes) get a blank value, as Unity's inspector gives them.
 	static void Fill(Component c, List<GameObject> objs)
 	{
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
-			Type el = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-			if (!typeof(Object).IsAssignableFrom(el)) continue;
-			if (!f.FieldType.IsArray) {
-				if ((Object)f.GetValue(c) == null) f.SetValue(c, Placeholder(el, f.Name, c, objs));
-				continue;
-			}
-			Array a = (Array)f.GetValue(c) ?? Array.CreateInstance(el, 5);
-			for (int i = 0; i < a.Length; i++)
-				if ((Object)a.GetValue(i) == null) a.SetValue(Placeholder(el, f.Name + (i + 1), c, objs), i);
-			f.SetValue(c, a);
+			Type t = f.FieldType, el = t.IsArray ? t.GetElementType() : t;
+			object v = f.GetValue(c);
+			if (f.IsNotSerialized) continue;
+			if (typeof(Object).IsAssignableFrom(el)) {
+				if (!t.IsArray) {
+					if ((Object)v == null) f.SetValue(c, Placeholder(el, f.Name, c, objs));
+					continue;
+				}
+				Array a = (Array)v ?? Array.CreateInstance(el, 5);
+				for (int i = 0; i < a.Length; i++)
+					if ((Object)a.GetValue(i) == null) a.SetValue(Placeholder(el, f.Name + (i + 1), c, objs), i);
+				f.SetValue(c, a);
+			} else if (v == null && t == typeof(string)) f.SetValue(c, "");
+			else if (v == null && t.IsClass && !t.IsArray && t.GetConstructor(Type.EmptyTypes) != null
+				&& (t.Assembly == typeof(GameObject).Assembly || t.IsSerializable))
+				f.SetValue(c, Activator.CreateInstance(t));
 		}
 	}
 
@@ -228,10 +242,12 @@ public static class Scenes
 		if (t == typeof(Texture)) t = typeof(Texture2D);
 		Object art;
 		if (typeof(ScriptableObject).IsAssignableFrom(t)) art = (Object)typeof(ScriptableObject).GetMethod("CreateInstance").MakeGenericMethod(t).Invoke(null, null);
-		else {
-			ConstructorInfo ci = t.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).OrderBy(k => k.GetParameters().Length).First();
-			art = (Object)ci.Invoke(ci.GetParameters().Select(p => p.ParameterType == typeof(int) ? 8 : p.ParameterType == typeof(string) ? (object)name
-				: p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+		else {   // a public parameterless constructor, else a static Create (AudioClip), else the shortest public constructor
+			MethodBase m = (MethodBase)t.GetConstructor(Type.EmptyTypes) ?? (MethodBase)t.GetMethod("Create", BindingFlags.Public | BindingFlags.Static)
+				?? t.GetConstructors().OrderBy(k => k.GetParameters().Length).First();
+			object[] args = m.GetParameters().Select(p => p.ParameterType == typeof(int) ? 8 : p.ParameterType == typeof(string) ? (object)name
+				: p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
+			art = (Object)(m is ConstructorInfo ? ((ConstructorInfo)m).Invoke(args) : m.Invoke(null, args));
 		}
 		art.name = name;
 		return art;
