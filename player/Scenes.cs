@@ -213,7 +213,7 @@ public static class Scenes
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 			Type t = f.FieldType, el = t.IsArray ? t.GetElementType() : t;
 			object v = f.GetValue(c);
-			if (f.IsNotSerialized) continue;
+			if (f.IsDefined(typeof(NonSerializedAttribute))) continue;
 			if (typeof(Object).IsAssignableFrom(el)) {
 				if (!t.IsArray) {
 					if ((Object)v == null) f.SetValue(c, Placeholder(el, f.Name, c, objs));
@@ -225,7 +225,7 @@ public static class Scenes
 				f.SetValue(c, a);
 			} else if (v == null && t == typeof(string)) f.SetValue(c, "");
 			else if (v == null && t.IsClass && !t.IsArray && t.GetConstructor(Type.EmptyTypes) != null
-				&& (t.Assembly == typeof(GameObject).Assembly || t.IsSerializable))
+				&& (t.Assembly == typeof(GameObject).Assembly || t.IsDefined(typeof(SerializableAttribute), false)))
 				f.SetValue(c, Activator.CreateInstance(t));
 		}
 	}
