@@ -1,0 +1,102 @@
+// A try as a user makes it: a fresh cache folder, the website stand-in, scenes built by the player, clicks by text.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Try
+{
+	static WebServer.Server web;
+
+	// The website stand-in on a free port, named by the test's own copy of the `clone` file; a limited and a (test-made) premium user.
+	public static WebServer.Server Web
+	{
+		get
+		{
+			if (web == null)
+			{
+				string accounts = Path.GetTempFileName();
+				File.WriteAllText(accounts, "demo:demo1234\npremium:premium1234\n");
+				web = new WebServer.Server(0, accounts);
+				web.Start();
+				File.WriteAllText(Application.dataPath + "/ExtRsrc/clone", "127.0.0.1:" + web.Port);
+				web.SetPremium("premium");
+			}
+			return web;
+		}
+	}
+
+	static System.Diagnostics.Process socat;
+	static MindWave.Headset worn;
+
+	// Starts the program from its first scene (or the given one) in a new HOME, so no earlier cache is seen;
+	// with a headset stand-in, its port is the `prefport` the program loads.
+	public static void Start(string scene = "Start", string mode = null, MindWave.Headset headset = null)
+	{
+		_ = Web;
+		Engine.Reset();
+		StopHeadset();
+		string home = Path.Combine(Path.GetTempPath(), "oblero-try-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(home);
+		Environment.SetEnvironmentVariable("HOME", home);
+		if (headset != null) WearHeadset(headset);
+		Scenes.Mode = mode;
+		Scenes.Install();
+		Engine.LoadLevel(scene);
+		Engine.Frame();
+	}
+
+	// socat joins two ptys: the stand-in writes one end, the program opens the other.
+	static void WearHeadset(MindWave.Headset headset)
+	{
+		string link = Path.Combine(Path.GetTempPath(), "oblero-mw-" + Guid.NewGuid().ToString("N"));
+		socat = System.Diagnostics.Process.Start("socat", new[] { "pty,raw,echo=0,link=" + link + ".dev", "pty,raw,echo=0,link=" + link });
+		for (int i = 0; i < 100 && !(File.Exists(link) && File.Exists(link + ".dev")); i++) System.Threading.Thread.Sleep(50);
+		worn = headset;
+		new System.Threading.Thread(() => { try { using var s = new FileStream(link + ".dev", FileMode.Open, FileAccess.Write); headset.Run(s); } catch (IOException) {} }) { IsBackground = true }.Start();
+		Directory.CreateDirectory(Cache);
+		File.WriteAllText(Cache + "prefport", link);
+	}
+
+	public static void StopHeadset()
+	{
+		worn?.Stop();
+		if (socat != null && !socat.HasExited) socat.Kill();
+		socat = null; worn = null;
+	}
+
+	public static string Cache { get { return Environment.GetEnvironmentVariable("HOME") + "/Library/Caches/ObbeMex/ObleroBrainWave/cache/"; } }
+
+	// Runs frames until the condition holds or the time is up.
+	public static bool Until(Func<bool> done, float seconds = 10f)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.1f) Engine.Run(0.1f);
+		return done();
+	}
+
+	public static int Find(string text)
+	{
+		return GUIScreen.Controls.FindIndex(c => (c.Text ?? "").Contains(text) || (c.Tooltip ?? "").Contains(text));
+	}
+
+	public static bool Shows(string text) { return Find(text) >= 0; }
+
+	// Waits for a control with this text or tooltip, then clicks it.
+	public static void Click(string text, float seconds = 10f)
+	{
+		Assert.True(Until(() => Shows(text), seconds), "no \"" + text + "\" on screen:\n" + GUIScreen.Render());
+		GUIScreen.Click(Find(text));
+		Engine.Frame();
+	}
+
+	public static void Type(string text) { Input.AddInputString(text); Engine.Frame(); Engine.Frame(); }
+
+	public static void Key(string name)
+	{
+		KeyCode k = Input.KeyFromName(name);
+		Input.PressKey(k); Engine.Frame();
+		Input.ReleaseKey(k); Engine.Frame();
+	}
+}
