@@ -135,6 +135,8 @@ public static class Engine {
 	}
 	// OnGUI for each pass; a lower GUI.depth is on top: painted last, and gets the input first.
 	static void CallOnGUI() {
+		// Input events come at the frame's start in Unity, the repaint at its end: what they destroyed is gone by then.
+		if (Event.current.type == EventType.Repaint) FlushDestroys();
 		IEnumerable<MonoBehaviour> scripts = Scripts().Where(b => b.live && b.started && Messages.Has(b, "OnGUI"));
 		scripts = Event.current.type == EventType.Repaint ? scripts.OrderByDescending(b => b.guiDepth) : scripts.OrderBy(b => b.guiDepth);
 		foreach (MonoBehaviour b in scripts.ToList()) {
