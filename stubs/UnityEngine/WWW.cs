@@ -42,7 +42,7 @@ public sealed class WWW {
 	}
 
 	async Task Fetch(HttpContent content) {
-		Uri uri = new Uri(url);
+		Uri uri = Hosts(new Uri(url));
 		if (!uri.IsLoopback) throw new HttpRequestException("Couldn't resolve host '" + uri.Host + "'");
 		var req = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, uri) { Content = content };
 		using (HttpResponseMessage res = await http.SendAsync(req, HttpCompletionOption.ResponseHeadersRead)) {
@@ -60,6 +60,16 @@ public sealed class WWW {
 			data = ms.ToArray();
 			if ((int)res.StatusCode >= 400) err = (int)res.StatusCode + " " + res.ReasonPhrase;
 		}
+	}
+
+	// WWW_HOSTS="name=127.0.0.1:port,...", like a hosts file: points a named host at this machine (plain HTTP, no TLS here).
+	static Uri Hosts(Uri uri) {
+		foreach (string entry in (Environment.GetEnvironmentVariable("WWW_HOSTS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+			string[] p = entry.Split('=', 2);
+			if (p.Length == 2 && string.Equals(p[0].Trim(), uri.Host, StringComparison.OrdinalIgnoreCase))
+				return new Uri("http://" + p[1].Trim() + uri.PathAndQuery);
+		}
+		return uri;
 	}
 
 	public bool isDone { get { return done; } }
