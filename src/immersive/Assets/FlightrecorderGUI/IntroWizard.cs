@@ -198,6 +198,7 @@ public class IntroWizard : MonoBehaviour {
 			GUI.skin = builtInSkin;
 			GUI.Window (-1, WizardBackgroundRect, DoMyWindow, string.Empty, wizardBackgroundStyle);
 			windowRect = GUI.Window(wizardStep, windowRect, DoMyWindow, string.Empty, windowWizardStyle);
+			GUI.Window(BREADCRUMB_WINDOW, WizardBackgroundRect, DoMyWindow, string.Empty, transparentStyle);
 			GUI.BringWindowToFront(wizardStep);
 			GUI.FocusWindow(wizardStep);
 			
