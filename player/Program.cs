@@ -1,6 +1,6 @@
 // The start: does Unity's part (builds the scenes, runs the frame loop) and follows a script on standard input.
 // dotnet run --project player -- [SCENE] [--mode APPMODE]; lines: wait S, screen, click N|TEXT, hover N|TEXT,
-// type TEXT, key NAME, hold NAME S, quit. End of input quits.
+// type TEXT, key NAME, hold NAME S, press NAME, release NAME, quit. End of input quits.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -68,6 +68,13 @@ static class Program
 			if (cmd == "hold" && a.Length > 1) Engine.Run(Seconds(a[1]));
 			else Frames(1);
 			Input.ReleaseKey(k);
+			Frames(1);
+			return true;
+		}
+		case "press":    // held down over the lines that follow, until release (Q while typing "settings")
+		case "release": {
+			KeyCode k = Input.KeyFromName(arg);
+			if (cmd == "press") Input.PressKey(k); else Input.ReleaseKey(k);
 			Frames(1);
 			return true;
 		}
