@@ -99,4 +99,16 @@ static class Try
 		Input.PressKey(k); Engine.Frame();
 		Input.ReleaseKey(k); Engine.Frame();
 	}
+
+	// Quits and starts the program again on the same cache (HOME kept), as a new process: the program's static fields
+	// get their first values back.
+	public static void Restart(string scene = "Start")
+	{
+		Engine.Reset();
+		foreach (Type t in typeof(ApplicationManager).Assembly.GetTypes())
+			if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+		Scenes.Install();
+		Engine.LoadLevel(scene);
+		Engine.Frame();
+	}
 }
