@@ -19,6 +19,7 @@ public class HelpTests
 
 	static void SignIn(string user, string password, string shows)
 	{
+		Assert.True(Try.Until(() => GUIScreen.Controls.Exists(c => c.Kind == "PasswordField")), GUIScreen.Render());
 		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "TextField"));
 		Try.Type(user);
 		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "PasswordField"));
@@ -148,6 +149,7 @@ public class HelpTests
 		Assert.True(Try.Shows("Welcome to OBLERO BrainWave"));
 		Try.Click("Next");
 		Try.Click("I have a headset");
+		Assert.True(Try.Until(() => GameObject.Find("ApplicationManager").GetComponent<ApplicationManager>().clone != ""));   // the website's address read
 		Assert.Contains("register.php", Printed(() => ClickExact("Create a free account")));
 		ClickExact("Start");
 		Assert.True(Try.Until(() => Try.Shows("Sign in")));
@@ -292,5 +294,23 @@ public class HelpTests
 		Assert.Equal(new[] { 1, 0, 2 }, new[] { again.GetElementState(1), again.GetElementState(2), again.GetElementState(3) });
 		Assert.Equal(-1, again.GetElementState(4));
 		File.Delete(file);
+	}
+
+	// The settings' language list comes from the files present; English US is the default entry; every text the
+	// English file has, the second language has too (a missing one would show its bare key).
+	[Fact]
+	public void SecondLanguageIsListedAndHasEveryText()
+	{
+		Translation.translation_resources_folder = Application.dataPath + "/ExtRsrc/";
+		Assert.Equal(new[] { "English UK", "English US" }, Translation.getSupportedLanguages());
+		Assert.Equal(1, Translation.getDefaultLanguageIndex());
+		try {
+			Assert.True(Translation.loadLanguage("English UK", out int font));
+			Assert.Equal(Translation.FONT_EUROPEAN, font);
+			foreach (string line in File.ReadAllLines(Application.dataPath + "/ExtRsrc/EN_US.wlf")) {
+				int sep = line.IndexOf("*=#");
+				if (sep > 0 && !line.StartsWith(";")) Assert.NotEqual(line.Substring(0, sep).Trim(), Translation.getTr(line.Substring(0, sep).Trim()));
+			}
+		} finally { Translation.loadLanguage("EN_US", out int font); }
 	}
 }
