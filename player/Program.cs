@@ -1,6 +1,6 @@
 // The start: does Unity's part (builds the scenes, runs the frame loop) and follows a script on standard input.
 // dotnet run --project player -- [SCENE] [--mode APPMODE]; lines: wait S, screen, click N|TEXT, hover N|TEXT,
-// type TEXT, key NAME, hold NAME S, quit. End of input quits.
+// type TEXT, key NAME, hold NAME S, quit (TEXT: a text, tooltip or kind such as PasswordField). End of input quits.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -85,7 +85,7 @@ static class Program
 		for (int i = 0; i < 60 * 30 && !Engine.HasQuit; i++) Engine.Run(1f / 60f);
 	}
 
-	// The control by its number on the screen listing, or by its text or tooltip (exact first, then a part of it).
+	// The control by its number on the screen listing, or by its text, tooltip or kind (exact first, then a part of the text or tooltip).
 	static int Control(string arg)
 	{
 		int n;
@@ -93,7 +93,7 @@ static class Program
 		if (int.TryParse(arg, out n)) return n >= 0 && n < cs.Count ? n : -1;
 		Func<string, bool> exact = s => string.Equals(s?.Trim(), arg, StringComparison.OrdinalIgnoreCase);
 		Func<string, bool> part = s => s != null && s.IndexOf(arg, StringComparison.OrdinalIgnoreCase) >= 0;
-		n = cs.FindIndex(c => exact(c.Text) || exact(c.Tooltip));
+		n = cs.FindIndex(c => exact(c.Text) || exact(c.Tooltip) || exact(c.Kind));
 		return n >= 0 ? n : cs.FindIndex(c => part(c.Text) || part(c.Tooltip));
 	}
 

@@ -24,7 +24,8 @@ public static class Scenes
 
 	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent Renderer*MaterialCount ...";
 	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (made once).
-	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ',').
+	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ','),
+	// "Type.skinField.Style.member = value" (a style of the placeholder skin).
 	// Public fields still null afterwards get a blank placeholder named after the field.
 	static readonly Dictionary<string, Func<IEnumerable<string>>> table = new Dictionary<string, Func<IEnumerable<string>>> {
 		{ "Start", () => new[] { "Main Camera #MainCamera : Camera", "LoadNextLevel : LoadNextLevel" } },
@@ -61,6 +62,7 @@ public static class Scenes
 			yield return "Toy" + i + "/sparkleHead : TrailRenderer ParticleEmitter";
 		}
 		yield return "MainObject : Main CollectAndSendData GUIDisplay WaitingConnecting ContinuousPerformanceTest" + mainExtra;
+		yield return "CollectAndSendData.labelAspectButton.Label.fontSize = 20";   // the recent user names' rows
 		yield return "Main.thisAppMode = " + mode;
 	}
 
@@ -159,6 +161,7 @@ public static class Scenes
 		foreach (string s in setups) {
 			int eq = s.IndexOf(" = ");
 			string[] tf = s.Substring(0, eq).Split('.');
+			if (tf.Length > 2) continue;
 			foreach (Component c in comps) {
 				FieldInfo f = c.GetType().GetField(tf[1]);
 				if (f != null && (tf[0] == "*" || c.GetType().Name == tf[0])) f.SetValue(c, Value(f.FieldType, s.Substring(eq + 3), objs));
@@ -168,6 +171,15 @@ public static class Scenes
 			FieldInfo f = c.GetType().GetField("thisAppMode");
 			if (Mode != null && f != null && Enum.GetNames(f.FieldType).Any(n => Same(n, Mode))) f.SetValue(c, Enum.Parse(f.FieldType, Mode, true));
 			if (c.GetType().Assembly != typeof(GameObject).Assembly) Fill(c, objs);
+		}
+		foreach (string s in setups) {   // "Type.skinField.Style.member = value": a placeholder skin's style, as its asset sets it
+			int eq = s.IndexOf(" = ");
+			string[] tf = s.Substring(0, eq).Split('.');
+			if (tf.Length < 4) continue;
+			foreach (Component c in comps.Where(k => k.GetType().Name == tf[0])) {
+				FieldInfo f = typeof(GUIStyle).GetField(tf[3]);
+				f.SetValue(((GUISkin)c.GetType().GetField(tf[1]).GetValue(c)).GetStyle(tf[2]), Value(f.FieldType, s.Substring(eq + 3), objs));
+			}
 		}
 		foreach (GameObject r in roots) r.SetActive(true);
 		return true;
