@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -17,15 +16,6 @@ public class MainMenuTests
 	}
 
 	static GUIScreen.Control Button(string text) { return GUIScreen.Controls.First(c => c.Kind == "Button" && c.Text == text); }
-
-	static string Printed(Action action)
-	{
-		TextWriter console = Console.Out;
-		var printed = new StringWriter();
-		Console.SetOut(printed);
-		try { action(); } finally { Console.SetOut(console); }
-		return printed.ToString();
-	}
 
 	[Fact]
 	public void PremiumUserReachesTheMenuAndStartsASessionWithoutMindMedia()
@@ -46,7 +36,7 @@ public class MainMenuTests
 		Assert.True(Try.Shows("Inner Calm Meditation") && Try.Shows("Attention HemiSync") && Try.Shows("Joy and Attention"), GUIScreen.Render());
 		Try.Click("Available");
 		Assert.True(Try.Shows("Deep Focus") && Try.Shows("9.99$") && Try.Shows("Restful Sleep"), GUIScreen.Render());
-		string printed = Printed(() => Try.Click("Deep Focus"));
+		string printed = SignInTests.Printed(() => Try.Click("Deep Focus"));
 		Assert.Contains("redirect=store/product.php?id=21", printed);
 		Engine.Run(1f);   // the account is read again (as Refresh does), the lists stay open
 		Try.Click("Refresh the list");
@@ -67,9 +57,10 @@ public class MainMenuTests
 		// One session stored for the user (id 2), as the program uploads it; the next sign-in counts it.
 		var form = new MultipartFormDataContent { { new StringContent("2"), "user_id" }, { new StringContent(WebServer.Server.Md5("2<USER_KEY_SALT>")), "key" },
 			{ new ByteArrayContent(new byte[] { 49 }), "file", "data.csv" } };
-		using (var http = new HttpClient()) Assert.True(http.PostAsync("http://127.0.0.1:" + Try.Web.Port + "/app.php?action=store-session", form).Result.IsSuccessStatusCode);
+		var post = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + Try.Web.Port + "/app.php?action=store-session") { Content = form };
+		using (var http = new HttpClient()) Assert.True(http.Send(post).IsSuccessStatusCode);
 		ToMenu();
-		string printed = Printed(() => Try.Click("View records"));
+		string printed = SignInTests.Printed(() => Try.Click("View records"));
 		Assert.Contains("redirect=https://127.0.0.1:" + Try.Web.Port + "/dashboard/bw-data.php", printed);
 	}
 

@@ -31,7 +31,7 @@ public class SignInTests
 	}
 
 	// What the program prints (OpenURL) while the action runs.
-	static string Printed(Action action)
+	internal static string Printed(Action action)
 	{
 		TextWriter console = Console.Out;
 		var printed = new StringWriter();
