@@ -34,7 +34,7 @@ public class ManageDolphins3 : MonoBehaviour {
 		private bool currentConnectStatus;
 		private bool  lastConnectStatus = true;
 		
-		private BuoyScript2 buoyScript2;
+		private BuoyScript3 buoyScript2;
 		
 /*
  * 	Internal variables
@@ -68,7 +68,7 @@ public class ManageDolphins3 : MonoBehaviour {
 			
 			selectCameraModeScript = GameObject.Find("Main Camera").transform.GetComponent<SelectCameraMode>();
 			
-			buoyScript2 = GameObject.Find("Buoys").transform.GetComponent<BuoyScript2>();
+			buoyScript2 = GameObject.Find("Buoys").transform.GetComponent<BuoyScript3>();
 			
 			nrFrequencies = mainScript.NUMBER_OF_FREQUENCIES;
 			

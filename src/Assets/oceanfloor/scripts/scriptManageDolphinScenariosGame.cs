@@ -5,7 +5,7 @@ using Dolphins;
 public class DolphinAnimatingGame : MonoBehaviour {
 
 	private Transform mainObject;
-	private Main mainScript;
+	private MainD mainScript;
 	private float[] dataVectorPrev;
 	private float[] dataVectorCurr;
 	private float[] impulseVector;		
@@ -36,7 +36,7 @@ public class DolphinAnimatingGame : MonoBehaviour {
 	void Start ()
 	{
 		mainObject = GameObject.Find("MainObject").transform;
-		mainScript = mainObject.GetComponent<Main>();
+		mainScript = mainObject.GetComponent<MainD>();
 		
 		buoyModel = GameObject.Find("BuoyModel").transform;
 		

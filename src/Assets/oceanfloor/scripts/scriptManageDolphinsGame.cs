@@ -5,7 +5,7 @@ using Dolphins;
 public class ManageDolphins : MonoBehaviour
 {
 	private Transform mainObject;
-	private Main mainScript;
+	private MainD mainScript;
 	
 	private float[] dataVectorPrev;
 	private float[] dataVectorCurr;
@@ -44,7 +44,7 @@ public class ManageDolphins : MonoBehaviour
 	void Start ()
 	{
 		mainObject = GameObject.Find("MainObject").transform;
-		mainScript = mainObject.GetComponent<Main>();	
+		mainScript = mainObject.GetComponent<MainD>();	
 		GameObject mainCamera = GameObject.Find("Main Camera");
 		selectCameraModeScript = mainCamera.transform.GetComponent<SelectCameraMode>();
 		
