@@ -31,7 +31,7 @@ public static class Scenes
 		{ "MainScene", () => Helix("MainScene", "", "AutoUpdater + : AutoUpdater", "IntroWizard : IntroWizard") },
 		{ "PlayBwApp", () => Helix("PlayBwApp", " PlayBackControlFlags") },
 		{ "RecordManually", () => Helix("RecordManually", "") },
-		{ "DolphinsApp", () => Ocean("Simple") },
+		{ "DolphinsApp", () => Ocean("Simple").Concat(Modes()) },
 		{ "DolphinGame", () => Ocean("Game3Objects1") },
 		{ "LogoFinal", () => new[] { "Main Camera #MainCamera : Camera" } },
 	};
@@ -110,6 +110,14 @@ public static class Scenes
 		yield return "moveSkybox.skyboxCube = skybox";
 		yield return "PRMessageHC.japaneeseAsset = 0;";
 		yield return "MainD.thisAppMode = " + mode;
+	}
+
+	// What the other modes MainD offers (Single, Game, Game2, Game3) add to the ocean: the GUI buoys, which the buoy
+	// scripts lay their time and score fields beside, sit together at the top left of CameraGUIBuoy's view.
+	static IEnumerable<string> Modes()
+	{
+		yield return "GUIBuoy @-5,-95,0 :";
+		for (int i = 1; i <= 5; i++) yield return "GUIBuoys/GUIBuoy" + i + " @-5,-95,0 :";
 	}
 
 	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
