@@ -112,12 +112,17 @@ public static class Scenes
 		yield return "MainD.thisAppMode = " + mode;
 	}
 
-	// What the other modes MainD offers (Single, Game, Game2, Game3) add to the ocean: the GUI buoys, which the buoy
-	// scripts lay their time and score fields beside, sit together at the top left of CameraGUIBuoy's view.
+	// Where the other modes MainD offers (Single, Game, Game2, Game3) want the ocean's buoys: the GUI buoys, which the
+	// buoy scripts lay their time and score fields beside, together at the top left of CameraGUIBuoy's view; the models
+	// the buoy scripts copy under the floor, out of the dolphin's way (a hit would pop the model itself).
 	static IEnumerable<string> Modes()
 	{
 		yield return "GUIBuoy @-5,-95,0 :";
-		for (int i = 1; i <= 5; i++) yield return "GUIBuoys/GUIBuoy" + i + " @-5,-95,0 :";
+		yield return "Buoys/BuoyModel @0,-50,15 :";
+		for (int i = 1; i <= 5; i++) {
+			yield return "GUIBuoys/GUIBuoy" + i + " @-5,-95,0 :";
+			yield return "Buoys/BuoyModel" + i + " @" + (i - 3) * 6 + ",-50,15 :";
+		}
 	}
 
 	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
