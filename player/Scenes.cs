@@ -24,14 +24,15 @@ public static class Scenes
 
 	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent Renderer*MaterialCount ...";
 	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (made once).
-	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ',').
+	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ','),
+	// "Type.skinField.Style.member = value" (a style of the placeholder skin).
 	// Public fields still null afterwards get a blank placeholder named after the field.
 	static readonly Dictionary<string, Func<IEnumerable<string>>> table = new Dictionary<string, Func<IEnumerable<string>>> {
 		{ "Start", () => new[] { "Main Camera #MainCamera : Camera", "LoadNextLevel : LoadNextLevel" } },
 		{ "MainScene", () => Helix("MainScene", "", "AutoUpdater + : AutoUpdater", "IntroWizard : IntroWizard") },
 		{ "PlayBwApp", () => Helix("PlayBwApp", " PlayBackControlFlags") },
 		{ "RecordManually", () => Helix("RecordManually", "") },
-		{ "DolphinsApp", () => Ocean("Simple") },
+		{ "DolphinsApp", () => Ocean("Simple").Concat(Modes()) },
 		{ "DolphinGame", () => Ocean("Game3Objects1") },
 		{ "LogoFinal", () => new[] { "Main Camera #MainCamera : Camera" } },
 	};
@@ -61,6 +62,7 @@ public static class Scenes
 			yield return "Toy" + i + "/sparkleHead : TrailRenderer ParticleEmitter";
 		}
 		yield return "MainObject : Main CollectAndSendData GUIDisplay WaitingConnecting ContinuousPerformanceTest" + mainExtra;
+		yield return "CollectAndSendData.labelAspectButton.Label.fontSize = 20";   // the recent user names' rows
 		yield return "Main.thisAppMode = " + mode;
 	}
 
@@ -112,6 +114,19 @@ public static class Scenes
 		yield return "MainD.thisAppMode = " + mode;
 	}
 
+	// Where the other modes MainD offers (Single, Game, Game2, Game3) want the ocean's buoys: the GUI buoys, which the
+	// buoy scripts lay their time and score fields beside, together at the top left of CameraGUIBuoy's view; the models
+	// the buoy scripts copy under the floor, out of the dolphin's way (a hit would pop the model itself).
+	static IEnumerable<string> Modes()
+	{
+		yield return "GUIBuoy @-5,-95,0 :";
+		yield return "Buoys/BuoyModel @0,-50,15 :";
+		for (int i = 1; i <= 5; i++) {
+			yield return "GUIBuoys/GUIBuoy" + i + " @-5,-95,0 :";
+			yield return "Buoys/BuoyModel" + i + " @" + (i - 3) * 6 + ",-50,15 :";
+		}
+	}
+
 	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
 	// Builds the named scene as Unity loads it: every object and component first, inspector fields set, then activated
@@ -159,6 +174,7 @@ public static class Scenes
 		foreach (string s in setups) {
 			int eq = s.IndexOf(" = ");
 			string[] tf = s.Substring(0, eq).Split('.');
+			if (tf.Length > 2) continue;
 			foreach (Component c in comps) {
 				FieldInfo f = c.GetType().GetField(tf[1]);
 				if (f != null && (tf[0] == "*" || c.GetType().Name == tf[0])) f.SetValue(c, Value(f.FieldType, s.Substring(eq + 3), objs));
@@ -168,6 +184,15 @@ public static class Scenes
 			FieldInfo f = c.GetType().GetField("thisAppMode");
 			if (Mode != null && f != null && Enum.GetNames(f.FieldType).Any(n => Same(n, Mode))) f.SetValue(c, Enum.Parse(f.FieldType, Mode, true));
 			if (c.GetType().Assembly != typeof(GameObject).Assembly) Fill(c, objs);
+		}
+		foreach (string s in setups) {   // "Type.skinField.Style.member = value": a placeholder skin's style, as its asset sets it
+			int eq = s.IndexOf(" = ");
+			string[] tf = s.Substring(0, eq).Split('.');
+			if (tf.Length < 4) continue;
+			foreach (Component c in comps.Where(k => k.GetType().Name == tf[0])) {
+				FieldInfo f = typeof(GUIStyle).GetField(tf[3]);
+				f.SetValue(((GUISkin)c.GetType().GetField(tf[1]).GetValue(c)).GetStyle(tf[2]), Value(f.FieldType, s.Substring(eq + 3), objs));
+			}
 		}
 		foreach (GameObject r in roots) r.SetActive(true);
 		return true;
