@@ -1191,7 +1191,7 @@ public class CollectAndSendData : MonoBehaviour {
 			
 			do
 			{
-			}while(!sendSessRecThread.IsAlive);
+			}while(sendSessRecThread.ThreadState == ThreadState.Unstarted); // until started: a short run may be over before IsAlive is read
 		}
 		
 		yield return true;
@@ -1201,7 +1201,7 @@ public class CollectAndSendData : MonoBehaviour {
 	{
 		flagForContinueSendLog = true;
 
-		if(sendSessRecThread != null)
+		if(sendSessRecThread != null && sendSessRecThread != Thread.CurrentThread) // Mono: a thread cannot join itself; .NET would wait forever
 		{
 			sendSessRecThread.Join();
 		}
@@ -1354,6 +1354,7 @@ public class CollectAndSendData : MonoBehaviour {
 		string lineMarker = "\n";
 		
 		mediaIDSessionHeader = LogMediaID[0];
+		sBuilder.Length = 0; // a retry parses the log again: not twice into the upload
 		
 		for (i=0;i<topIndexLog;i++)
 		{
