@@ -27,7 +27,7 @@ public class Server {
     const string LoginSaltD = "LOGIN_SALT", UploadSaltD = "UPLOAD_KEY_SALT";
 
     // MindMedia every account owns (id, name, seconds) and those on sale (product id, name, price).
-    static readonly (string id, string name, int seconds)[] Purchased = {
+    public (string id, string name, int seconds)[] Purchased = {
         ("9", "Inner Calm Meditation", 300), ("10", "Attention HemiSync", 600), ("11", "Joy and Attention", 420) };
     static readonly (string id, string name, string price)[] Available = {
         ("21", "Deep Focus", "9.99"), ("22", "Restful Sleep", "4.99") };
