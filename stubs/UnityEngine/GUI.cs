@@ -256,6 +256,7 @@ public static class GUIScreen {
 			else if (!Input.keysDownThisFrame.Contains(k)) events.Add(new Event { type = EventType.KeyDown, keyCode = k });
 		}
 		foreach (KeyCode k in Input.keysDownThisFrame) events.Add(new Event { type = EventType.KeyDown, keyCode = k });
+		foreach (KeyCode k in Input.keysUpThisFrame) events.Add(new Event { type = EventType.KeyUp, keyCode = k });
 		if (Input.mouseUpThisFrame[0]) events.Add(new Event { type = EventType.MouseUp });
 		events.Insert(0, new Event { type = EventType.Layout });
 		events.Add(new Event { type = EventType.Repaint });

@@ -7,13 +7,13 @@ namespace UnityEngine {
 public static class Input {
 	static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 	static readonly bool[] mouseHeld = new bool[3];
-	internal static readonly List<KeyCode> keysDownThisFrame = new List<KeyCode>();
+	internal static readonly List<KeyCode> keysDownThisFrame = new List<KeyCode>(), keysUpThisFrame = new List<KeyCode>();
 	internal static readonly bool[] mouseDownThisFrame = new bool[3], mouseUpThisFrame = new bool[3];
 	static string typed = "";
 
 	// --- set by the host between frames ---
 	public static void PressKey(KeyCode key) { if (held.Add(key)) keysDownThisFrame.Add(key); }
-	public static void ReleaseKey(KeyCode key) { held.Remove(key); }
+	public static void ReleaseKey(KeyCode key) { if (held.Remove(key)) keysUpThisFrame.Add(key); }
 	// In pixels, origin bottom-left, as Unity.
 	public static void SetMousePosition(Vector3 screenPosBottomLeft) { mousePosition = screenPosBottomLeft; }
 	public static void SetMouseButton(int button, bool down) {
@@ -25,6 +25,7 @@ public static class Input {
 	// Clears what lasts one frame (called by Engine.Frame at its end).
 	public static void EndFrame() {
 		keysDownThisFrame.Clear();
+		keysUpThisFrame.Clear();
 		Array.Clear(mouseDownThisFrame, 0, 3);
 		Array.Clear(mouseUpThisFrame, 0, 3);
 		typed = "";
