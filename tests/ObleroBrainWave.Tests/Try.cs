@@ -53,6 +53,7 @@ static class Try
 	{
 		string link = Path.Combine(Path.GetTempPath(), "oblero-mw-" + Guid.NewGuid().ToString("N"));
 		socat = System.Diagnostics.Process.Start("socat", new[] { "pty,raw,echo=0,link=" + link + ".dev", "pty,raw,echo=0,link=" + link });
+		AppDomain.CurrentDomain.ProcessExit += (_, _) => StopHeadset();
 		for (int i = 0; i < 100 && !(File.Exists(link) && File.Exists(link + ".dev")); i++) System.Threading.Thread.Sleep(50);
 		worn = headset;
 		new System.Threading.Thread(() => { try { using var s = new FileStream(link + ".dev", FileMode.Open, FileAccess.Write); headset.Run(s); } catch (IOException) {} }) { IsBackground = true }.Start();
