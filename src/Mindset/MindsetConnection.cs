@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
+using System.Threading;
 using UnityEngine;
 
 namespace Mindset{
@@ -46,10 +47,14 @@ namespace Mindset{
 		public void Run(){
 			connectStatus = CONNECTING;
 			bool gotData = false;
+			DateTime start = DateTime.UtcNow;
 			foreach (string portName in CandidatePorts()){
 				if (stopRequested || gotData) break;
 				gotData = ReadPort(portName);
 			}
+			// No port answered: the headset still gets its time to answer (and the callers, who spin until they see
+			// this thread alive, a thread that lives that long).
+			while (!gotData && !stopRequested && (DateTime.UtcNow - start).TotalSeconds < CONNECT_TIMEOUT) Thread.Sleep(50);
 			Data.ResetDataPoorSignal();
 			connectStatus = (gotData || stopRequested) ? DISCONNECTED : UNABLE_TO_CONNECT;
 		}
