@@ -99,4 +99,16 @@ static class Try
 		Input.PressKey(k); Engine.Frame();
 		Input.ReleaseKey(k); Engine.Frame();
 	}
+
+	// The headset stand-in back on the port the program was given (prefport), as a headset switched off and on again.
+	public static void WearHeadsetAgain(MindWave.Headset headset)
+	{
+		string link = File.ReadAllText(Cache + "prefport").Trim();
+		StopHeadset();
+		File.Delete(link); File.Delete(link + ".dev");	// links a killed socat left
+		socat = System.Diagnostics.Process.Start("socat", new[] { "pty,raw,echo=0,link=" + link + ".dev", "pty,raw,echo=0,link=" + link });
+		for (int i = 0; i < 100 && !(File.Exists(link) && File.Exists(link + ".dev")); i++) System.Threading.Thread.Sleep(50);
+		worn = headset;
+		new System.Threading.Thread(() => { try { using var s = new FileStream(link + ".dev", FileMode.Open, FileAccess.Write); headset.Run(s); } catch (IOException) {} }) { IsBackground = true }.Start();
+	}
 }
