@@ -1,8 +1,11 @@
+using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using Mindset;
 using MindWave;
+using UnityEngine;
 using Xunit;
 
 public class HeadsetTests
@@ -72,5 +75,47 @@ public class HeadsetTests
 		Assert.True(Feed(Headset.Packet(0x02, 200, 0x01, 90)));
 		Assert.Equal(200f, conn.Data.GetDataPoorSignal());
 		Assert.Equal(90f, conn.Data.dataBattery);
+	}
+
+	// The algorithm meter drawn beside its label: an IMGUI scrollbar whose thumb size is the value (+0.7) in percent.
+	static float Meter(string label)
+	{
+		var l = GUIScreen.Controls.Find(c => c.Kind == "Label" && c.Text == label);
+		var bar = GUIScreen.Controls.Find(c => c.Kind == "Scrollbar" && Math.Abs(c.Rect.y - l.Rect.y) < 5);
+		return float.Parse(bar.Value.Split('+')[1].Split(' ')[0], CultureInfo.InvariantCulture) - 0.7f;
+	}
+
+	[Fact]
+	public void DolphinsAppShowsTheHeadsetItsMetersPoorSignalAndReconnects()
+	{
+		var headset = new Headset { Amplitudes = new double[] { 5, 5, 5, 40, 40 } };	// strong beta and gamma
+		Try.Start(headset: headset);
+		Try.Click("Next");
+		Try.Click("I have a headset");
+		Try.Click("Skip");
+		Assert.True(Try.Until(() => GUIScreen.Controls.Exists(c => c.Kind == "PasswordField")), GUIScreen.Render());
+		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "TextField"));
+		Try.Type("premium");
+		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "PasswordField"));
+		Try.Type("premium1234");
+		Try.Key("return");
+		Try.Click("Dolphin MindMeld");
+
+		// Attention (theta + beta) and joy (gamma) follow the stand-in's bands, then inner calm (delta).
+		Assert.True(Try.Until(() => Try.Shows("Good signal") && Meter("Attention") > 50 && Meter("Joy") > 50, 15), GUIScreen.Render());
+		Assert.True(Meter("Inner Calm") < 20);
+		headset.Amplitudes = new double[] { 60, 5, 5, 5, 5 };
+		Assert.True(Try.Until(() => Meter("Inner Calm") > 50 && Meter("Attention") < 20 && Meter("Joy") < 20, 15), GUIScreen.Render());
+
+		headset.PoorSignal = 200;
+		Assert.True(Try.Until(() => Try.Shows("Poor signal") && Meter("Inner Calm") == 0 && Meter("Attention") == 0, 5), GUIScreen.Render());
+
+		// Stand-in off: the button reads disconnected, a click finds no headset; back on, a click connects again.
+		Try.StopHeadset();
+		Try.Click("Headset disconnected", 6);
+		Assert.True(Try.Until(() => Try.Shows("Unable to connect"), 6), GUIScreen.Render());
+		Try.WearHeadsetAgain(new Headset());
+		Try.Click("Unable to connect");
+		Assert.True(Try.Until(() => Try.Shows("Good signal"), 6), GUIScreen.Render());
 	}
 }
