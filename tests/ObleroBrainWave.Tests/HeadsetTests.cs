@@ -93,12 +93,8 @@ public class HeadsetTests
 		Try.Click("Next");
 		Try.Click("I have a headset");
 		Try.Click("Skip");
-		Assert.True(Try.Until(() => GUIScreen.Controls.Exists(c => c.Kind == "PasswordField")), GUIScreen.Render());
-		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "TextField"));
-		Try.Type("premium");
-		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "PasswordField"));
-		Try.Type("premium1234");
-		Try.Key("return");
+		Assert.True(Try.Until(() => Try.Shows("Sign in")));
+		SignInTests.SignIn("premium", "premium1234");
 		Try.Click("Dolphin MindMeld");
 
 		// Attention (theta + beta) and joy (gamma) follow the stand-in's bands, then inner calm (delta).
