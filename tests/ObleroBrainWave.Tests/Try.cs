@@ -111,7 +111,4 @@ static class Try
 		worn = headset;
 		new System.Threading.Thread(() => { try { using var s = new FileStream(link + ".dev", FileMode.Open, FileAccess.Write); headset.Run(s); } catch (IOException) {} }) { IsBackground = true }.Start();
 	}
-
-	// The last try's socat would outlive the test run.
-	static Try() { AppDomain.CurrentDomain.ProcessExit += (s, e) => StopHeadset(); }
 }
