@@ -48,12 +48,13 @@ static class Try
 		Engine.Frame();
 	}
 
-	// socat joins two ptys: the stand-in writes one end, the program opens the other.
-	static void WearHeadset(MindWave.Headset headset)
+	// socat joins two ptys: the stand-in writes one end, the program opens the other; socat ends itself
+	// two minutes after the last byte (the test runner may not stop it).
+	static void WearHeadset(MindWave.Headset headset, string link = null)
 	{
-		string link = Path.Combine(Path.GetTempPath(), "oblero-mw-" + Guid.NewGuid().ToString("N"));
-		socat = System.Diagnostics.Process.Start("socat", new[] { "pty,raw,echo=0,link=" + link + ".dev", "pty,raw,echo=0,link=" + link });
-		AppDomain.CurrentDomain.ProcessExit += (_, _) => StopHeadset();
+		link ??= Path.Combine(Path.GetTempPath(), "oblero-mw-" + Guid.NewGuid().ToString("N"));
+		File.Delete(link); File.Delete(link + ".dev");	// links a killed socat left
+		socat = System.Diagnostics.Process.Start("socat", new[] { "-T", "120", "pty,raw,echo=0,link=" + link + ".dev", "pty,raw,echo=0,link=" + link });
 		for (int i = 0; i < 100 && !(File.Exists(link) && File.Exists(link + ".dev")); i++) System.Threading.Thread.Sleep(50);
 		worn = headset;
 		new System.Threading.Thread(() => { try { using var s = new FileStream(link + ".dev", FileMode.Open, FileAccess.Write); headset.Run(s); } catch (IOException) {} }) { IsBackground = true }.Start();
@@ -106,10 +107,6 @@ static class Try
 	{
 		string link = File.ReadAllText(Cache + "prefport").Trim();
 		StopHeadset();
-		File.Delete(link); File.Delete(link + ".dev");	// links a killed socat left
-		socat = System.Diagnostics.Process.Start("socat", new[] { "pty,raw,echo=0,link=" + link + ".dev", "pty,raw,echo=0,link=" + link });
-		for (int i = 0; i < 100 && !(File.Exists(link) && File.Exists(link + ".dev")); i++) System.Threading.Thread.Sleep(50);
-		worn = headset;
-		new System.Threading.Thread(() => { try { using var s = new FileStream(link + ".dev", FileMode.Open, FileAccess.Write); headset.Run(s); } catch (IOException) {} }) { IsBackground = true }.Start();
+		WearHeadset(headset, link);
 	}
 }
