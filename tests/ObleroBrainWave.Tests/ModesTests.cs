@@ -17,11 +17,7 @@ public class ModesTests
 		Try.Click("I have a headset");
 		Try.Click("Skip");
 		Assert.True(Try.Until(() => Try.Shows("Sign in")));
-		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "TextField"));
-		Try.Type("premium");
-		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "PasswordField"));
-		Try.Type("premium1234");
-		Try.Key("return");
+		SignInTests.SignIn("premium", "premium1234");
 		Try.Click("Dolphin MindMeld", 15);
 		Assert.True(Try.Until(() => Application.loadedLevelName == "DolphinsApp"));
 		Engine.Frame();

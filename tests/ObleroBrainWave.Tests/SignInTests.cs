@@ -23,6 +23,7 @@ public class SignInTests
 
 	internal static void SignIn(string user, string password)
 	{
+		Engine.Run(0.5f);	// the recent names' file is read first, as a user's first click would find it
 		GUIScreen.Click(Field("TextField"));
 		Try.Type(user);
 		GUIScreen.Click(Field("PasswordField"));
