@@ -9,22 +9,9 @@ using Xunit;
 // the no-internet notice and the quality panel.
 public class HelpTests
 {
-	static void ToLogin()
-	{
-		Try.Click("Next");
-		Try.Click("I have a headset");
-		Try.Click("Skip");
-		Assert.True(Try.Until(() => Try.Shows("Sign in")), GUIScreen.Render());
-	}
-
 	static void SignIn(string user, string password, string shows)
 	{
-		Assert.True(Try.Until(() => GUIScreen.Controls.Exists(c => c.Kind == "PasswordField")), GUIScreen.Render());
-		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "TextField"));
-		Try.Type(user);
-		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "PasswordField"));
-		Try.Type(password);
-		Try.Key("return");
+		SignInTests.SignIn(user, password);
 		Assert.True(Try.Until(() => Try.Shows(shows)), GUIScreen.Render());
 	}
 
@@ -52,21 +39,10 @@ public class HelpTests
 
 	static string Read(string file) { return File.Exists(Try.Cache + file) ? File.ReadAllText(Try.Cache + file) : ""; }
 
-	// What the program prints (Application.OpenURL) while the action runs.
-	static string Printed(Action action)
-	{
-		TextWriter out0 = Console.Out;
-		var sw = new StringWriter();
-		Console.SetOut(sw);
-		try { action(); } finally { Console.SetOut(out0); }
-		return sw.ToString();
-	}
-
 	[Fact]
 	public void SettingIsSavedAndAppliedAfterRestart()
 	{
-		Try.Start();
-		ToLogin();
+		SignInTests.ToLogin();
 		SignIn("premium", "premium1234", "Select MindMedia");
 		Hover("helpTooltip");
 		Try.Click("Settings");
@@ -83,8 +59,7 @@ public class HelpTests
 	[Fact]
 	public void InASessionHelpLinksAndTextDisplayWorkAndMoreChoicesAreKept()
 	{
-		Try.Start();
-		ToLogin();
+		SignInTests.ToLogin();
 		SignIn("premium", "premium1234", "Session without MindMedia");
 		Try.Click("Session without MindMedia");
 		Assert.True(Try.Until(() => Application.loadedLevelName == "RecordManually" && Try.Shows("More choices")));
@@ -93,7 +68,7 @@ public class HelpTests
 		Assert.True(Try.Shows("Turn text messages on"));
 		Assert.False(GameObject.Find("MainObject").GetComponent<GUIDisplay>().displayTextMessages);
 		Try.Click("About");
-		string printed = Printed(() => { Try.Click("personal dashboard"); Try.Click("Buy a MindWave"); });
+		string printed = SignInTests.Printed(() => { Try.Click("personal dashboard"); Try.Click("Buy a MindWave"); });
 		Assert.Contains("OpenURL: https://accounts.example/login-auto.php?user=2&", printed);
 		Assert.Contains("redirect=https://127.0.0.1:" + Try.Web.Port + "/dashboard/bw-data.php", printed);
 		Assert.Contains("OpenURL: " + ApplicationManager.BUY_LINK_MWM, printed);
@@ -118,8 +93,7 @@ public class HelpTests
 	public void LanguageChosenInSettingsReloadsMainSceneAndSurvivesRestart()
 	{
 		try {
-			Try.Start();
-			ToLogin();
+			SignInTests.ToLogin();
 			SignIn("premium", "premium1234", "Select MindMedia");
 			Hover("helpTooltip");
 			Try.Click("Settings");
@@ -144,13 +118,13 @@ public class HelpTests
 	{
 		Try.Start();
 		Try.Click("Next");
-		Assert.Contains("OpenURL: " + ApplicationManager.BUY_LINK_MWM, Printed(() => Try.Click("Buy a headset")));
+		Assert.Contains("OpenURL: " + ApplicationManager.BUY_LINK_MWM, SignInTests.Printed(() => Try.Click("Buy a headset")));
 		Try.Click("Welcome");   // the breadcrumb, back to the first step
 		Assert.True(Try.Shows("Welcome to OBLERO BrainWave"));
 		Try.Click("Next");
 		Try.Click("I have a headset");
 		Assert.True(Try.Until(() => GameObject.Find("ApplicationManager").GetComponent<ApplicationManager>().clone != ""));   // the website's address read
-		Assert.Contains("register.php", Printed(() => ClickExact("Create a free account")));
+		Assert.Contains("register.php", SignInTests.Printed(() => ClickExact("Create a free account")));
 		ClickExact("Start");
 		Assert.True(Try.Until(() => Try.Shows("Sign in")));
 		Assert.Contains("wizardHasBeenDisplayed=True", Read("userconfig"));
@@ -173,8 +147,7 @@ public class HelpTests
 	public void VersionCheckAnswersOkInstallerOrReinstall()
 	{
 		try {
-			Try.Start();
-			ToLogin();   // the wizard shown: the next starts go to the login window
+			SignInTests.ToLogin();   // the wizard shown: the next starts go to the login window
 			Try.Restart();
 			Assert.False(Try.Until(() => Try.Shows("A new version"), 1f));   // "ok": the start goes on
 			Assert.True(GameObject.Find("AutoUpdater") == null);
@@ -194,7 +167,7 @@ public class HelpTests
 			Try.Web.MinVersion = 129;   // too old: download the new version
 			Try.Restart();
 			Assert.True(Try.Until(() => Try.Shows("no longer supported")), GUIScreen.Render());
-			Assert.Contains("OpenURL: https://127.0.0.1:" + Try.Web.Port + "/download.php", Printed(() => ClickExact("OK")));
+			Assert.Contains("OpenURL: https://127.0.0.1:" + Try.Web.Port + "/download.php", SignInTests.Printed(() => ClickExact("OK")));
 			Assert.True(Try.Until(() => Engine.HasQuit));
 		} finally {
 			Try.Web.LatestVersion = 128;
@@ -205,8 +178,7 @@ public class HelpTests
 	[Fact]
 	public void NoInternetNoticeShowsAfterTheSplashAndOkChecksAgain()
 	{
-		Try.Start();
-		ToLogin();
+		SignInTests.ToLogin();
 		Assert.False(Try.Shows("No internet connection"));   // not over the splash
 		Assert.True(Try.Until(() => Try.Shows("No internet connection"), 12f), GUIScreen.Render());
 		Try.Click("Try again now");
@@ -244,8 +216,7 @@ public class HelpTests
 	[Fact]
 	public void QualityPanelAppliesQualityResolutionAndFrameRate()
 	{
-		Try.Start();
-		ToLogin();
+		SignInTests.ToLogin();
 		Input.PressKey(KeyCode.Q);
 		Try.Type("settings");
 		Input.ReleaseKey(KeyCode.Q);
