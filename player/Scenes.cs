@@ -22,7 +22,7 @@ public static class Scenes
 		return new[] { typeof(Main.AppMode), typeof(MainD.AppMode) }.Any(t => Enum.GetNames(t).Any(n => Same(n, mode)));
 	}
 
-	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent Renderer*MaterialCount ...";
+	// Object lines: "path [#tag] [@x,y,z] [~scale or ~x,y,z] [%layer] [+] [!] : Component -DisabledComponent Renderer*MaterialCount ...";
 	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (made once).
 	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ',').
 	// Public fields still null afterwards get a blank placeholder named after the field.
@@ -79,7 +79,7 @@ public static class Scenes
 		yield return "skybox : moveSkybox";
 		yield return "skybox/pCylinder1 : MeshFilter MeshRenderer";
 		yield return "Floor @0,-10,0 : MeshRenderer MirrorReflection";
-		yield return "WaterSurface @0,10,0 : MeshRenderer*2 BoxCollider MoveWaterSurface RightAboveWaterSurface";
+		yield return "WaterSurface @0,10,0 ~200,1,200 : MeshRenderer*2 BoxCollider MoveWaterSurface RightAboveWaterSurface";
 		yield return "Dolphins : DolphinSoundLibrary -SelectDolphin -ManageDolphins -ManageDolphins2 -ManageDolphins3";
 		yield return "Buoys : -BuoyScript -BuoyScript2 -BuoyScript3";
 		foreach (string colly in new[] { "AttentionColly", "InnerCalmColly", "JoyColly" }) yield return colly + " : MeshFilter MeshRenderer";
@@ -87,10 +87,10 @@ public static class Scenes
 		string models = "", guiBuoys = "";
 		for (int i = 1; i <= 5; i++) {
 			string d = "Dolphins/dolphin@swim" + i, x = ((i - 3) * 6).ToString();
-			yield return "PlayZones/PlayZone" + i + " @" + x + ",0,10 :";
-			yield return "BaseZones/BaseZone" + i + " @" + x + ",-5,30 :";
-			yield return d + " @" + x + ",0,20 : AudioSource SphereCollider -DolphinAnimating -DolphinAnimatingGame -DolphinAnimatingGame2";
-			foreach (string bone in new[] { "dolphin : MeshRenderer", "root/head/jaw :", "root/tail01/tail02/L fin :", "root/tail01/tail02/R fin :",
+			yield return "PlayZones/PlayZone" + i + " @" + (i - 3) * 5 + ",0,0 ~4 :";
+			yield return "BaseZones/BaseZone" + i + " @" + (i - 3) * 15 + ",-5,45 ~10 :";
+			yield return d + " @" + x + ",0,20 %8 : AudioSource SphereCollider -DolphinAnimating -DolphinAnimatingGame -DolphinAnimatingGame2";
+			foreach (string bone in new[] { "dolphin %8 : MeshRenderer", "root/head/jaw :", "root/tail01/tail02/L fin :", "root/tail01/tail02/R fin :",
 				"root/tail01/tail02/tail03/tail04/tail05/tail06 :", "CameraPointAt @0,1,-4 :", "Bubbles : ParticleEmitter BubbleGenerator" })
 				yield return d + "/" + bone;
 			yield return "Buoys/BuoyModel" + i + " @" + x + ",0,15 : MeshFilter MeshRenderer SphereCollider targetscript2";
@@ -107,6 +107,7 @@ public static class Scenes
 		yield return "*.recognisedDolphin = Dolphins/dolphin@swim2";
 		yield return "*.GUIBuoyCamera = CameraGUIBuoy";
 		yield return "SelectCameraMode.gameCamera = Main Camera";
+		yield return "BoxCollider.isTrigger = true";
 		yield return "moveSkybox.skyboxCube = skybox";
 		yield return "PRMessageHC.japaneeseAsset = 0;";
 		yield return "MainD.thisAppMode = " + mode;
@@ -128,7 +129,7 @@ public static class Scenes
 			if (line.Contains(" = ")) { setups.Add(line); continue; }
 			int colon = line.IndexOf(" :");
 			string[] left = line.Substring(0, colon).Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			string path = string.Join(" ", left.Where(t => "#@+!".IndexOf(t[0]) < 0));
+			string path = string.Join(" ", left.Where(t => "#@~%+!".IndexOf(t[0]) < 0));
 			bool prefab = left.Contains("!");
 			GameObject old;
 			if (left.Contains("+") && GameObject.Find(path) != null) continue;
@@ -140,6 +141,11 @@ public static class Scenes
 					float[] v = t.Substring(1).Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 					go.transform.localPosition = new Vector3(v[0], v[1], v[2]);
 				}
+				if (t[0] == '~') {
+					float[] v = t.Substring(1).Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+					go.transform.localScale = v.Length == 1 ? Vector3.one * v[0] : new Vector3(v[0], v[1], v[2]);
+				}
+				if (t[0] == '%') go.layer = int.Parse(t.Substring(1));
 			}
 			if (prefab) {   // out of the scene, but active: its copies are
 				roots.Remove(go);
