@@ -550,7 +550,7 @@ public class CollectAndSendDataD : MonoBehaviour
     public void CallContinueSendCollectedData ()
     {
         flagForContinueSendLog = true;
-        sendSessRecThread.Join();
+        if (sendSessRecThread != Thread.CurrentThread) sendSessRecThread.Join();
     }
 
     IEnumerator ContinueSendCollectedData()
