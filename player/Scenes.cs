@@ -189,8 +189,12 @@ public static class Scenes
 			if (go != null) continue;
 			go = new GameObject(n);
 			objs.Add(go);
-			if (parent != null) go.transform.parent = parent;
-			else {
+			if (parent != null) {   // at its parent's origin, as a child saved in a scene
+				go.transform.parent = parent;
+				go.transform.localPosition = Vector3.zero;
+				go.transform.localRotation = Quaternion.identity;
+				go.transform.localScale = Vector3.one;
+			} else {
 				go.SetActive(false);
 				roots.Add(go);
 			}
