@@ -45,11 +45,14 @@ namespace Mindset{
 		/**< Thread body: tries the preferred port, then the candidate ports, and reads the first that gives data*/
 		public void Run(){
 			connectStatus = CONNECTING;
+			DateTime start = DateTime.UtcNow;
 			bool gotData = false;
 			foreach (string portName in CandidatePorts()){
 				if (stopRequested || gotData) break;
 				gotData = ReadPort(portName);
 			}
+			// No port answered: still connecting for the connect timeout (the callers wait for the thread to be alive)
+			while (!gotData && !stopRequested && (DateTime.UtcNow - start).TotalSeconds < CONNECT_TIMEOUT) System.Threading.Thread.Sleep(20);
 			Data.ResetDataPoorSignal();
 			connectStatus = (gotData || stopRequested) ? DISCONNECTED : UNABLE_TO_CONNECT;
 		}
