@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
+using System.Threading;
 using UnityEngine;
 
 namespace Mindset{
@@ -45,14 +46,15 @@ namespace Mindset{
 		/**< Thread body: tries the preferred port, then the candidate ports, and reads the first that gives data*/
 		public void Run(){
 			connectStatus = CONNECTING;
-			DateTime start = DateTime.UtcNow;
 			bool gotData = false;
+			DateTime start = DateTime.UtcNow;
 			foreach (string portName in CandidatePorts()){
 				if (stopRequested || gotData) break;
 				gotData = ReadPort(portName);
 			}
-			// No port answered: still connecting for the connect timeout (the callers wait for the thread to be alive)
-			while (!gotData && !stopRequested && (DateTime.UtcNow - start).TotalSeconds < CONNECT_TIMEOUT) System.Threading.Thread.Sleep(20);
+			// No port answered: the headset still gets its time to answer (and the callers, who spin until they see
+			// this thread alive, a thread that lives that long).
+			while (!gotData && !stopRequested && (DateTime.UtcNow - start).TotalSeconds < CONNECT_TIMEOUT) Thread.Sleep(50);
 			Data.ResetDataPoorSignal();
 			connectStatus = (gotData || stopRequested) ? DISCONNECTED : UNABLE_TO_CONNECT;
 		}
