@@ -16,11 +16,8 @@ public class DolphinsTests
 		Try.Click("I have a headset");
 		Try.Click("Skip");
 		Assert.True(Try.Until(() => Try.Shows("Sign in")));
-		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "TextField"));
-		Try.Type(user);
-		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "PasswordField"));
-		Try.Type(password);
-		Try.Key("return");
+		Assert.True(Try.Until(() => !Try.Shows("splashScreenTexture"), 12), GUIScreen.Render());
+		SignInTests.SignIn(user, password);
 	}
 
 	static void ToDolphins(Headset headset)
@@ -178,12 +175,7 @@ public class DolphinsTests
 		Try.Key("4");
 		Assert.Equal(1, chosen.newDolphinNumber);
 
-		var printed = new StringWriter();
-		TextWriter stdout = Console.Out;
-		Console.SetOut(printed);
-		try { Try.Click("Click here to upgrade"); }
-		finally { Console.SetOut(stdout); }
-		Assert.Contains("redirect=dashboard/payments-new.php", printed.ToString());
+		Assert.Contains("redirect=dashboard/payments-new.php", SignInTests.Printed(() => Try.Click("Click here to upgrade")));
 		Assert.True(Try.Until(() => Application.loadedLevelName == "MainScene"), GUIScreen.Render());
 	}
 }
