@@ -23,6 +23,7 @@ public class SignInTests
 
 	internal static void SignIn(string user, string password)
 	{
+		Assert.True(Try.Until(() => Field("TextField") >= 0 && Field("PasswordField") >= 0), GUIScreen.Render());
 		Engine.Run(0.5f);	// the recent names' file is read first, as a user's first click would find it
 		GUIScreen.Click(Field("TextField"));
 		Try.Type(user);
