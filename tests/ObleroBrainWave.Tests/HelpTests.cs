@@ -37,6 +37,16 @@ public class HelpTests
 		Engine.Frame();
 	}
 
+	// A help tab, clicked at its right end: on the main menu, View records (enabled once a session is stored) lies under the rest.
+	static void Tab(string name)
+	{
+		Assert.True(Try.Until(() => Try.Shows(name)), GUIScreen.Render());
+		Rect tab = GUIScreen.Controls[Try.Find(name)].Rect;
+		Input.SetMousePosition(new Vector3(tab.xMax - 10, Screen.height - tab.center.y, 0));
+		Input.SetMouseButton(0, true); Engine.Frame();
+		Input.SetMouseButton(0, false); Engine.Frame();
+	}
+
 	static string Read(string file) { return File.Exists(Try.Cache + file) ? File.ReadAllText(Try.Cache + file) : ""; }
 
 	[Fact]
@@ -45,7 +55,7 @@ public class HelpTests
 		SignInTests.ToLogin();
 		SignIn("premium", "premium1234", "Select MindMedia");
 		Hover("helpTooltip");
-		Try.Click("Settings");
+		Tab("Settings");
 		Assert.True(Try.Shows("Show controls") && Try.Shows("Copyright"));
 		ClickSetting("Show controls");
 		Assert.Equal("Off", GUIScreen.Controls[Try.Find("Show controls") + 1].Text);
@@ -67,7 +77,7 @@ public class HelpTests
 		Try.Click("Turn text messages off");
 		Assert.True(Try.Shows("Turn text messages on"));
 		Assert.False(GameObject.Find("MainObject").GetComponent<GUIDisplay>().displayTextMessages);
-		Try.Click("About");
+		Tab("About");
 		string printed = SignInTests.Printed(() => { Try.Click("personal dashboard"); Try.Click("Buy a MindWave"); });
 		Assert.Contains("OpenURL: https://accounts.example/login-auto.php?user=2&", printed);
 		Assert.Contains("redirect=https://127.0.0.1:" + Try.Web.Port + "/dashboard/bw-data.php", printed);
@@ -96,7 +106,7 @@ public class HelpTests
 			SignInTests.ToLogin();
 			SignIn("premium", "premium1234", "Select MindMedia");
 			Hover("helpTooltip");
-			Try.Click("Settings");
+			Tab("Settings");
 			Try.Click("English US");   // the drop-down list opens
 			GameObject main = GameObject.Find("MainObject");
 			Try.Click("English UK");
@@ -136,7 +146,7 @@ public class HelpTests
 			Assert.True(Try.Until(() => Try.Shows("Sign in")));
 			Assert.False(Try.Shows("Next"));
 			Hover("helpTooltip");
-			Try.Click("About");
+			Tab("About");
 			Try.Click("Start the intro wizard");
 			Assert.True(Try.Until(() => Try.Shows("Welcome to OBLERO BrainWave")), GUIScreen.Render());
 			Assert.Contains("wizardHasBeenDisplayed=False", Read("userconfig"));

@@ -47,7 +47,8 @@ public class ModesTests
 		Vector3 start = dolphin.position;
 		GameObject[] before = Spawned(model);
 		Assert.NotEmpty(before);
-		Assert.True(Try.Until(() => Spawned(model).Any(b => Vector3.Distance(b.transform.position, dolphin.position) < 1.5f), 30),
+		// (a frame step may take the dolphin onto the buoy and pop it between two looks)
+		Assert.True(Try.Until(() => before.Any(b => b == null) || Spawned(model).Any(b => Vector3.Distance(b.transform.position, dolphin.position) < 1.5f), 30),
 			"dolphin at " + dolphin.position + " (from " + start + ")");
 		Assert.True(Try.Until(() => before.Any(b => b == null), 10));
 		Assert.Equal(before.Length, Spawned(model).Length);
