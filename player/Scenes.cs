@@ -22,7 +22,7 @@ public static class Scenes
 		return new[] { typeof(Main.AppMode), typeof(MainD.AppMode) }.Any(t => Enum.GetNames(t).Any(n => Same(n, mode)));
 	}
 
-	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent Renderer*MaterialCount ...";
+	// Object lines: "path [#tag] [@x,y,z] [+] [!] : Component -DisabledComponent Renderer*MaterialCount MeshFilter*VertexCount ...";
 	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (made once).
 	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ',').
 	// Public fields still null afterwards get a blank placeholder named after the field.
@@ -32,7 +32,7 @@ public static class Scenes
 		{ "PlayBwApp", () => Helix("PlayBwApp", " PlayBackControlFlags") },
 		{ "RecordManually", () => Helix("RecordManually", "") },
 		{ "DolphinsApp", () => Ocean("Simple") },
-		{ "DolphinGame", () => Ocean("Game3Objects1") },
+		{ "DolphinGame", () => Ocean("Game3Objects1").Concat(Game3Objects1()) },
 		{ "LogoFinal", () => new[] { "Main Camera #MainCamera : Camera" } },
 	};
 
@@ -93,7 +93,7 @@ public static class Scenes
 			foreach (string bone in new[] { "dolphin : MeshRenderer", "root/head/jaw :", "root/tail01/tail02/L fin :", "root/tail01/tail02/R fin :",
 				"root/tail01/tail02/tail03/tail04/tail05/tail06 :", "CameraPointAt @0,1,-4 :", "Bubbles : ParticleEmitter BubbleGenerator" })
 				yield return d + "/" + bone;
-			yield return "Buoys/BuoyModel" + i + " @" + x + ",0,15 : MeshFilter MeshRenderer SphereCollider targetscript2";
+			yield return "Buoys/BuoyModel" + i + " @" + x + ",0,15 : MeshFilter*" + i * 100 + " MeshRenderer SphereCollider targetscript2";
 			yield return "GUIBuoys/GUIBuoy" + i + " @" + x + ",-100,0 : MeshFilter MeshRenderer";
 			models += (i > 1 ? ", " : "") + "Buoys/BuoyModel" + i;
 			guiBuoys += (i > 1 ? ", " : "") + "GUIBuoys/GUIBuoy" + i;
@@ -110,6 +110,14 @@ public static class Scenes
 		yield return "moveSkybox.skyboxCube = skybox";
 		yield return "PRMessageHC.japaneeseAsset = 0;";
 		yield return "MainD.thisAppMode = " + mode;
+	}
+
+	// DolphinGame's own places: ManageDolphins3O1 moves the ocean centre 40 back, which leaves the pool in front of the camera;
+	// the GUI buoys (the timer and the scores beside them) low on the screen, far enough before their camera.
+	static IEnumerable<string> Game3Objects1()
+	{
+		yield return "OceanCenter @0,0,50 :";
+		for (int i = 1; i <= 5; i++) yield return "GUIBuoys/GUIBuoy" + i + " @-40,-130,70 :";
 	}
 
 	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
@@ -153,6 +161,8 @@ public static class Scenes
 				if (n[0] == '-') ((Behaviour)c).enabled = false;
 				if (c is Renderer)   // its material(s), blank, named after the object
 					((Renderer)c).sharedMaterials = Enumerable.Range(1, tn.Length > 1 ? int.Parse(tn[1]) : 1).Select(i => new Material { name = go.name + " " + i }).ToArray();
+				if (c is MeshFilter && tn.Length > 1)   // a mesh of its own, told apart by its vertex count
+					((MeshFilter)c).mesh = new Mesh { name = go.name, vertices = new Vector3[int.Parse(tn[1])] };
 				comps.Add(c);
 			}
 		}
