@@ -29,7 +29,7 @@ public class HighScore {
 		{
 			tableHead[i] = pTableHead[i - 1];
 		}
-		if(pFileName.StartsWith("/Users/")){
+		if(System.IO.Path.IsPathRooted(pFileName)){
 			fileName = pFileName;
 		}else{
 			fileName = Application.persistentDataPath + "/" + pFileName;
