@@ -6,9 +6,9 @@ using Xunit;
 public class SignInTests
 {
 	// From the first scene through the intro wizard to the login window of MainScene (recent user names in the cache first).
-	internal static void ToLogin(string recentNames = null)
+	internal static void ToLogin(string recentNames = null, MindWave.Headset headset = null)
 	{
-		Try.Start();
+		Try.Start(headset: headset);
 		if (recentNames != null) {
 			Directory.CreateDirectory(Try.Cache);
 			File.WriteAllText(Try.Cache + "user", recentNames);
