@@ -96,7 +96,7 @@ public static class Scenes
 			foreach (string bone in new[] { "dolphin : MeshRenderer", "root/head/jaw :", "root/tail01/tail02/L fin :", "root/tail01/tail02/R fin :",
 				"root/tail01/tail02/tail03/tail04/tail05/tail06 :", "CameraPointAt @0,1,-4 :", "Bubbles : ParticleEmitter BubbleGenerator" })
 				yield return d + "/" + bone;
-			yield return "Buoys/BuoyModel" + i + " @" + x + ",0,15 : MeshFilter*" + i * 100 + " MeshRenderer SphereCollider targetscript2";
+			yield return "Buoys/BuoyModel" + i + " @" + x + ",0,15 : MeshFilter MeshRenderer SphereCollider targetscript2";
 			yield return "GUIBuoys/GUIBuoy" + i + " @" + x + ",-100,0 : MeshFilter MeshRenderer";
 			models += (i > 1 ? ", " : "") + "Buoys/BuoyModel" + i;
 			guiBuoys += (i > 1 ? ", " : "") + "GUIBuoys/GUIBuoy" + i;
@@ -116,12 +116,14 @@ public static class Scenes
 	}
 
 	// DolphinGame's scene (Game3Objects1): the ocean's as the other modes want it, but its buoy models carry none of their buoy
-	// scripts (those destroy a buoy the dolphin meets; MainD gives each targetscript3O1, which pushes it). ManageDolphins3O1
-	// moves the ocean centre 40 back: the pool lies before the camera. The GUI buoys, which BuoyScript3O1 moves to the screen's
-	// edge and lays the timer and the scores beside, far before their camera, low on the screen.
+	// scripts (those destroy a buoy the dolphin meets; MainD gives each targetscript3O1, which pushes it), and the meshes of
+	// BuoyModel1..5 differ in vertex count, which the game tells the buoys apart by. ManageDolphins3O1 moves the ocean centre
+	// 40 back: the pool lies before the camera. The GUI buoys, which BuoyScript3O1 moves to the screen's edge and lays the
+	// timer and the scores beside, far before their camera, low on the screen.
 	static IEnumerable<string> Game3Objects1(IEnumerable<string> ocean)
 	{
-		foreach (string l in ocean) yield return l.StartsWith("Buoys/") ? Regex.Replace(l, @" targetscript\d?\b", "") : l;
+		foreach (string l in ocean)
+			yield return l.StartsWith("Buoys/") ? Regex.Replace(Regex.Replace(l, @" targetscript\d?\b", ""), @"^(Buoys/BuoyModel(\d).*: MeshFilter)", "$1*$2") : l;
 		yield return "OceanCenter @0,0,50 :";
 		for (int i = 1; i <= 5; i++) yield return "GUIBuoys/GUIBuoy" + i + " @-40,-130,70 :";
 	}
