@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -22,7 +23,7 @@ public static class Scenes
 		return new[] { typeof(Main.AppMode), typeof(MainD.AppMode) }.Any(t => Enum.GetNames(t).Any(n => Same(n, mode)));
 	}
 
-	// Object lines: "path [#tag] [@x,y,z] [~scale or ~x,y,z] [%layer] [+] [!] : Component -DisabledComponent Renderer*MaterialCount ...";
+	// Object lines: "path [#tag] [@x,y,z] [~scale or ~x,y,z] [%layer] [+] [!] : Component -DisabledComponent Renderer*MaterialCount MeshFilter*VertexCount ...";
 	// + = kept when already there (DontDestroyOnLoad objects from an earlier scene), ! = a prefab (made once).
 	// Setup lines: "Type.field = value" (Type * = every component with that field; object paths split by ','),
 	// "Type.skinField.Style.member = value" (a style of the placeholder skin).
@@ -33,7 +34,7 @@ public static class Scenes
 		{ "PlayBwApp", () => Helix("PlayBwApp", " PlayBackControlFlags") },
 		{ "RecordManually", () => Helix("RecordManually", "") },
 		{ "DolphinsApp", () => Ocean("Simple").Concat(Modes()) },
-		{ "DolphinGame", () => Ocean("Game3Objects1") },
+		{ "DolphinGame", () => Game3Objects1(Ocean("Game3Objects1").Concat(Modes())) },
 		{ "LogoFinal", () => new[] { "Main Camera #MainCamera : Camera" } },
 	};
 
@@ -115,6 +116,19 @@ public static class Scenes
 		yield return "MainD.thisAppMode = " + mode;
 	}
 
+	// DolphinGame's scene (Game3Objects1): the ocean's as the other modes want it, but its buoy models carry none of their buoy
+	// scripts (those destroy a buoy the dolphin meets; MainD gives each targetscript3O1, which pushes it), and the meshes of
+	// BuoyModel1..5 differ in vertex count, which the game tells the buoys apart by. ManageDolphins3O1 moves the ocean centre
+	// 40 back: the pool lies before the camera. The GUI buoys, which BuoyScript3O1 moves to the screen's edge and lays the
+	// timer and the scores beside, far before their camera, low on the screen.
+	static IEnumerable<string> Game3Objects1(IEnumerable<string> ocean)
+	{
+		foreach (string l in ocean)
+			yield return l.StartsWith("Buoys/") ? Regex.Replace(Regex.Replace(l, @" targetscript\d?\b", ""), @"^(Buoys/BuoyModel(\d).*: MeshFilter)", "$1*$2") : l;
+		yield return "OceanCenter @0,0,50 :";
+		for (int i = 1; i <= 5; i++) yield return "GUIBuoys/GUIBuoy" + i + " @-40,-130,70 :";
+	}
+
 	// Where the other modes MainD offers (Single, Game, Game2, Game3) want the ocean's buoys: the GUI buoys, which the
 	// buoy scripts lay their time and score fields beside, together at the top left of CameraGUIBuoy's view; the models
 	// the buoy scripts copy under the floor, out of the dolphin's way (a hit would pop the model itself).
@@ -174,6 +188,8 @@ public static class Scenes
 				if (n[0] == '-') ((Behaviour)c).enabled = false;
 				if (c is Renderer)   // its material(s), blank, named after the object
 					((Renderer)c).sharedMaterials = Enumerable.Range(1, tn.Length > 1 ? int.Parse(tn[1]) : 1).Select(i => new Material { name = go.name + " " + i }).ToArray();
+				if (c is MeshFilter && tn.Length > 1)   // a mesh of its own, told apart by its vertex count
+					((MeshFilter)c).mesh = new Mesh { name = go.name, vertices = new Vector3[int.Parse(tn[1])] };
 				comps.Add(c);
 			}
 		}
