@@ -51,7 +51,7 @@ public class ModesTests
 		Assert.True(Try.Until(() => before.Any(b => b == null) || Spawned(model).Any(b => Vector3.Distance(b.transform.position, dolphin.position) < 1.5f), 30),
 			"dolphin at " + dolphin.position + " (from " + start + ")");
 		Assert.True(Try.Until(() => before.Any(b => b == null), 10));
-		Assert.Equal(before.Length, Spawned(model).Length);
+		Assert.True(Try.Until(() => Spawned(model).Length == before.Length, 5));	// one like it takes its place
 	}
 
 	// The band of the game colour the GUI buoy shows, or of the colour after it.
