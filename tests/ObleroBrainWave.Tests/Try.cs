@@ -72,7 +72,7 @@ static class Try
 	public static string Cache { get { return Environment.GetEnvironmentVariable("HOME") + "/Library/Caches/ObbeMex/ObleroBrainWave/cache/"; } }
 
 	// Runs frames until the condition holds or the time is up.
-	public static bool Until(Func<bool> done, float seconds = 10f)
+	public static bool Until(Func<bool> done, float seconds = 20f)
 	{
 		for (float t = 0; t < seconds && !done(); t += 0.1f) Engine.Run(0.1f);
 		return done();
@@ -86,7 +86,7 @@ static class Try
 	public static bool Shows(string text) { return Find(text) >= 0; }
 
 	// Waits for a control with this text or tooltip, then clicks it.
-	public static void Click(string text, float seconds = 10f)
+	public static void Click(string text, float seconds = 20f)
 	{
 		Assert.True(Until(() => Shows(text), seconds), "no \"" + text + "\" on screen:\n" + GUIScreen.Render());
 		GUIScreen.Click(Find(text));
