@@ -542,7 +542,7 @@ public class CollectAndSendDataD : MonoBehaviour
         sessionRecors.Init();
         sendSessRecThread = new Thread( sessionRecors.Run );
         sendSessRecThread.Start();
-        while (!sendSessRecThread.IsAlive) ;
+        while (sendSessRecThread.ThreadState == ThreadState.Unstarted) ; // until started: a short run may be over before IsAlive is read
 
         return null;
 	}
