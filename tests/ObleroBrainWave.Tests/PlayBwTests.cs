@@ -85,9 +85,9 @@ public class PlayBwTests
 		Assert.True(Try.Until(() => !Try.Shows("Keep Delta") && Timer() != paused, 8), GUIScreen.Render());
 
 		SavePartialPlay();
-		Assert.True(Try.Until(() => Try.Shows("Back to menu")), GUIScreen.Render());
-		Match m = Regex.Match(GUIScreen.Render(), @"Session (\d+): Inner Calm Meditation\\n\\nOver (\d+) seconds your average attention");
-		Assert.True(m.Success, GUIScreen.Render());
+		string feedback = @"Session (\d+): Inner Calm Meditation\\n\\nOver (\d+) seconds your average attention";
+		Assert.True(Try.Until(() => Try.Shows("Back to menu") && Regex.IsMatch(GUIScreen.Render(), feedback)), GUIScreen.Render());
+		Match m = Regex.Match(GUIScreen.Render(), feedback);
 		string[] rows = Uploaded(m.Groups[1].Value);
 		Assert.Equal(int.Parse(m.Groups[2].Value), rows.Length);
 		Assert.All(rows, r => Assert.StartsWith(r.Split(';')[0] + ";9;", r));   // media time; media id
