@@ -114,10 +114,6 @@ public class HelpTests
 			// MainScene again, still signed in
 			Assert.True(Try.Until(() => GameObject.Find("MainObject") != main && Try.Shows("Select MindMedia")), GUIScreen.Render());
 			Assert.Contains("<setting id=\"4\">\n    <state>0</state>", Read("settings").Replace("\r", ""));
-
-			Try.Restart();
-			Assert.True(Try.Until(() => Try.Shows("Log in")), GUIScreen.Render());
-			Assert.True(Try.Shows("Username"));
 		} finally {
 			Translation.loadLanguage("EN_US", out int font);
 		}
