@@ -93,6 +93,7 @@ public class SignInTests
 	public void RecentNamesAreOfferedAndANewOneIsKeptInOrder()
 	{
 		ToLogin("alice;zed");
+		Engine.Run(0.5f);	// the names' file is read first
 		GUIScreen.Click(Field("TextField"));
 		Assert.True(Try.Shows("alice") && Try.Shows("zed"), GUIScreen.Render());
 		Try.Click("alice");
