@@ -111,9 +111,13 @@ public class HelpTests
 			GameObject main = GameObject.Find("MainObject");
 			Try.Click("English UK");
 			Assert.Equal("EN_UK", Translation.getCurrentLanguage());
-			// MainScene again
-			Assert.True(Try.Until(() => GameObject.Find("MainObject") != main), GUIScreen.Render());
+			// MainScene again, still signed in
+			Assert.True(Try.Until(() => GameObject.Find("MainObject") != main && Try.Shows("Select MindMedia")), GUIScreen.Render());
 			Assert.Contains("<setting id=\"4\">\n    <state>0</state>", Read("settings").Replace("\r", ""));
+
+			Try.Restart();
+			Assert.True(Try.Until(() => Try.Shows("Log in")), GUIScreen.Render());
+			Assert.Equal("EN_UK", Translation.getCurrentLanguage());
 		} finally {
 			Translation.loadLanguage("EN_US", out int font);
 		}

@@ -20,8 +20,6 @@ public class PlayBwTests
 		Try.Click("Skip");
 		Assert.True(Try.Until(() => Try.Shows("Sign in") && GUIScreen.Controls.Any(c => c.Kind == "PasswordField")));
 		Engine.Run(0.5f);   // the recent user names are read
-		// As in a fresh program: an earlier test may have left a recording on (a static of CollectAndSendData).
-		GameObject.Find("MainObject").GetComponent<CollectAndSendData>().SetCollectingOff();
 		SignInTests.SignIn("premium", "premium1234");
 		Assert.True(Try.Until(() => Try.Shows("Select MindMedia")), GUIScreen.Render());
 		if (settings.Length > 0) {

@@ -1,6 +1,8 @@
 // A try as a user makes it: a fresh cache folder, the website stand-in, scenes built by the player, clicks by text.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +39,7 @@ static class Try
 	{
 		_ = Web;
 		Engine.Reset();
+		ResetStatics();
 		StopHeadset();
 		string home = Path.Combine(Path.GetTempPath(), "oblero-try-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(home);
@@ -110,15 +113,31 @@ static class Try
 		WearHeadset(headset, link);
 	}
 
-	// Quits and starts the program again on the same cache (HOME kept), as a new process: the program's static fields
-	// get their first values back.
+	// Quits and starts the program again on the same cache (HOME kept), as a new process.
 	public static void Restart(string scene = "Start")
 	{
 		Engine.Reset();
-		foreach (Type t in typeof(ApplicationManager).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+		ResetStatics();
 		Scenes.Install();
 		Engine.LoadLevel(scene);
 		Engine.Frame();
+	}
+
+	// The program's static fields as a new process has them, read before any test runs; each start gives them back
+	// (a type's static constructor runs only once in a process, even when invoked again).
+	static readonly List<KeyValuePair<FieldInfo, object>> firstStatics = new List<KeyValuePair<FieldInfo, object>>();
+
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void ReadFirstStatics()
+	{
+		foreach (Type t in typeof(ApplicationManager).Assembly.GetTypes())
+			if (!t.ContainsGenericParameters)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) firstStatics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+	}
+
+	static void ResetStatics()
+	{
+		foreach (var kv in firstStatics) kv.Key.SetValue(null, kv.Value);
 	}
 }
