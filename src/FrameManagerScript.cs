@@ -19,6 +19,7 @@ public class FrameManagerScript : MonoBehaviour {
 
 	private int lastScreenWidth, lastScreenHeight;
 	private string lastLevelName;
+	private Camera lastLevelCamera;	// each level brings its own Main Camera, also when the same level is loaded again
 
 	// user config options, kept in the cache folder
 	public string additionalAlgorithmsSelection = "0000000";
@@ -50,8 +51,9 @@ public class FrameManagerScript : MonoBehaviour {
 
 	void Update () {
 		// a level's objects get the layout on its first frame, as everyone does when the screen size changes
-		if (Application.loadedLevelName != lastLevelName) {
+		if (Application.loadedLevelName != lastLevelName || Camera.main != lastLevelCamera) {
 			lastLevelName = Application.loadedLevelName;
+			lastLevelCamera = Camera.main;
 			ApplyEffects();
 			BroadcastUpdateResolution();
 		}

@@ -102,6 +102,9 @@ public class HelpTests
 	[Fact]
 	public void LanguageChosenInSettingsReloadsMainSceneAndSurvivesRestart()
 	{
+		// The user has a session on record (the menu is built again, not through a new sign-in).
+		string record = Directory.CreateDirectory(Path.Combine(Try.Web.DataDir, "help-record")).FullName;
+		File.WriteAllText(Path.Combine(record, "fields.txt"), "user_id=2\n");
 		try {
 			SignInTests.ToLogin();
 			SignIn("premium", "premium1234", "Select MindMedia");
@@ -120,6 +123,7 @@ public class HelpTests
 			Assert.Equal("EN_UK", Translation.getCurrentLanguage());
 		} finally {
 			Translation.loadLanguage("EN_US", out int font);
+			Directory.Delete(record, true);
 		}
 	}
 
