@@ -107,6 +107,8 @@ public class SignInTests
 	public void ForgotPasswordAndNewAccountLinksOpenTheWebsite()
 	{
 		ToLogin();
+		// the website's address is read from the clone file
+		Assert.True(Try.Until(() => GameObject.Find("MainObject").GetComponent<CollectAndSendData>().GetRegisterAccountURL() != ""));
 		string printed = Printed(() => { Try.Click("Forgot your password?"); Try.Click("Create a new account"); });
 		Assert.Contains("OpenURL: https://127.0.0.1:" + Try.Web.Port + "/forgot-password.php", printed);
 		Assert.Contains("OpenURL: https://127.0.0.1:" + Try.Web.Port + "/register.php", printed);
