@@ -111,6 +111,7 @@ public static class Scenes
 		yield return "*.GUIBuoyCamera = CameraGUIBuoy";
 		yield return "SelectCameraMode.gameCamera = Main Camera";
 		yield return "BoxCollider.isTrigger = true";
+		yield return "SphereCollider.radius = 1";	// a dolphin that stops at the buoy it swims to (its head within the buoy's half size + 1) touches it
 		yield return "moveSkybox.skyboxCube = skybox";
 		yield return "PRMessageHC.japaneeseAsset = 0;";
 		yield return "MainD.thisAppMode = " + mode;
@@ -120,15 +121,13 @@ public static class Scenes
 	// scripts (those destroy a buoy the dolphin meets; MainD gives each targetscript3O1, which pushes it), and the meshes of
 	// BuoyModel1..5 differ in vertex count, which the game tells the buoys apart by. ManageDolphins3O1 moves the ocean centre
 	// 40 back: the pool lies before the camera. The GUI buoys, which BuoyScript3O1 moves to the screen's edge and lays the
-	// timer and the scores beside, far before their camera, low on the screen. The dolphin's body and the buoys are spheres
-	// of radius 1: a dolphin that stops at the buoy it swims to (its head within the buoy's half size + 1) touches it.
+	// timer and the scores beside, far before their camera, low on the screen.
 	static IEnumerable<string> Game3Objects1(IEnumerable<string> ocean)
 	{
 		foreach (string l in ocean)
 			yield return l.StartsWith("Buoys/") ? Regex.Replace(Regex.Replace(l, @" targetscript\d?\b", ""), @"^(Buoys/BuoyModel(\d).*: MeshFilter)", "$1*$2") : l;
 		yield return "OceanCenter @0,0,50 :";
 		for (int i = 1; i <= 5; i++) yield return "GUIBuoys/GUIBuoy" + i + " @-40,-130,70 :";
-		yield return "SphereCollider.radius = 1";
 	}
 
 	// Where the other modes MainD offers (Single, Game, Game2, Game3) want the ocean's buoys: the GUI buoys, which the
