@@ -177,6 +177,8 @@ public class HelpTests
 			Assert.True(File.Exists(home + "/Library/Caches/ObleroTech/ObleroBrainWave/cache/wbw_installer_v129_mac.dmg"));
 			Try.Restart();   // downloaded already: straight to Install
 			Assert.True(Try.Until(() => Try.Shows("Install")), GUIScreen.Render());
+			ClickExact("Install");   // LaunchDMG.sh opens the installer (macOS's open), then the program quits
+			Assert.True(Try.Until(() => Engine.HasQuit), GUIScreen.Render());
 
 			Try.Web.MinVersion = 129;   // too old: download the new version
 			Try.Restart();
