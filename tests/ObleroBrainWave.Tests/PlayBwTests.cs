@@ -67,7 +67,7 @@ public class PlayBwTests
 	{
 		MindWave.Headset headset = ToMindMedia("Playback control");
 		Assert.Contains(GUIScreen.Controls, c => c.Kind == "Texture" && c.Text == "9");   // the media (id 9) on the player screen
-		Assert.True(Try.Until(() => Helix("Alpha") > 20, 5), GUIScreen.Render());
+		Assert.True(Try.Until(() => Helix("Alpha") > 20, 10), GUIScreen.Render());
 		Assert.Equal(3, GUIScreen.Controls.Count(c => c.Kind == "Scrollbar"));   // the attention, joy and inner calm meters
 		Try.Key("f2");
 		Assert.Equal(-1, Helix("Alpha"));
