@@ -8,7 +8,8 @@ using System.Threading.Tasks;
 
 namespace UnityEngine {
 
-// Loads on a background task; isDone flips when it has finished (coroutines wait on it).
+// Downloads on a background task; isDone flips when it has finished (coroutines wait on it). A local file (file://)
+// is read at once, as Unity has it within the frame: a pool thread kept busy elsewhere does not hold it back.
 // Only loopback hosts are reached: this machine has no other network, so other hosts fail as offline.
 public sealed class WWW {
 	static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false });
@@ -23,22 +24,25 @@ public sealed class WWW {
 	public WWW(string url, WWWForm form) {
 		this.url = url;
 		HttpContent content = form == null ? null : form.Content();
-		Task.Run(async () => {
-			try {
-				if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) await ReadFile();
-				else await Fetch(content);
-			} catch (Exception e) {
-				err = e.Message;
-			}
-			up = down = 1f;
-			done = true;
-		});
+		if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) Load(ReadFile).Wait();
+		else Task.Run(() => Load(() => Fetch(content)));
 	}
 
-	async Task ReadFile() {
+	async Task Load(Func<Task> load) {
+		try {
+			await load();
+		} catch (Exception e) {
+			err = e.Message;
+		}
+		up = down = 1f;
+		done = true;
+	}
+
+	Task ReadFile() {
 		string path = new Uri(url).LocalPath;
 		if (!File.Exists(path)) throw new IOException("Couldn't open file " + path);
-		data = await File.ReadAllBytesAsync(path);
+		data = File.ReadAllBytes(path);
+		return Task.CompletedTask;
 	}
 
 	async Task Fetch(HttpContent content) {
