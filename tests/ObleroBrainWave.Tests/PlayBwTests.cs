@@ -19,7 +19,6 @@ public class PlayBwTests
 		Try.Click("I have a headset");
 		Try.Click("Skip");
 		Assert.True(Try.Until(() => Try.Shows("Sign in") && GUIScreen.Controls.Any(c => c.Kind == "PasswordField")));
-		Engine.Run(0.5f);   // the recent user names are read
 		SignInTests.SignIn("premium", "premium1234");
 		Assert.True(Try.Until(() => Try.Shows("Select MindMedia")), GUIScreen.Render());
 		if (settings.Length > 0) {

@@ -24,7 +24,6 @@ public class SignInTests
 	internal static void SignIn(string user, string password)
 	{
 		Assert.True(Try.Until(() => Field("TextField") >= 0 && Field("PasswordField") >= 0), GUIScreen.Render());
-		Engine.Run(0.5f);	// the recent names' file is read first, as a user's first click would find it
 		GUIScreen.Click(Field("TextField"));
 		Try.Type(user);
 		GUIScreen.Click(Field("PasswordField"));
@@ -93,7 +92,6 @@ public class SignInTests
 	public void RecentNamesAreOfferedAndANewOneIsKeptInOrder()
 	{
 		ToLogin("alice;zed");
-		Engine.Run(0.5f);	// the names' file is read first
 		GUIScreen.Click(Field("TextField"));
 		Assert.True(Try.Shows("alice") && Try.Shows("zed"), GUIScreen.Render());
 		Try.Click("alice");
