@@ -63,7 +63,7 @@ static class Program
 		case "key":
 		case "hold": {
 			string[] a = arg.Split(' ');
-			KeyCode k = Input.KeyFromName(a[0]);
+			KeyCode k = Key(a[0]);
 			if (k == KeyCode.None) return false;
 			Input.PressKey(k);
 			if (cmd == "hold" && a.Length > 1) Engine.Run(Seconds(a[1]));
@@ -74,7 +74,8 @@ static class Program
 		}
 		case "press":    // held down over the lines that follow, until release (Q while typing "settings")
 		case "release": {
-			KeyCode k = Input.KeyFromName(arg);
+			KeyCode k = Key(arg);
+			if (k == KeyCode.None) return false;
 			if (cmd == "press") Input.PressKey(k); else Input.ReleaseKey(k);
 			Frames(1);
 			return true;
@@ -103,6 +104,12 @@ static class Program
 		Func<string, bool> part = s => s != null && s.IndexOf(arg, StringComparison.OrdinalIgnoreCase) >= 0;
 		n = cs.FindIndex(c => exact(c.Text) || exact(c.Tooltip) || exact(c.Kind));
 		return n >= 0 ? n : cs.FindIndex(c => part(c.Text) || part(c.Tooltip));
+	}
+
+	// The key by its Unity name; None for a name Unity does not know (Input.KeyFromName throws, as Unity does).
+	static KeyCode Key(string name)
+	{
+		try { return Input.KeyFromName(name); } catch (ArgumentException) { return KeyCode.None; }
 	}
 
 	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
