@@ -133,31 +133,31 @@ public static class Translation
 	{
 		
 
-			currentLanguageID = languageID;
-
 			string _language = languageCodes[languageID];
-			currentLanguage = _language;
 
 			//loads the texts from file
-			tr.Clear();
 			string filename = translation_resources_folder+"/" + _language + fileExtension;
 			if(UsefulFunctions.FileExist(filename))
 			{
-				string line; 
-				StreamReader file =  new StreamReader(filename);
-				while((line = file.ReadLine()) != null)
-				{
-					//checks that the line is not a comment and has at least one separator: *=#
-					if (line.StartsWith(comment) == false && line.IndexOf(separator) > 0)
-					{
+				currentLanguageID = languageID;
+				currentLanguage = _language;
+				tr.Clear();
 
-						string[] variables = line.Split( new string[]{separator}, StringSplitOptions.None );
+				string line; 
+				using(StreamReader file =  new StreamReader(filename))
+				{
+					while((line = file.ReadLine()) != null)
+					{
+						//checks that the line is not a comment and has at least one separator: *=#
+						if (line.StartsWith(comment) == false && line.IndexOf(separator) > 0)
+						{
+
+							string[] variables = line.Split( new string[]{separator}, StringSplitOptions.None );
 						
-						tr.Add(variables[0].ToString().Trim(), variables[1].ToString().Trim());
+							tr[variables[0].ToString().Trim()] = variables[1].ToString().Trim();
+						}
 					}
 				}
-
-				file.Close();
 
 				fontCode = -1;
 				if(currentLanguageID == (int)language.EN_US || currentLanguageID == (int)language.EN_UK)
