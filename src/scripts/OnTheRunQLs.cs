@@ -41,7 +41,7 @@ public class OnTheRunQLs : MonoBehaviour {
 	// Variables: Anti Aliasing
 	private string antiAliasing = string.Empty;
 
-	// Variables: Soft Particles
+	// Variables: Soft Vegetation
 	private string softParticles = string.Empty;
 	
 	// Variables: VSync Count
@@ -145,8 +145,8 @@ public class OnTheRunQLs : MonoBehaviour {
 			GUI.Label(new Rect(0f, 160f, windowRect.width, 20f), "Anti Aliasing [0,2,4,8]: ");
 			antiAliasing = GUI.TextField(new Rect(windowRect.width / 2f, 160f, windowRect.width / 2f, 20f), antiAliasing);
 			
-			// Soft Particles
-			GUI.Label(new Rect(0f, 180f, windowRect.width, 20f), "Soft Particles [0,1/bool]: ");
+			// Soft Vegetation
+			GUI.Label(new Rect(0f, 180f, windowRect.width, 20f), "Soft Vegetation [0,1/bool]: ");
 			softParticles = GUI.TextField(new Rect(windowRect.width / 2f, 180f, windowRect.width / 2f, 20f), softParticles);
 
 			// VSync Count
@@ -219,6 +219,8 @@ public class OnTheRunQLs : MonoBehaviour {
 	}
 	
 	void SetQualitySettings(int settingIndex = 0) {
+		int n, h;
+		float f;
 		if ((settingIndex == 1) || (settingIndex == 0)) {
 			if (currentLevel.ToLower() == "fastest") QualitySettings.SetQualityLevel(QUALITY_LEVEL_FASTEST, false); 
 			if (currentLevel.ToLower() == "fast") QualitySettings.SetQualityLevel(QUALITY_LEVEL_FAST, false);
@@ -228,20 +230,20 @@ public class OnTheRunQLs : MonoBehaviour {
 			if (currentLevel.ToLower() == "fantastic") QualitySettings.SetQualityLevel(QUALITY_LEVEL_FANTASTIC, false);
 		}
 		if ((settingIndex == 2) || (settingIndex == 0)) {
-			QualitySettings.pixelLightCount = int.Parse(pixelLightCount);
+			if (int.TryParse(pixelLightCount, out n)) QualitySettings.pixelLightCount = n;
 		}
 		if ((settingIndex == 5) || (settingIndex == 0)) {
 			if ((shadowProjection.ToLower() == "close fit")||(shadowProjection.ToLower() == "1")) QualitySettings.shadowProjection = ShadowProjection.CloseFit;
 			if ((shadowProjection.ToLower() == "stable fit")||(shadowProjection.ToLower() == "2")) QualitySettings.shadowProjection = ShadowProjection.StableFit;
 		}
 		if ((settingIndex == 6) || (settingIndex == 0)) {
-			QualitySettings.shadowCascades = int.Parse(shadowCascades);
+			if (int.TryParse(shadowCascades, out n)) QualitySettings.shadowCascades = n;
 		}
 		if ((settingIndex == 7) || (settingIndex == 0)) {
-			QualitySettings.shadowDistance = float.Parse(shadowDistance);
+			if (float.TryParse(shadowDistance, out f)) QualitySettings.shadowDistance = f;
 		}
 		if ((settingIndex == 9) || (settingIndex == 0)) {
-			QualitySettings.masterTextureLimit = int.Parse(textureQuality);
+			if (int.TryParse(textureQuality, out n)) QualitySettings.masterTextureLimit = n;
 		}
 		if ((settingIndex == 10) || (settingIndex == 0)) {
 			if ((anisotropicTextures.ToLower() == "disable")||(anisotropicTextures.ToLower() == "1")) QualitySettings.anisotropicFiltering = AnisotropicFiltering.Disable;
@@ -249,20 +251,22 @@ public class OnTheRunQLs : MonoBehaviour {
 			if ((anisotropicTextures.ToLower() == "force enable")||(anisotropicTextures.ToLower() == "3")||(anisotropicTextures.ToLower() == "forced on")) QualitySettings.anisotropicFiltering = AnisotropicFiltering.ForceEnable;
 		}
 		if ((settingIndex == 11) || (settingIndex == 0)) {			
-			QualitySettings.antiAliasing = int.Parse(antiAliasing);
+			if (int.TryParse(antiAliasing, out n)) QualitySettings.antiAliasing = n;
 		}
 		if ((settingIndex == 12) || (settingIndex == 0)) {
 			if ((softParticles.ToLower() == "true")||(softParticles.ToLower() == "1")) QualitySettings.softVegetation = true;
 			if ((softParticles.ToLower() == "false")||(softParticles.ToLower() == "0")) QualitySettings.softVegetation = false;
 		}
 		if ((settingIndex == 13) || (settingIndex == 0)) {
-			QualitySettings.vSyncCount = int.Parse(vSyncCount);
+			if (int.TryParse(vSyncCount, out n)) QualitySettings.vSyncCount = n;
 		}
 		if ((settingIndex == 14) || (settingIndex == 0)) {
-			Application.targetFrameRate = int.Parse(appTargetFramerate);
+			if (int.TryParse(appTargetFramerate, out n)) Application.targetFrameRate = n;
 		}
 		if ((settingIndex == 15) || (settingIndex == 0)) {
-			if ((resolutionFS.ToLower() == "true")||(resolutionFS.ToLower() == "1")) Screen.SetResolution(int.Parse(resolutionW), int.Parse(resolutionH), true); else Screen.SetResolution(int.Parse(resolutionW), int.Parse(resolutionH), false);
+			if (int.TryParse(resolutionW, out n) && int.TryParse(resolutionH, out h)) {
+				if ((resolutionFS.ToLower() == "true")||(resolutionFS.ToLower() == "1")) Screen.SetResolution(n, h, true); else Screen.SetResolution(n, h, false);
+			}
 		}
 	}
 	
