@@ -743,7 +743,7 @@ public class GUIDisplay : MonoBehaviour {
 			{
 				tempTextFieldSize = LabelPercentageStyle.CalcSize(new GUIContent("100%" + "\n" + Translation.getTr("algorithm_name.alpha")));
 			}
-			if(Translation.getCurrentLanguageID() == 2)
+			else
 			{
 				tempTextFieldSize = LabelPercentageStyle.CalcSize(new GUIContent("100%" + "\n" + Translation.getTr("algorithm_name.gamma")));
 			}
@@ -1768,7 +1768,7 @@ public class GUIDisplay : MonoBehaviour {
 		float frameRate = 1/gifFrameRate;		
 	    while(gifPlaying && gifThread == Thread.CurrentThread) {
 	        for(i = 0; i < j; i++) {
-				if (gifPlaying){
+				if (gifPlaying && gifThread == Thread.CurrentThread){
 			        gifGUIStyle.normal.background = gifFrames[i];
 					gifGUIStyle.hover.background = gifFrames[i];
 					gifGUIStyle.active.background = gifFrames[i];
@@ -1984,6 +1984,10 @@ public class GUIDisplay : MonoBehaviour {
 	}
 	
 	void OnApplicationQuit() {
+		gifPlaying = false;
+	}
+
+	void OnDestroy() {
 		gifPlaying = false;
 	}
 	

@@ -1296,7 +1296,7 @@ public class GUIDisplayD : MonoBehaviour {
 		{
 			for(i=0; i<length; i++)
 			{
-				if(gifPlaying)
+				if(gifPlaying && gifThread == Thread.CurrentThread)
 				{
 					gifGUIStyle.normal.background = gifFrames[i];
 					gifGUIStyle.hover.background = gifFrames[i];
@@ -1458,6 +1458,10 @@ public class GUIDisplayD : MonoBehaviour {
 	}
 
 	private void OnApplicationQuit() {
+		gifPlaying = false;
+	}
+
+	private void OnDestroy() {
 		gifPlaying = false;
 	}
 }
