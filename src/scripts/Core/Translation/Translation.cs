@@ -144,20 +144,20 @@ public static class Translation
 				tr.Clear();
 
 				string line; 
-				using(StreamReader file =  new StreamReader(filename))
+				using StreamReader file =  new StreamReader(filename);
+				while((line = file.ReadLine()) != null)
 				{
-					while((line = file.ReadLine()) != null)
+					//checks that the line is not a comment and has at least one separator: *=#
+					if (line.StartsWith(comment) == false && line.IndexOf(separator) > 0)
 					{
-						//checks that the line is not a comment and has at least one separator: *=#
-						if (line.StartsWith(comment) == false && line.IndexOf(separator) > 0)
-						{
 
-							string[] variables = line.Split( new string[]{separator}, StringSplitOptions.None );
+						string[] variables = line.Split( new string[]{separator}, StringSplitOptions.None );
 						
-							tr[variables[0].ToString().Trim()] = variables[1].ToString().Trim();
-						}
+						tr[variables[0].ToString().Trim()] = variables[1].ToString().Trim();
 					}
 				}
+
+				file.Close();
 
 				fontCode = -1;
 				if(currentLanguageID == (int)language.EN_US || currentLanguageID == (int)language.EN_UK)
