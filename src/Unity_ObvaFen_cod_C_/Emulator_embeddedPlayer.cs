@@ -564,10 +564,7 @@ public class Emulator_embeddedPlayer : MonoBehaviour
                 selectAudioButtonRect = new Rect(helpRec.x - helpRec.width- 10, helpRec.y , helpRec.width, helpRec.height );
                 selectAudioButtonRectAdapted = new Rect(selectAudioButtonRect.x, Screen.height - selectAudioButtonRect.y - selectAudioButtonRect.height, selectAudioButtonRect.width, selectAudioButtonRect.height);
 
-                if (Camera.main.pixelWidth < 3000)
-                {
-                    audioButtonWidth = 0.15f * Camera.main.pixelWidth;
-                }
+                audioButtonWidth = 0.15f * Camera.main.pixelWidth;
                 if (Camera.main.pixelWidth < 1610)
                 {
                     audioButtonWidth = 0.2f * Camera.main.pixelWidth;

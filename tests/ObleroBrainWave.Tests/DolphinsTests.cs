@@ -45,8 +45,15 @@ public class DolphinsTests
 	[Fact]
 	public void HighAlphaBringsItsDolphinToPlayAndARecordedSessionUploads()
 	{
-		ToDolphins(new Headset { Amplitudes = new double[] { 10, 10, 60, 10, 5 } });
+		SignIn("premium", "premium1234", new Headset { Amplitudes = new double[] { 10, 10, 60, 10, 5 } });
+		Screen.SetResolution(3840, 2160, true);   // on a 4K display
+		Engine.Frame();
+		Try.Click("Dolphin MindMeld", 15);
+		Assert.True(Try.Until(() => Application.loadedLevelName == "DolphinsApp"));
 		Try.Click("Start recording");
+		Try.Click("Select a tone");
+		Assert.True(Try.Shows("Joy tone"), GUIScreen.Render());   // a button of no width is not drawn
+		Try.Click("Select a tone");
 		Assert.True(Try.Until(() => Plays(3), 15), GUIScreen.Render());
 		Assert.True(Vector3.Distance(Dolphin(3).position, GameObject.Find("PlayZone3").transform.position) < 8);
 		Assert.DoesNotContain(new[] { 1, 2, 4, 5 }, Plays);

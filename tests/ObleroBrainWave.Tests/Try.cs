@@ -44,6 +44,7 @@ static class Try
 		string home = Path.Combine(Path.GetTempPath(), "oblero-try-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(home);
 		Environment.SetEnvironmentVariable("HOME", home);
+		Screen.SetResolution(1280, 800, false);   // the default screen, whatever an earlier try set
 		if (headset != null) WearHeadset(headset);
 		Scenes.Mode = mode;
 		Scenes.Install();

@@ -142,6 +142,7 @@ public class GUIDisplay : MonoBehaviour {
 	public Texture2D[] gifFrames; // Frames array
 	private float gifFrameRate = 3f; // as seconds
 	private bool gifPlaying;
+	private volatile int gifFrame; // frame to show, picked by the thread
 	private Thread gifThread;
 	//more algorithms
 	private Texture2D triangleTexture;
@@ -1384,6 +1385,12 @@ public class GUIDisplay : MonoBehaviour {
 			GUI.Label(helpLabelRect, helpLabelContent, HelpLabelStyle);
 			
 			if (approveConnection){
+				if (gifPlaying){
+					// the style is set here, where it is drawn: the thread only picks the frame
+					gifGUIStyle.normal.background = gifFrames[gifFrame];
+					gifGUIStyle.hover.background = gifFrames[gifFrame];
+					gifGUIStyle.active.background = gifFrames[gifFrame];
+				}
 				if (GUI.Button(NeuroSkyHeadsetRect, NeuroSkyHeadsetContent, NeuroSkyHeadsetStyle)) {
                 	if (connectionStatus != connecting && (NeuroSkyHeadsetContent.tooltip == Translation.getTr("gui.disconnected") || NeuroSkyHeadsetContent.tooltip == Translation.getTr("gui.unable_to_connect")) ) {    
 						mainScript.CreateMindsetThread();
@@ -1769,9 +1776,7 @@ public class GUIDisplay : MonoBehaviour {
 	    while(gifPlaying && gifThread == Thread.CurrentThread) {
 	        for(i = 0; i < j; i++) {
 				if (gifPlaying && gifThread == Thread.CurrentThread){
-			        gifGUIStyle.normal.background = gifFrames[i];
-					gifGUIStyle.hover.background = gifFrames[i];
-					gifGUIStyle.active.background = gifFrames[i];
+			        gifFrame = i;
 				}
 				Thread.Sleep((int)(frameRate * 1000));
 	      	} 

@@ -853,7 +853,7 @@ public class Emulator_embeddedPlayerD : MonoBehaviour
 												  selectAudioButtonRect.height);
 
 		//AudioSelect rects
-		if (Camera.main.pixelWidth < 3000.0f) audioButtonWidth = 0.15f * Camera.main.pixelWidth;
+		audioButtonWidth = 0.15f * Camera.main.pixelWidth;
 		if (Camera.main.pixelWidth < 1610.0f) audioButtonWidth = 0.20f * Camera.main.pixelWidth;
 		if (Camera.main.pixelWidth < 1030.0f) audioButtonWidth = 0.25f * Camera.main.pixelWidth;
 		if (Camera.main.pixelWidth < 810.0f) audioButtonWidth = 0.25f * Camera.main.pixelWidth;

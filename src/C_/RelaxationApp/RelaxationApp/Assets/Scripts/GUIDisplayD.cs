@@ -90,6 +90,7 @@ public class GUIDisplayD : MonoBehaviour {
 	public Texture2D[] gifFrames;
 	private float gifFrameRate = 3f;
 	private bool gifPlaying;
+	private volatile int gifFrame; // frame to show, picked by the thread
 	private Thread gifThread;
 	private bool updateNeuroSkyHeadset = false;
 	private Color tempColor;
@@ -993,6 +994,13 @@ public class GUIDisplayD : MonoBehaviour {
 			GUI.Label(ObleroTechCopyrightRect, Translation.getTr("gui.copyright"), ObleroTechCopyrightStyle);
 			
 			if (approveConnection) {
+				if(gifPlaying)
+				{
+					// the style is set here, where it is drawn: the thread only picks the frame
+					gifGUIStyle.normal.background = gifFrames[gifFrame];
+					gifGUIStyle.hover.background = gifFrames[gifFrame];
+					gifGUIStyle.active.background = gifFrames[gifFrame];
+				}
 				if (GUI.Button (NeuroSkyHeadsetRect, NeuroSkyHeadsetContent, NeuroSkyHeadsetStyle)) {
 					if(connectionStatus != connecting) {
 						if(NeuroSkyHeadsetContent.tooltip == Translation.getTr("gui.disconnected") || NeuroSkyHeadsetContent.tooltip == Translation.getTr("gui.unable_to_connect")) {
@@ -1298,9 +1306,7 @@ public class GUIDisplayD : MonoBehaviour {
 			{
 				if(gifPlaying && gifThread == Thread.CurrentThread)
 				{
-					gifGUIStyle.normal.background = gifFrames[i];
-					gifGUIStyle.hover.background = gifFrames[i];
-					gifGUIStyle.active.background = gifFrames[i];
+					gifFrame = i;
 				}
 				
 				Thread.Sleep((int)(rate * 1000f));
