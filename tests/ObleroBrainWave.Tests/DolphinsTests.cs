@@ -64,7 +64,8 @@ public class DolphinsTests
 	}
 
 	// Started at the scene with nobody signed in: the headset button connects, the save asks for the account
-	// (this client's own login), and the table counts each logged second in the range of its joy, inner calm and attention.
+	// (this client's own login; with the website down it says so and takes the next try), and the table counts
+	// each logged second in the range of its joy, inner calm and attention.
 	[Fact]
 	public void ResultsTableCountsEachSecondInItsRangeAfterTheScenesOwnSignIn()
 	{
@@ -85,6 +86,13 @@ public class DolphinsTests
 		Try.Type("premium");
 		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "PasswordField"));
 		Try.Type("premium123");
+		Try.Web.Stop();
+		try {
+			Try.Click("OK");
+			Assert.True(Try.Until(() => Try.Shows("Could not reach the server")), GUIScreen.Render());
+		} finally {
+			Try.Web.Start();
+		}
 		Try.Click("OK");
 		Assert.True(Try.Until(() => Try.Shows("Wrong password")), GUIScreen.Render());
 		GUIScreen.Click(GUIScreen.Controls.FindIndex(c => c.Kind == "PasswordField"));
@@ -102,6 +110,36 @@ public class DolphinsTests
 			Assert.True(Seconds(row, ranges[range]) >= total - 1, row + "\n" + GUIScreen.Render());
 			Assert.All(ranges.Skip(range + 1), r => Assert.Equal(0, Seconds(row, r)));
 		}
+	}
+
+	// A long session (eight minutes' samples more) and an upload with the website down: the retry, website back,
+	// uploads each logged second once, and the table counts each once.
+	[Fact]
+	public void LongSessionsFailedUploadIsRetriedWithEachSecondOnceInTheFileAndTheTable()
+	{
+		ToDolphins(new Headset { Amplitudes = new double[] { 70.7, 22.4, 45.8, 31.6, 37.4 } });
+		Try.Click("Start recording");
+		Engine.Run(2);
+		var data = GameObject.Find("MainObject").GetComponent<MainD>().mindsetConnection.Data;
+		var log = GameObject.Find("MainObject").GetComponent<CollectAndSendDataD>();
+		for (int i = 0; i < 4000; i++) log.UpdateLog(data.GetWeightedDataValues(), data.GetAdditionalLogData());   // as SelectDolphin passes each one
+		Engine.Run(3);
+		int before = Stored().Length;
+		Try.Web.Stop();
+		try {
+			Try.Click("Main menu");
+			Try.Click("Yes");
+			Assert.True(Try.Until(() => Try.Shows("Retry")), GUIScreen.Render());
+		} finally {
+			Try.Web.Start();
+		}
+		Try.Click("Retry");
+		Assert.True(Try.Until(() => Stored().Length == before + 1), GUIScreen.Render());
+		string dir = Directory.GetDirectories(Try.Web.DataDir).OrderBy(d => int.Parse(Path.GetFileName(d))).Last();
+		string[] times = File.ReadAllLines(dir + "/data.csv").Select(l => l.Split(';')[0]).ToArray();
+		Assert.True(times.Length >= 3, string.Join(",", times));
+		Assert.Equal(times.Length, times.Distinct().Count());
+		Assert.Equal(times.Length, new[] { "0-25%", "26-50%", "51-75%", "76-100%" }.Sum(r => Seconds("Joy", r)));
 	}
 
 	[Fact]

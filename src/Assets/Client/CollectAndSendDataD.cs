@@ -450,7 +450,7 @@ public class CollectAndSendDataD : MonoBehaviour
 			break;
 			case 3:
                 OKButtonRect = new Rect(0.0625f * windowRect.width, 0.75f * windowRect.height, 0.25f * windowRect.width, 50);
-				if((GUI.Button(OKButtonRect, Translation.getTr("general.yes"))) || (currentEvent.keyCode == KeyCode.Return)) {
+				if((GUI.Button(OKButtonRect, Translation.getTr("general.yes"))) || (currentEvent.type == EventType.keyDown && currentEvent.keyCode == KeyCode.Return)) {
 					partialPlaySave = false;
 					sendingReport = true;
 				}
@@ -500,7 +500,12 @@ public class CollectAndSendDataD : MonoBehaviour
 		yield return wLogin;
 		print ("loginStatus: " + wLogin.text);
 	
-		int loginStatus = Convert.ToInt32 (wLogin.text);
+		int loginStatus;
+		if (!int.TryParse (wLogin.text, out loginStatus)) {
+			loginResult = Translation.getTr("collect_and_send_data.try_again");
+			loginStarted = false;
+			yield break;
+		}
 		switch (loginStatus) {
 		case -2:
 				loginResult = Translation.getTr("collect_and_send_data.incorrect_username");
@@ -589,6 +594,7 @@ public class CollectAndSendDataD : MonoBehaviour
 		string newline = "\n";
 		
 		mediaIDSessionHeader = LogMediaID[1];
+		sBuilder.Length = 0; // a retry parses the log again: not twice into the upload
 
         for (int i = 0; i < topIndexLog; i++)
 		{
@@ -657,6 +663,9 @@ public class CollectAndSendDataD : MonoBehaviour
         var joySessionvalues = new float[topIndexLog];
         var attentionSessionvalues = new float[topIndexLog];
         var meditationSessionvalues = new float[topIndexLog];
+        joySubAmplitude1 = joySubAmplitude2 = joySubAmplitude3 = joySubAmplitude4 = 0;  // a retry counts the log again
+        attentionSubAmplitude1 = attentionSubAmplitude2 = attentionSubAmplitude3 = attentionSubAmplitude4 = 0;
+        meditationSubAmplitude1 = meditationSubAmplitude2 = meditationSubAmplitude3 = meditationSubAmplitude4 = 0;
 
         for (int i = 0; i < topIndexLog; i++)
         {
@@ -737,9 +746,11 @@ public class CollectAndSendDataD : MonoBehaviour
             bufferMediaIDs[topIndex] = currentMediaID;
             bufferMediaTime[topIndex] = currentMediaTime;
 
-            /* debug */
-            testTimeVector[testTimeIndex] = bufferMediaTime[topIndex];
-            testTimeIndex++;
+            /* debug: the first samples only */
+            if (testTimeIndex < testTimeVector.Length) {
+                testTimeVector[testTimeIndex] = bufferMediaTime[topIndex];
+                testTimeIndex++;
+            }
 
             topIndex = (topIndex + 1) % maxBufferLength;
         }
