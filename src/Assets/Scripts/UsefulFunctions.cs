@@ -25,13 +25,13 @@ public class UsefulFunctions
 	{
 		try
 		{
-			// Check if directory exist
-			if (!System.IO.Directory.Exists( System.IO.Path.GetDirectoryName(_FileName)))
+			// Check if directory exist (a bare file name has none to make)
+			if (System.IO.Path.GetDirectoryName(_FileName).Length > 0 && !System.IO.Directory.Exists( System.IO.Path.GetDirectoryName(_FileName)))
 			{
 				System.IO.Directory.CreateDirectory( System.IO.Path.GetDirectoryName(_FileName));
 			}
 		 
-			System.IO.FileStream _FileStream = new System.IO.FileStream(_FileName, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+			using System.IO.FileStream _FileStream = new System.IO.FileStream(_FileName, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 			
 			// Writes a block of bytes to this stream using data from a byte array.
 			_FileStream.Write(_ByteArray, 0, _ByteArray.Length);
@@ -72,7 +72,7 @@ public class UsefulFunctions
 		try
 		{
 			// Open file for reading
-			System.IO.FileStream _FileStream = new System.IO.FileStream(_FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+			using System.IO.FileStream _FileStream = new System.IO.FileStream(_FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 			 
 			byte[] _ByteArray = new byte[_FileStream.Length];
 			int i = (int) _FileStream.Length;
