@@ -113,6 +113,7 @@ public class AutoUpdater : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            yield break;
         }
 
         updateLink = new WWW(getVersionURL + "/app.php?action=version-check&os=" + OperatingSystemName
@@ -334,6 +335,8 @@ public class AutoUpdater : MonoBehaviour
         else
         {
             Debug.Log("Error downloading application update : " + updateData.error);
+            updateStep = 10;
+            UpdateResolution();
         }
     }
 
@@ -416,14 +419,14 @@ public class AutoUpdater : MonoBehaviour
     {
         if (collectAndSendDataScript != null && collectAndSendDataScript.getUsername)
         {
-            windowFlag = 1;
+            windowFlag |= 1;
             enableGUI = true;
             collectAndSendDataScript.getUsername = false;
         }
         applicationMenuScript = GameObject.Find("ApplicationManager").GetComponent<ApplicationMenu>();
         if (applicationMenuScript != null)
         {
-            windowFlag = 2;
+            windowFlag |= 2;
             enableGUI = true;
             applicationMenuScript._initDone = false;
         }
@@ -438,11 +441,11 @@ public class AutoUpdater : MonoBehaviour
     /// </summary>
     private void ShowTheOtherWindows()
     {
-        if (windowFlag == 1)
+        if ((windowFlag & 1) != 0)
         {
             collectAndSendDataScript.getUsername = true;
         }
-        if (windowFlag == 2)
+        if ((windowFlag & 2) != 0)
         {
             applicationMenuScript._initDone = true;
         }
