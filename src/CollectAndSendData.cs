@@ -851,7 +851,7 @@ public class CollectAndSendData : MonoBehaviour {
 			case 3:
 			
 				OKButtonRect = new Rect(windowRect.width/16, 0.75f*windowRect.height, 0.25f*windowRect.width, 50);			
-				if(GUI.Button(OKButtonRect, Translation.getTr("general.yes")) || currentEvent.keyCode == KeyCode.Return)
+				if(GUI.Button(OKButtonRect, Translation.getTr("general.yes")) || (currentEvent.type == EventType.keyDown && currentEvent.keyCode == KeyCode.Return))
 				{
 					partialPlaySave = false;
 					sendingReport = true;
@@ -897,7 +897,7 @@ public class CollectAndSendData : MonoBehaviour {
 			case 4:
 			
 				OKButtonRect = new Rect(0.15f*windowRect.width, 0.75f*windowRect.height, 0.2f*windowRect.width, 50);			
-				if(GUI.Button(OKButtonRect, Translation.getTr("general.yes")) || currentEvent.keyCode == KeyCode.Return)
+				if(GUI.Button(OKButtonRect, Translation.getTr("general.yes")) || (currentEvent.type == EventType.keyDown && currentEvent.keyCode == KeyCode.Return))
 				{
 					askBeforeSending = false;
 					sendingReport = true;
@@ -978,7 +978,7 @@ public class CollectAndSendData : MonoBehaviour {
 
 			case 7:
 				OKButtonRect = new Rect(0.15f*windowRect.width, 0.75f*windowRect.height, 0.2f*windowRect.width, 50);			
-				if(GUI.Button(OKButtonRect, Translation.getTr("general.yes")) || currentEvent.keyCode == KeyCode.Return)
+				if(GUI.Button(OKButtonRect, Translation.getTr("general.yes")) || (currentEvent.type == EventType.keyDown && currentEvent.keyCode == KeyCode.Return))
 				{
 					mindMediaFirstTime = false;
 					applicationManagerScript.viewDemo = 1;
