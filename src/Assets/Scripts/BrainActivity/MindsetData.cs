@@ -211,6 +211,8 @@ namespace Mindset{
 					localSum += fftOutputMagnitude [i] * fftOutputMagnitude [i];
 				
 				signalEnergy = (float) localSum;
+				if (signalEnergy == 0)
+					signalEnergy = 1;	// a flat signal: every band below is 0 too, so each reads 0, not 0/0
 			
 				localSum = 0;
 				for (i = INDEX_DELTA_BEGIN; i <= INDEX_DELTA_END; i++)
@@ -357,6 +359,7 @@ namespace Mindset{
 			
 			for (int i = 0; i < NR_DATA_VALUES; i++) {
 				dataValues[i] = 0;
+				filteredDataValues[i] = 0;
 								
 				for(int j=0; j < filterBufferLength; j++)
 					filterBuffer[j,i] = 0;
@@ -369,6 +372,7 @@ namespace Mindset{
 			
 			for (int i = 0; i < 5; i++) {
 				dataValuesAdditional[i] = 0;
+				filteredDataValuesAdditional[i] = 0;
 								
 				for(int j=0; j < filterBufferLength; j++)
 					filterBufferAdditional[j,i] = 0;
