@@ -157,6 +157,7 @@ public class ManageDolphins3 : MonoBehaviour {
 				}
 			}
 			else{
+				lastTimeStamp = Time.realtimeSinceStartup;	// no data: the time without it sustains nothing
 				if(lastConnectStatus != currentConnectStatus){
 					buoyModel.transform.parent.BroadcastMessage("UpdateGameMode", 1);
 	        		lastConnectStatus = currentConnectStatus;

@@ -198,12 +198,17 @@ public class ManageDolphins3O1 : MonoBehaviour {
             }
             else
             {
+                lastTimeStamp = Time.realtimeSinceStartup; // no data: the time without it sustains nothing
                 if (lastConnectStatus != currentConnectStatus)
                 {
                     buoyModel.transform.parent.BroadcastMessage("UpdateGameMode", 1);
                     lastConnectStatus = currentConnectStatus;
                 }
             }
+        }
+        else
+        {
+            lastTimeStamp = Time.realtimeSinceStartup; // nor does the time in the difficulty menu
         }
     }
 	

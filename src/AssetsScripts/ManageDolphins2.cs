@@ -121,6 +121,7 @@ public class ManageDolphins2 : MonoBehaviour {
 
 			}
 		} else {
+			lastTimeStamp = Time.realtimeSinceStartup;	// no data: the time without it sustains nothing
 			if(lastConnectStatus != currentConnectStatus) {
 				buoyModel.transform.parent.BroadcastMessage("UpdateGameMode", 1);
 				lastConnectStatus = currentConnectStatus;

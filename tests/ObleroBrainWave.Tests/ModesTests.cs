@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -105,6 +106,35 @@ public class ModesTests
 		Assert.Equal(0f, Field("Delta score"));
 		Assert.Equal(Field("Alpha score"), Field("Total score"));
 		DolphinPopsItsBuoy("BuoyModel3");
+	}
+
+	// The alpha score the mode's manager keeps (Game3 shows only the total, which buoy hits change too).
+	static float AlphaScore(string mode)
+	{
+		Component manager = GameObject.Find("Dolphins").GetComponent(mode == "Game2" ? typeof(ManageDolphins2) : typeof(ManageDolphins3));
+		return ((float[])manager.GetType().GetField("frequenciesScores", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager))[Alpha];
+	}
+
+	[Theory]
+	[InlineData("Game2")]
+	[InlineData("Game3")]
+	public void AfterTheHeadsetDropsABandScoresOnlyWhenHeldThreeSecondsAgain(string mode)
+	{
+		Play(mode, () => Alpha);
+		Assert.True(Try.Until(() => AlphaScore(mode) >= 1, 10), GUIScreen.Render());
+		float scored = AlphaScore(mode);
+		Assert.True(Try.Until(() => AlphaScore(mode) > scored, 5));
+		Try.StopHeadset();	// as a score starts the next three seconds
+		Assert.True(Try.Until(() => Try.Shows("Headset disconnected"), 6), GUIScreen.Render());
+		Engine.Run(2);
+		scored = AlphaScore(mode);
+		var again = new MindWave.Headset { Amplitudes = new double[5] };
+		again.Amplitudes[Alpha] = 60;
+		Try.WearHeadsetAgain(again);
+		Try.Click("Headset disconnected");
+		float back = Time.time;
+		Assert.True(Try.Until(() => AlphaScore(mode) > scored, 10), GUIScreen.Render());
+		Assert.True(Time.time - back > 2.5f, "scored " + (Time.time - back) + " s after the headset came back");
 	}
 
 	[Fact]
