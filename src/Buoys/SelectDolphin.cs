@@ -251,12 +251,12 @@ public class SelectDolphin : MonoBehaviour {
         {
             dolphinOld = dolphinNew;
 
-            if (Input.GetKey("]"))
+            if (Input.GetKeyDown("]"))
             {
                 keyFlag = 1;
             }
 
-            if (Input.GetKey("["))
+            if (Input.GetKeyDown("["))
             {
                 keyFlag = -1;
             }

@@ -114,6 +114,11 @@ public class DolphinsTests
 			Try.Key(key);
 			Assert.Equal(number, chosen.newDolphinNumber);
 		}
+		KeyCode next = Input.KeyFromName("]");   // held for a few frames: one dolphin on, not one a frame
+		Input.PressKey(next);
+		Engine.Frame(); Engine.Frame(); Engine.Frame();
+		Input.ReleaseKey(next); Engine.Frame();
+		Assert.Equal(0, chosen.newDolphinNumber);
 		Assert.True(Try.Until(() => Plays(3), 15), GUIScreen.Render());
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(Dolphin(3).position));
 		Input.SetMouseButton(0, true); Engine.Frame();
