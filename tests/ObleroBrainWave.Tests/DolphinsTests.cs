@@ -51,6 +51,9 @@ public class DolphinsTests
 		Assert.True(Vector3.Distance(Dolphin(3).position, GameObject.Find("PlayZone3").transform.position) < 8);
 		Assert.DoesNotContain(new[] { 1, 2, 4, 5 }, Plays);
 		Assert.True(Try.Until(() => GUIScreen.Controls.Any(c => c.Kind == "Label" && c.Text.Contains("Alpha") && c.Text != "Alpha")), GUIScreen.Render());
+		// The next message, the alpha dolphin's being used, tells of a low band.
+		string[] low = new[] { "delta", "theta", "alpha", "beta", "gamma" }.SelectMany(b => new[] { 0, 1 }.Select(i => Translation.getTr("pr_message." + b + "_negative_" + i))).ToArray();
+		Assert.True(Try.Until(() => GUIScreen.Controls.Any(c => c.Kind == "Label" && low.Contains(c.Text)), 30), GUIScreen.Render());
 
 		int before = Stored().Length;
 		Try.Click("Main menu");

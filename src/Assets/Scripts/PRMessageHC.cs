@@ -144,7 +144,7 @@ public class PRMessageHC : MonoBehaviour
                     if ((!conditionAccomplished) && (EvaluateBool(availableCondition, 0, 4) == false))
                     {
                         SetBool(0, 4, true);
-                        secondPartConditions = false;
+                        secondPartConditions = true;
                     }
                     if ((!conditionAccomplished) && (EvaluateBool(availableCondition, 0, 4) == false))
                     {
@@ -249,7 +249,7 @@ public class PRMessageHC : MonoBehaviour
                     if ((!conditionAccomplished) && (EvaluateBool(availableCondition, 100, 102) == false))
                     {
                         SetBool(100, 102, true);
-                        secondPartConditions = false;
+                        secondPartConditions = true;
                     }
                     if ((!conditionAccomplished) && (EvaluateBool(availableCondition, 100, 102) == false))
                     {
@@ -259,19 +259,20 @@ public class PRMessageHC : MonoBehaviour
 
                 if (secondPartConditions == true)
                 {
-                    if ((!conditionAccomplished) && (compareValues[DELTA_KEY] <= 0.1f) && (availableCondition[150]))
+                    // attention, inner calm and joy follow the five bands in compareValues (the game sends the bands as 0)
+                    if ((!conditionAccomplished) && (compareValues[5 + DELTA_KEY] <= 0.1f) && (availableCondition[150]))
                     {
                         availableCondition[150] = false;
                         conditionAccomplished = true;
                         conditionID = 150;
                     }
-                    if ((!conditionAccomplished) && (compareValues[THETA_KEY] <= 0.1f) && (availableCondition[151]))
+                    if ((!conditionAccomplished) && (compareValues[5 + THETA_KEY] <= 0.1f) && (availableCondition[151]))
                     {
                         availableCondition[151] = false;
                         conditionAccomplished = true;
                         conditionID = 151;
                     }
-                    if ((!conditionAccomplished) && (compareValues[ALPHA_KEY] <= 0.1f) && (availableCondition[152]))
+                    if ((!conditionAccomplished) && (compareValues[5 + ALPHA_KEY] <= 0.1f) && (availableCondition[152]))
                     {
                         availableCondition[152] = false;
                         conditionAccomplished = true;
