@@ -231,7 +231,7 @@ namespace Dolphins
 				AutoLevel (1,0.001f);
 			}
 		
-			dolphinCurrentForwardSpeed = Mathf.Clamp( (dolphinCurrentForwardSpeed + dolphinForwardAcceleration), -dolphinMaxForwardSpeed, dolphinMaxForwardSpeed );
+			dolphinCurrentForwardSpeed = Mathf.Clamp( (dolphinCurrentForwardSpeed + dolphinForwardAcceleration*Time.deltaTime), -dolphinMaxForwardSpeed, dolphinMaxForwardSpeed );
 	
 			eightsCenterVicinity = playZone.localScale.x * Mathf.Sign (eightsCenterVicinity);
 		
@@ -399,7 +399,7 @@ namespace Dolphins
 		}
 		}
 		
-		if (freeRideAction && !Input.GetKey (KeyCode.F1) && !Input.GetKey (KeyCode.F2) && !Input.GetKey (KeyCode.F8)) {
+		if (freeRideAction && !Input.GetKey (KeyCode.F1) && !Input.GetKey (KeyCode.F2) && !Input.GetKey (KeyCode.F8) && passedKey != KeyCode.F1 && passedKey != KeyCode.F2 && passedKey != KeyCode.F8) {
 		GoTarget (0);
 		GoBack (0);
 		ComePlay (0);
@@ -756,10 +756,10 @@ namespace Dolphins
 				}
 			}
 			
-			if (heading.y >= 0 && heading.x != 0 && heading.z != 0) {
+			if (heading.y >= 0 && (heading.x != 0 || heading.z != 0)) {
 				angle.x = -Mathf.Atan2 (heading.y, Mathf.Sqrt (heading.z * heading.z + heading.x * heading.x)) * Mathf.Rad2Deg; 
 				}
-			if (heading.y < 0 && heading.x != 0 && heading.z != 0) {
+			if (heading.y < 0 && (heading.x != 0 || heading.z != 0)) {
 				angle.x = Mathf.Atan2 (-heading.y, Mathf.Sqrt (heading.z * heading.z + heading.x * heading.x)) * Mathf.Rad2Deg; 
 			}
 			if (heading.y < 0 && heading.x == 0 && heading.z == 0) {
