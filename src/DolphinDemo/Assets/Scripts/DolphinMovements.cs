@@ -191,8 +191,6 @@ namespace Dolphins{
 				
 				shakeTailStateIndex=(shakeTailStateIndex+1)%shakeTailStatesNumber;
 				
-				firstTimeShakeTail=false;
-				
 				if(leanState==LEAN_FORWARD){
 				
 					if(shakeTailStateIndex==0){
@@ -264,6 +262,8 @@ namespace Dolphins{
 				for(int i=0;i<13;i++){
 					shakeTailRotationSpeeds[i]=ComputeSpeeds(shakeTailRotationStamp[i],shakeTailTargets[shakeTailStateIndex,i],timeForOneCicle*shakeTailStatesTime[shakeTailStateIndex]);
 				}
+				
+				firstTimeShakeTail=false;
 			}//SumBool
 		}//amplitude
 		lastLeanState=leanState;
