@@ -126,7 +126,7 @@ public class WaitingConnectingD : MonoBehaviour
             }
         }
         else if (mainDScript.mindsetConnection.Data.GetDataPoorSignal() < mainDScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD)
-            messageShowTime = Time.time; // we have good signal then the timer resets 
+            messageShowTime = Time.time + messageDelayTime; // we have good signal then the timer resets 
 
         if (showMinReqMess)
             GUI.Label(new Rect(0, 0, Screen.width, Screen.height), minimumReqMessage, builtinStyle);
