@@ -58,6 +58,9 @@ public class DolphinsTests
 		Assert.True(Vector3.Distance(Dolphin(3).position, GameObject.Find("PlayZone3").transform.position) < 8);
 		Assert.DoesNotContain(new[] { 1, 2, 4, 5 }, Plays);
 		Assert.True(Try.Until(() => GUIScreen.Controls.Any(c => c.Kind == "Label" && c.Text.Contains("Alpha") && c.Text != "Alpha")), GUIScreen.Render());
+		// The next message, the alpha dolphin's being used, tells of a low band.
+		string[] low = new[] { "delta", "theta", "alpha", "beta", "gamma" }.SelectMany(b => new[] { 0, 1 }.Select(i => Translation.getTr("pr_message." + b + "_negative_" + i))).ToArray();
+		Assert.True(Try.Until(() => GUIScreen.Controls.Any(c => c.Kind == "Label" && low.Contains(c.Text)), 30), GUIScreen.Render());
 
 		int before = Stored().Length;
 		Try.Click("Main menu");
@@ -159,6 +162,11 @@ public class DolphinsTests
 			Try.Key(key);
 			Assert.Equal(number, chosen.newDolphinNumber);
 		}
+		KeyCode next = Input.KeyFromName("]");   // held for a few frames: one dolphin on, not one a frame
+		Input.PressKey(next);
+		Engine.Frame(); Engine.Frame(); Engine.Frame();
+		Input.ReleaseKey(next); Engine.Frame();
+		Assert.Equal(0, chosen.newDolphinNumber);
 		Assert.True(Try.Until(() => Plays(3), 15), GUIScreen.Render());
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(Dolphin(3).position));
 		Input.SetMouseButton(0, true); Engine.Frame();
