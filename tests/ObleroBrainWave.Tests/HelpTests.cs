@@ -283,6 +283,34 @@ public class HelpTests
 		File.Delete(file);
 	}
 
+	// A script whose OnGUI draws what a test gives it, under a main camera: a help menu's part alone on the screen.
+	class Draws : MonoBehaviour { public Action gui; void OnGUI() { gui(); } }
+
+	static void Draw(Action gui)
+	{
+		Engine.Reset();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("host").AddComponent<Draws>().gui = gui;
+		Engine.Frame(); Engine.Frame();
+	}
+
+	// Text display: empty text, a bare & or <, an anchor without href (plain text), all shown.
+	[Fact]
+	public void TextDisplayShowsEmptyTextBareCharactersAndAnchorsWithoutHref()
+	{
+		var html = new HTMLText(new GUISkin(), null);
+		var rect = new Rect(0, 0, 400, 300);
+		Draw(html.Display);
+		Assert.True(html.LoadText(rect, ""));
+		Assert.True(html.LoadText(rect, "Q & A: 1 < 2"));
+		Engine.Frame();
+		Assert.True(Try.Shows("Q & A: 1 < 2"), GUIScreen.Render());
+		Assert.True(html.LoadText(rect, "<a name=\"top\">Top</a> and <a href=\"https://example.org\">a link</a>"));
+		Engine.Frame();
+		Assert.True(Try.Shows("Top and a link") && GUIScreen.Controls.Exists(c => c.Kind == "Button" && c.Text == "a link"), GUIScreen.Render());
+		Assert.False(GUIScreen.Controls.Exists(c => c.Kind == "Button" && c.Text == "Top"));
+	}
+
 	// The settings' language list comes from the files present; English US is the default entry; every text the
 	// English file has, the second language has too (a missing one would show its bare key).
 	[Fact]

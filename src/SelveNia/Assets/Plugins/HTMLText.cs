@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Xml;
+using System.Text.RegularExpressions;
 
 public class HTMLText
 {
@@ -179,7 +180,9 @@ public class HTMLText
         }
         else
         {
-            htmlText = "<html><body><p>" + htmlText + "</p></body></html>";
+            // A bare & or < (not an entity or a tag) is a character of the text
+            htmlText = Regex.Replace(htmlText, "&(?!(amp|lt|gt|quot|apos|#[0-9]+|#x[0-9a-fA-F]+);)", "&amp;");
+            htmlText = "<html><body><p>" + Regex.Replace(htmlText, "<(?![a-zA-Z/!?])", "&lt;") + "</p></body></html>";
         }
 
         if ((htmlText.StartsWith("<html>") || htmlText.StartsWith("<!DOCTYPE html>")) && htmlText.EndsWith("</html>"))
@@ -259,8 +262,13 @@ public class HTMLText
 
                                     if ((attributeText != null) && (attributeText.Length > 0))
                                     {
-                                        backgroundColor = attributeText.Substring(attributeText.IndexOf("background-color:") + "background-color:".Length, 9);
-                                        color = attributeText.Substring(attributeText.LastIndexOf("color:") + "color:".Length, 9);
+                                        if (attributeText.IndexOf("background-color:") >= 0)
+                                            backgroundColor = attributeText.Substring(attributeText.IndexOf("background-color:") + "background-color:".Length, 9);
+
+                                        // The text colour is a color: not part of background-color:
+                                        Match textColor = Regex.Match(attributeText, "(?<!-)color:");
+                                        if (textColor.Success)
+                                            color = attributeText.Substring(textColor.Index + "color:".Length, 9);
                                     }
                                 }
                             }
@@ -283,10 +291,10 @@ public class HTMLText
 
                             textStyle[z].fontStyle = FontStyle.Normal;
 
-                            if (ndInfo.FirstChild.Name == "b")
+                            if ((ndInfo.FirstChild != null) && (ndInfo.FirstChild.Name == "b"))
                                 textStyle[z].fontStyle = FontStyle.Bold;
 
-                            if (ndInfo.FirstChild.Name == "i")
+                            if ((ndInfo.FirstChild != null) && (ndInfo.FirstChild.Name == "i"))
                                 textStyle[z].fontStyle = FontStyle.Italic;
 
                             //Searches for links in the text data
@@ -296,6 +304,10 @@ public class HTMLText
                             {
                                 foreach (System.Xml.XmlNode xmlLink in ndMasterArticle)
                                 {
+                                    // An anchor without href is no link: its text stays plain
+                                    if (xmlLink.Attributes.GetNamedItem("href") == null)
+                                        continue;
+
                                     string destinationName = httpDecode(xmlLink.InnerText);
 
                                     int size = destinationName.Length;
