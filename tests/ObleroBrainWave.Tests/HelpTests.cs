@@ -311,6 +311,33 @@ public class HelpTests
 		Assert.False(GUIScreen.Controls.Exists(c => c.Kind == "Button" && c.Text == "Top"));
 	}
 
+	// Tabs above (or right of) the content show and select; the selected tab stays shown as others before it, then
+	// itself (the last), are removed.
+	[Fact]
+	public void TabsAboveOrRightShowAndSelectAndTheSelectedOneOutlivesRemovals()
+	{
+		var menu = new MenuWithTabs(MenuWithTabs.TabsPosition.UP, new GUISkin(), 10, null, null, null);
+		menu.SetRectangles(new Rect(0, 0, 600, 400), new Rect(0, 50, 600, 350));
+		foreach (string name in new[] { "A", "B", "C" }) menu.LoadTabContent(name, "Text of " + name, new GUIStyle(), new GUIStyle());
+		Draw(menu.Display);
+		Rect a = GUIScreen.Controls.Find(c => c.Text == "A").Rect, b = GUIScreen.Controls.Find(c => c.Text == "B").Rect;
+		Assert.True(a.yMax <= 51 && b.x > a.xMax, GUIScreen.Render());
+		ClickExact("C");
+		Assert.True(Try.Shows("Text of C"));
+		menu.RemoveTab("A");
+		Engine.Frame();
+		Assert.True(Try.Shows("Text of C"), GUIScreen.Render());
+		menu.RemoveTab("C");
+		Engine.Frame();
+		Assert.True(Try.Shows("Text of B"), GUIScreen.Render());
+
+		menu = new MenuWithTabs(MenuWithTabs.TabsPosition.RIGHT, new GUISkin(), 10, null, null, null);
+		menu.SetRectangles(new Rect(0, 0, 600, 400), new Rect(0, 0, 450, 400));
+		menu.LoadTabContent("A", "Text of A", new GUIStyle(), new GUIStyle());
+		Draw(menu.Display);
+		Assert.True(GUIScreen.Controls.Find(c => c.Text == "A").Rect.x >= 449, GUIScreen.Render());
+	}
+
 	// The settings' language list comes from the files present; English US is the default entry; every text the
 	// English file has, the second language has too (a missing one would show its bare key).
 	[Fact]

@@ -155,6 +155,10 @@ public class MenuWithTabs
 		tabSelectedStyle.active.background = tabFondSelected;
 		tabSelectedStyle.fontSize = tabUnselectedStyle.fontSize + 2;
 		
+		if (smallUnselected != null)
+			tabUnselectedStyle.font = smallUnselected;
+		if (largeSelected != null)
+			tabSelectedStyle.font = largeSelected;
 	}
 	
 	/// <summary>
@@ -374,6 +378,12 @@ public class MenuWithTabs
 			tabSelected.RemoveAt(index);
 			tabHTMLContents.RemoveAt(index);
 			
+			// The selected tab stays selected; if it went, the one now in its place (or the last) is
+			if (index < indexTabSelected || (indexTabSelected == tabNames.Count && indexTabSelected > 0))
+				indexTabSelected--;
+			if (tabSelected.Count > 0)
+				tabSelected[indexTabSelected] = true;
+			
 			RemoveTabFromGUI(tabName);
 			loadingContent = false;
 			return true;
@@ -422,26 +432,58 @@ public class MenuWithTabs
 							containerRectangle.y + verticalMarginBetweenTabs + tabTitleMargin +(40 + verticalMarginBetweenTabs) *indexToReplace,
 								tabRectangleSize, 40);
 				}
+			break;
 			
-				if (indexToReplace < 0)
-				{
+			case TabsPosition.RIGHT:
 				
-					tabNamesRect.Add(rectangle);
+				tabRectangleSize = containerRectangle.xMax - tabContentRectangle.xMax - 1 *  marginTabs + 1;
+				
+				rectangle = new Rect(tabContentRectangle.xMax - 1,
+						containerRectangle.y + verticalMarginBetweenTabs + tabTitleMargin + (40 + verticalMarginBetweenTabs) * ((indexToReplace < 0) ? tabNamesRect.Count : indexToReplace),
+							tabRectangleSize, 40);
+			break;
 			
-					if (tabNamesRect.Count == 1)
-					{
-						tabSelected.Add(true);
-					}
-					else
-					{
-						tabSelected.Add(false);
-					}
+			default:
+				// UP or DOWN: the tabs side by side, each as wide as its name
+				if (tabPosition == TabsPosition.UP)
+				{
+					tabRectangleSize = tabContentRectangle.y - containerRectangle.y - 1 *  marginTabs + 1;
+					rectangle = new Rect(0, containerRectangle.y + marginTabs, 0, tabRectangleSize);
 				}
 				else
 				{
-					tabNamesRect[indexToReplace] = rectangle;
+					tabRectangleSize = containerRectangle.yMax - tabContentRectangle.yMax - 1 *  marginTabs + 1;
+					rectangle = new Rect(0, tabContentRectangle.yMax - 1, 0, tabRectangleSize);
 				}
+				
+				rectangle.width = tabSelectedStyle.CalcSize(new GUIContent(tabName)).x + 2 * tabTitleMargin;
+				
+				if (indexToReplace >= 0)
+					rectangle.x = ((Rect)tabNamesRect[indexToReplace]).x;
+				else if (tabNamesRect.Count > 0)
+					rectangle.x = ((Rect)tabNamesRect[tabNamesRect.Count - 1]).xMax + verticalMarginBetweenTabs;
+				else
+					rectangle.x = containerRectangle.x + marginTabs + tabTitleMargin;
 			break;
+		}
+		
+		if (indexToReplace < 0)
+		{
+		
+			tabNamesRect.Add(rectangle);
+	
+			if (tabNamesRect.Count == 1)
+			{
+				tabSelected.Add(true);
+			}
+			else
+			{
+				tabSelected.Add(false);
+			}
+		}
+		else
+		{
+			tabNamesRect[indexToReplace] = rectangle;
 		}
 	}
 	
