@@ -294,6 +294,28 @@ public class HelpTests
 		Engine.Frame(); Engine.Frame();
 	}
 
+	// An open list is drawn in its row, where it takes the clicks, and once more over the rows below it, enabled
+	// (a disabled row last); its choice is taken.
+	[Fact]
+	public void SettingsListOpenIsDrawnOverTheRowsBelowItAndItsChoiceTaken()
+	{
+		string file = Path.GetTempFileName();
+		var style = new GUIStyle();
+		var menu = new MenuForSettings(style, style, null, file);
+		menu.SetRect(new Rect(0, 0, 400, 300));
+		menu.AddElement("List", 1, MenuForSettings.SettingType.DROPDOWN_LIST, new[] { "x", "y" }, 0, true);
+		menu.AddElement("A", 2, MenuForSettings.SettingType.TOGGLE_BUTTON, new[] { "Off", "On" }, 0, true);
+		menu.AddElement("B", 3, MenuForSettings.SettingType.TOGGLE_BUTTON, new[] { "Off", "On" }, 0, false);
+		Draw(menu.Display);
+		ClickExact("x");
+		var copies = GUIScreen.Controls.FindAll(c => c.Text == "y");
+		Assert.Equal(2, copies.Count);
+		Assert.True(copies[1] == GUIScreen.Controls[^1] && copies[1].Enabled, GUIScreen.Render());
+		ClickExact("y");
+		Assert.Equal(1, menu.GetElementState(1));
+		File.Delete(file);
+	}
+
 	// Text display: empty text, a bare & or <, an anchor without href (plain text), all shown.
 	[Fact]
 	public void TextDisplayShowsEmptyTextBareCharactersAndAnchorsWithoutHref()

@@ -103,25 +103,25 @@ public class MenuForSettings : CustomGUIElement
                         break;
 
                     case 1:
+                        // An open list is drawn here, where it takes the clicks before the rows below it,
+                        // and once more after them all, on top
                         if (dropDownElementsList[i].Active)
                         {
                             redrawOnTop = i;
                         }
-                        else
-                        {
-                            dropDownElementsList[i].Display();
-                        }
+
+                        dropDownElementsList[i].Display();
                         break;
                     default:
                         break;
                 }
-
-                if(redrawOnTop >= 0)
-                    dropDownElementsList[redrawOnTop].Display();
             }
 
             GUI.enabled = true;
         }
+
+        if(redrawOnTop >= 0)
+            dropDownElementsList[redrawOnTop].Display();
     }
 
     //------------------------------------------------ 
@@ -188,7 +188,7 @@ public class MenuForSettings : CustomGUIElement
                 }
                 else
                 {
-                    currentRect = new Rect(containerRectangle.x + containerRectangle.width * 0.5f, ((Rect)namesRectList[namesRectList.Count - 1]).y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, (float)(elementNameStyleFontSize + 10));
+                    currentRect = new Rect(containerRectangle.x + containerRectangle.width * 0.5f, ((Rect)namesRectList[namesRectList.Count - 1]).y, (containerRectangle.width - 2 * offsetX) * 0.5f, (float)(elementNameStyleFontSize + 10));
                 }
 
                 elementRectList.Add(currentRect);
