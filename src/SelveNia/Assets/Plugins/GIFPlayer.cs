@@ -7,6 +7,7 @@ public class GIFPlayer
 
     private Texture2D[] gifFrames;
     private bool gifPlaying = false;
+    private volatile int gifFrame = 0; // Frame to show, set by the thread
 
     private Thread gifThread;
 
@@ -26,7 +27,14 @@ public class GIFPlayer
     public void Display(Rect passedRect)
     {
         if (gifPlaying)
+        {
+            // The style is set here, on the GUI's thread: the frame thread only picks the frame
+            gifGUIStyle.normal.background = gifFrames[gifFrame];
+            gifGUIStyle.hover.background = gifFrames[gifFrame];
+            gifGUIStyle.active.background = gifFrames[gifFrame];
+
             GUI.Label(passedRect, string.Empty, gifGUIStyle);
+        }
     }
 
     //---------------------------------------------------------------------------------
@@ -37,6 +45,7 @@ public class GIFPlayer
         if (gifThread == null)
         {
             gifThread = new Thread(FrameRate);
+            gifThread.IsBackground = true;
             gifThread.Start();
 
             while (!gifThread.IsAlive) ;
@@ -67,11 +76,7 @@ public class GIFPlayer
             for (numFrames = 0 ; numFrames < lengthFrames; numFrames++)
             {
                 if (gifPlaying)
-                {
-                    gifGUIStyle.normal.background = gifFrames[numFrames];
-                    gifGUIStyle.hover.background = gifFrames[numFrames];
-                    gifGUIStyle.active.background = gifFrames[numFrames];
-                }
+                    gifFrame = numFrames;
 
                 Thread.Sleep((int)(sleepTime * 1000.0f));
             }
