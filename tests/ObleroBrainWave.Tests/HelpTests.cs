@@ -283,6 +283,83 @@ public class HelpTests
 		File.Delete(file);
 	}
 
+	// A script whose OnGUI draws what a test gives it, under a main camera: a help menu's part alone on the screen.
+	class Draws : MonoBehaviour { public Action gui; void OnGUI() { gui(); } }
+
+	static void Draw(Action gui)
+	{
+		Engine.Reset();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("host").AddComponent<Draws>().gui = gui;
+		Engine.Frame(); Engine.Frame();
+	}
+
+	// An open list is drawn in its row, where it takes the clicks, and once more over the rows below it, enabled
+	// (a disabled row last); its choice is taken.
+	[Fact]
+	public void SettingsListOpenIsDrawnOverTheRowsBelowItAndItsChoiceTaken()
+	{
+		string file = Path.GetTempFileName();
+		var style = new GUIStyle();
+		var menu = new MenuForSettings(style, style, null, file);
+		menu.SetRect(new Rect(0, 0, 400, 300));
+		menu.AddElement("List", 1, MenuForSettings.SettingType.DROPDOWN_LIST, new[] { "x", "y" }, 0, true);
+		menu.AddElement("A", 2, MenuForSettings.SettingType.TOGGLE_BUTTON, new[] { "Off", "On" }, 0, true);
+		menu.AddElement("B", 3, MenuForSettings.SettingType.TOGGLE_BUTTON, new[] { "Off", "On" }, 0, false);
+		Draw(menu.Display);
+		ClickExact("x");
+		var copies = GUIScreen.Controls.FindAll(c => c.Text == "y");
+		Assert.Equal(2, copies.Count);
+		Assert.True(copies[1] == GUIScreen.Controls[^1] && copies[1].Enabled, GUIScreen.Render());
+		ClickExact("y");
+		Assert.Equal(1, menu.GetElementState(1));
+		File.Delete(file);
+	}
+
+	// Text display: empty text, a bare & or <, an anchor without href (plain text), all shown.
+	[Fact]
+	public void TextDisplayShowsEmptyTextBareCharactersAndAnchorsWithoutHref()
+	{
+		var html = new HTMLText(new GUISkin(), null);
+		var rect = new Rect(0, 0, 400, 300);
+		Draw(html.Display);
+		Assert.True(html.LoadText(rect, ""));
+		Assert.True(html.LoadText(rect, "Q & A: 1 < 2"));
+		Engine.Frame();
+		Assert.True(Try.Shows("Q & A: 1 < 2"), GUIScreen.Render());
+		Assert.True(html.LoadText(rect, "<a name=\"top\">Top</a> and <a href=\"https://example.org\">a link</a>"));
+		Engine.Frame();
+		Assert.True(Try.Shows("Top and a link") && GUIScreen.Controls.Exists(c => c.Kind == "Button" && c.Text == "a link"), GUIScreen.Render());
+		Assert.False(GUIScreen.Controls.Exists(c => c.Kind == "Button" && c.Text == "Top"));
+	}
+
+	// Tabs above (or right of) the content show and select; the selected tab stays shown as others before it, then
+	// itself (the last), are removed.
+	[Fact]
+	public void TabsAboveOrRightShowAndSelectAndTheSelectedOneOutlivesRemovals()
+	{
+		var menu = new MenuWithTabs(MenuWithTabs.TabsPosition.UP, new GUISkin(), 10, null, null, null);
+		menu.SetRectangles(new Rect(0, 0, 600, 400), new Rect(0, 50, 600, 350));
+		foreach (string name in new[] { "A", "B", "C" }) menu.LoadTabContent(name, "Text of " + name, new GUIStyle(), new GUIStyle());
+		Draw(menu.Display);
+		Rect a = GUIScreen.Controls.Find(c => c.Text == "A").Rect, b = GUIScreen.Controls.Find(c => c.Text == "B").Rect;
+		Assert.True(a.yMax <= 51 && b.x > a.xMax, GUIScreen.Render());
+		ClickExact("C");
+		Assert.True(Try.Shows("Text of C"));
+		menu.RemoveTab("A");
+		Engine.Frame();
+		Assert.True(Try.Shows("Text of C"), GUIScreen.Render());
+		menu.RemoveTab("C");
+		Engine.Frame();
+		Assert.True(Try.Shows("Text of B"), GUIScreen.Render());
+
+		menu = new MenuWithTabs(MenuWithTabs.TabsPosition.RIGHT, new GUISkin(), 10, null, null, null);
+		menu.SetRectangles(new Rect(0, 0, 600, 400), new Rect(0, 0, 450, 400));
+		menu.LoadTabContent("A", "Text of A", new GUIStyle(), new GUIStyle());
+		Draw(menu.Display);
+		Assert.True(GUIScreen.Controls.Find(c => c.Text == "A").Rect.x >= 449, GUIScreen.Render());
+	}
+
 	// The settings' language list comes from the files present; English US is the default entry; every text the
 	// English file has, the second language has too (a missing one would show its bare key).
 	[Fact]
