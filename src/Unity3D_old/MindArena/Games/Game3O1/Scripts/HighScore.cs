@@ -147,7 +147,7 @@ public class HighScore {
 		{
 			for(int j = 0 ; j < nrCols ; j++)
 			{
-				if(table[i,j] != string.Empty)
+				if(table[i,0] != string.Empty)		// a ranked row, blank cells kept in their place
 					tempFileString += table[i,j] + ";";
 			}
 		}
