@@ -137,7 +137,7 @@ public class SelectCameraMode : MonoBehaviour
 					gameCamera.RotateAround(LeftPivotPoint, Vector3.up, frameDeltaTime * pivotationSpeed);
 				if (angleFromDefault > 0 && activePivotRight == true)
 					gameCamera.RotateAround(RightPivotPoint, Vector3.up, frameDeltaTime * pivotationSpeed);
-				if (angleFromDefault <= 0 && activePivotRight == true) {
+				if (angleFromDefault <= frameDeltaTime * pivotationSpeed && activePivotRight == true) {	// back within this frame's step
 					activePivotRight = false;
 					activePivotLeft = true;
 				}
@@ -147,7 +147,7 @@ public class SelectCameraMode : MonoBehaviour
 					gameCamera.RotateAround(RightPivotPoint, Vector3.up, -frameDeltaTime * pivotationSpeed);
 				if (angleFromDefault > 0 && activePivotLeft == true)
 					gameCamera.RotateAround(LeftPivotPoint, Vector3.up, -frameDeltaTime * pivotationSpeed);
-				if (angleFromDefault <= 0 && activePivotLeft == true) {
+				if (angleFromDefault <= frameDeltaTime * pivotationSpeed && activePivotLeft == true) {
 					activePivotLeft = false;
 					activePivotRight = true;
 				}
@@ -222,7 +222,7 @@ public class SelectCameraMode : MonoBehaviour
 			cameraTargetPosition = currentDolphin.position + (currentDolphin.TransformDirection(Vector3.up * currentCameraHeight) +
 									currentDolphin.TransformDirection(Vector3.forward * cameraDistance) +
 									currentDolphin.TransformDirection(Vector3.right * cameraOffset));
-			gameCamera.position = Vector3.Slerp(gameCamera.localPosition, cameraTargetPosition, frameDeltaTime * cameraDistanceDamping);
+			gameCamera.position = Vector3.Slerp(gameCamera.position, cameraTargetPosition, frameDeltaTime * cameraDistanceDamping);
 			cameraPointAt.rotation = currentDolphin.rotation;
 			cameraPointAt.RotateAround(cameraPointAt.position, cameraPointAt.TransformDirection(Vector3.up), cameraAzimuthAngle);
 			cameraPointAt.RotateAround(cameraPointAt.position, cameraPointAt.TransformDirection(Vector3.left), currentCameraTiltAngle);

@@ -515,7 +515,7 @@ void OnGUI()
 			GUI.color = tempGUIElementColor;
 			GUI.skin.GetStyle("Label").font = applicationManagerScript.normalFont;
 
-			emulator_embeddedPlayerDScript.maskingBackground = true;
+			emulator_embeddedPlayerDScript.maskingBackground = infoMessageTotalDisplayTime > 0.0f;
 		}
 	}
 	//intro message end
@@ -866,7 +866,7 @@ public void ComputeScore(Mesh passedMesh)
 			}
 		}
 		/* compute increment start */
-		else if(passedMesh.vertexCount == currentGameBuoyModel.vertexCount)
+		else if(currentGameBuoyModel != null && passedMesh.vertexCount == currentGameBuoyModel.vertexCount)
 		{
 			totalScore = totalScore + currentScoringPoints ;
 			currentScoringPoints = currentScoringPoints + 1;
@@ -1044,7 +1044,7 @@ public void UpdateResolution(){
 	
 	GUIBuoyGUIScale = 0.050f * GUIBuoyCamera.pixelHeight;
 	/*descrisi pozitia di ecran a obiectului si translateaza din functie pe orizontala*/
-	float aspectRatio = GUIBuoyCamera.pixelWidth/GUIBuoyCamera.pixelHeight;
+	float aspectRatio = (float)GUIBuoyCamera.pixelWidth/GUIBuoyCamera.pixelHeight;
 	
 	for (int i = 0; i < GUIBuoys.Length; i++)
 	{
@@ -1237,7 +1237,7 @@ public bool ByteArrayToFile(string _FileName, byte[] _ByteArray)
 {
     try
     {
-        System.IO.FileStream _FileStream = 
+        using System.IO.FileStream _FileStream = 
            new System.IO.FileStream(_FileName, System.IO.FileMode.Create, System.IO.FileAccess.Write);
         _FileStream.Write(_ByteArray, 0, _ByteArray.Length);
         
