@@ -195,6 +195,15 @@ public class DisplayHighScore : MonoBehaviour
 		}
 	}
 	
+	void OnDestroy()
+	{
+		if(selectedTableCellStyle != null)
+		{
+			Destroy(selectedTableCellStyle.normal.background);
+			Destroy(textFieldStyle.normal.background);
+		}
+	}
+	
 	private float Sum(float[] pArray, int startIndex, int length)
 	{
 		if(length == 0)
@@ -226,6 +235,7 @@ public class DisplayHighScore : MonoBehaviour
 		highScoreTitleRect = new Rect(highScoreBackgroundRect.x, highScoreBackgroundRect.y + verticalOffset, highScoreBackgroundRect.width, 30);
 		cellRowHeight = (tableHeight - 2 * verticalOffset - 40 - 60) / (float)(nrRows + tableHeadHeightRatio);
 		
+		OnDestroy();	// the last layout's textures
 		Texture2D SelectedTextBackground = new Texture2D(1, 1, TextureFormat.ARGB32, false);
 		SelectedTextBackground.SetPixel(1,1, Color.blue);
 		SelectedTextBackground.Apply();
