@@ -61,7 +61,7 @@ public class targetscript2 : MonoBehaviour {
 			   thisMesh == currentGameBuoyModel) {
 				ExplodeBuoy();
 			} else {
-				if (transform == currentTarget) {
+				if (collision.transform.name == recognisedDolphin.name && transform == currentTarget) {
 					ExplodeBuoy();
 				}
 			}

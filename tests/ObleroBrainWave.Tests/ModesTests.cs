@@ -81,6 +81,23 @@ public class ModesTests
 		Assert.Equal(1f, Field("Points"));
 	}
 
+	// The buoy the dolphin heads for pops when the dolphin meets it, not when something else (a rock here) touches it.
+	[Fact]
+	public void GameTargetBuoyTouchedByAnotherObjectStays()
+	{
+		Play("Game", () => Alpha);
+		Transform dolphin = GameObject.Find("dolphin@swim2").transform;
+		Transform target = Spawned("BuoyModel").OrderBy(b => Vector3.Distance(b.transform.position, dolphin.position)).Last().transform;
+		Assert.True(Try.Until(() => Try.Shows("Good signal") && target.GetComponent<targetscript>().gameMode == 2), GUIScreen.Render());
+		GameObject.Find("Buoys").BroadcastMessage("UpdateCurrentTarget", target);
+		SphereCollider rock = new GameObject("Rock").AddComponent<SphereCollider>();
+		rock.radius = 3;	// round the buoy wherever it bobs this frame
+		rock.transform.position = target.position;
+		Engine.Frame();
+		Engine.Frame();
+		Assert.True(target != null);
+	}
+
 	[Fact]
 	public void SingleShowsTheBandMetersAndLeavesTheDolphinsStill()
 	{

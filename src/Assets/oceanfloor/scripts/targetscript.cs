@@ -39,7 +39,7 @@ public class targetscript : MonoBehaviour {
 			if ((collision.transform.name==recognisedDolphin.name 
 			&& Vector3.Distance(transform.position,recognisedDolphinHead.position)<=collisionDistance
 			&& transform.renderer.material.color==currentGameColor)
-			|| transform==currentTarget) {
+			|| (collision.transform.name==recognisedDolphin.name && transform==currentTarget)) {
 				ExplodeBuoy();
 			}
 		} else {
