@@ -119,7 +119,7 @@ public class BuoyScript3 : MonoBehaviour {
 			dolphinScript = dolphin.GetComponent<DolphinAnimatingGame2>();
 			dolphinScript.UpdateDolphinTarget(dolphinCurrentTargets);
 			
-			currentBuoyModelIndex = Random.Range(0, numberOfModels-1);
+			currentBuoyModelIndex = Random.Range(0, numberOfModels);
 			currentGameBuoyModel = buoysModels[currentBuoyModelIndex].GetComponent<MeshFilter>().mesh;
 			buoysModels[0].transform.parent.BroadcastMessage("UpdateCurrentGameBuoyModel", currentGameBuoyModel);
 			
@@ -207,7 +207,8 @@ public class BuoyScript3 : MonoBehaviour {
 	
 	public void ComputeCurrentTargets(){
 		for(int i = 0; i < numberOfModels; i++){
-			dolphinCurrentTargets[i] = buoys[i  + Random.Range(0, 100)%numberOfModelSets * numberOfModels].transform;
+			GameObject target = buoys[i  + Random.Range(0, 100)%numberOfModelSets * numberOfModels];
+			if(target != null) dolphinCurrentTargets[i] = target.transform;	// one destroyed in the same frame: computed again once it is replaced
 		}
 	}
 	

@@ -88,7 +88,7 @@ public class BuoyScript2 : MonoBehaviour {
 		dolphinScript = dolphin.GetComponent<DolphinAnimatingGame2>();
 		dolphinScript.UpdateDolphinTarget(dolphinCurrentTargets);
 
-		currentBuoyModelIndex = Random.Range(0,numberOfModels-1);
+		currentBuoyModelIndex = Random.Range(0,numberOfModels);
 		currentGameBuoyModel = buoysModels[currentBuoyModelIndex].GetComponent<MeshFilter>().mesh;
 		buoysModels[0].transform.parent.BroadcastMessage("UpdateCurrentGameBuoyModel", currentGameBuoyModel);
 		gameMeshStartTime = realTime;
@@ -228,7 +228,8 @@ public class BuoyScript2 : MonoBehaviour {
 
 	public void ComputeCurrentTargets() {
 		for(int i=0; i<numberOfModels; i++) {
-			dolphinCurrentTargets[i] = buoys[Random.Range(0,100) % numberOfModelSets * numberOfModels + i].transform;
+			GameObject target = buoys[Random.Range(0,100) % numberOfModelSets * numberOfModels + i];
+			if(target != null) dolphinCurrentTargets[i] = target.transform;	// one destroyed in the same frame: computed again once it is replaced
 		}
 	}
 

@@ -61,8 +61,8 @@ public class BuoyScript : MonoBehaviour {
 		ComputeCurrentTargets();
 		dolphinScript.UpdateDolphinTarget(dolphinCurrentTargets);
 		
-		currentGameColor = buoysColors[Random.Range(0,4)];
-		gameColorStartTime = realTime;
+		currentGameColor = buoysColors[Random.Range(0,5)];
+		gameColorStartTime = Time.realtimeSinceStartup;
 		buoyModel.transform.parent.BroadcastMessage("UpdateCurrentGameColor",currentGameColor);
 		
 		GUIBuoyGUIScale = 0.05f*GUIBuoyCamera.pixelHeight;
@@ -131,7 +131,8 @@ public class BuoyScript : MonoBehaviour {
 	
 	public void ComputeCurrentTargets () {
 		for (int i = 0; i<5; i++) {
-			dolphinCurrentTargets[i] = buoys[i+Random.Range(0,100)%2*5].transform;
+			GameObject target = buoys[i+Random.Range(0,100)%2*5];
+			if (target!=null) dolphinCurrentTargets[i] = target.transform;	// one destroyed in the same frame: computed again once it is replaced
 		}
 	}
 	
