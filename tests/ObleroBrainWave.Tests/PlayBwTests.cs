@@ -93,6 +93,18 @@ public class PlayBwTests
 		Assert.True(Try.Until(() => Try.Shows("View records")));
 	}
 
+	// The toy under the mouse follows the keys and the signal: with a poor signal its ball sinks.
+	[Fact]
+	public void ActiveToySinksWithAPoorSignal()
+	{
+		MindWave.Headset headset = ToMindMedia();
+		headset.PoorSignal = 200;
+		Input.SetMousePosition(GameObject.Find("CameraHelixes").GetComponent<Camera>().WorldToScreenPoint(GameObject.Find("Toy3").transform.position));
+		Assert.True(Try.Until(() => Helix("Alpha") == 0, 10), GUIScreen.Render());
+		Engine.Run(3);
+		Assert.Equal(0, Helix("Alpha"));
+	}
+
 	// The media's end asks to save the finished session; the feedback carries the CPT's answer to the red X (Space).
 	[Fact]
 	public void FinishedMediaIsSavedWithTheCptResults()

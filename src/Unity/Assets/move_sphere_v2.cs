@@ -135,8 +135,9 @@ public class move_sphere_v2 : MonoBehaviour
 				if ((Input.GetAxis ("Vertical") == -1) && (Input.GetAxis ("Fire2") == 0)) {
 					impulseY = -impulseScale;
 				}
+			} else {
+				impulseY = impulseScale;
 			}
-			impulseY = impulseScale;
 			inflate = Mathf.Clamp (inflate + 0.005f, ballScaleDeflated, ballScaleInflated);
 			ball.localScale = new Vector3 (inflate, inflate, inflate);
 			pAnimator.sizeGrow = 0.75f;
