@@ -38,9 +38,11 @@ static class Program
 	static bool Do(string cmd, string arg)
 	{
 		switch (cmd) {
-		case "wait":
-			Engine.Run(Seconds(arg));
+		case "wait": {
+			if (!Seconds(arg, out float s)) return false;
+			Engine.Run(s);
 			return true;
+		}
 		case "screen":
 			Console.Write(GUIScreen.Render());
 			return true;
@@ -64,9 +66,10 @@ static class Program
 		case "hold": {
 			string[] a = arg.Split(' ');
 			KeyCode k = Key(a[0]);
-			if (k == KeyCode.None) return false;
+			float s = 0f;
+			if (k == KeyCode.None || (cmd == "hold" && (a.Length < 2 || !Seconds(a[1], out s)))) return false;
 			Input.PressKey(k);
-			if (cmd == "hold" && a.Length > 1) Engine.Run(Seconds(a[1]));
+			if (cmd == "hold") Engine.Run(s);
 			else Frames(1);
 			Input.ReleaseKey(k);
 			Frames(1);
@@ -114,5 +117,5 @@ static class Program
 
 	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 
-	static float Seconds(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static bool Seconds(string s, out float seconds) { return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds); }
 }

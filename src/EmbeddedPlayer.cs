@@ -128,7 +128,8 @@ public class EmbeddedPlayer : MonoBehaviour
         if (flagsWWW.error == null && flagsWWW.text.Length > 0)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(PlayBackFlag[]));
-            flags = (PlayBackFlag[])serializer.Deserialize(new StringReader(flagsWWW.text));
+            try { flags = (PlayBackFlag[])serializer.Deserialize(new StringReader(flagsWWW.text)); }
+            catch (System.InvalidOperationException) { }   // not a flags file: the media plays without flags
         }
         if (playBackControl != null)
         {
