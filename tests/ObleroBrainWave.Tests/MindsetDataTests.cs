@@ -10,12 +10,7 @@ public class MindsetDataTests
 		// Raw EEG as the headset reader feeds it: 512 samples/s, 10 Hz alpha plus a weak 20 Hz beta.
 		var data = new MindsetData(5);
 		data.dataPoorsgn = 0;
-		for (int n = 0; n < 6 * data.SAMPLE_RATE; n++)
-		{
-			double t = (double)n / data.SAMPLE_RATE;
-			data.dataRaw = (float)(100 * Math.Sin(2 * Math.PI * 10 * t) + 20 * Math.Sin(2 * Math.PI * 20 * t));
-			data.UpdateData();
-		}
+		Feed(data, 6, t => 100 * Math.Sin(2 * Math.PI * 10 * t) + 20 * Math.Sin(2 * Math.PI * 20 * t));
 		float[] bands = data.GetDataValues();
 		for (int i = 0; i < bands.Length; i++)
 			if (i != data.ALPHA_KEY)
