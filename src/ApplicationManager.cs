@@ -124,8 +124,8 @@ public class ApplicationManager : MonoBehaviour {
             Destroy(toDie);
         }
 
-        int mathIndex = Application.persistentDataPath.IndexOf("Library/Caches/");
-        localCacheFolder = Application.persistentDataPath.Remove(mathIndex) + "Library/Caches/ObbeMex/ObleroBrainWave/cache/";
+        int cachesIndex = Application.persistentDataPath.IndexOf("Library/Caches/");
+        localCacheFolder = Application.persistentDataPath.Remove(cachesIndex) + "Library/Caches/ObbeMex/ObleroBrainWave/cache/";
         if (!UsefulFunctions.DirectoryExist(localCacheFolder))
         {
             UsefulFunctions.MakeDirectory(localCacheFolder);

@@ -40,8 +40,8 @@ public class FrameManagerScript : MonoBehaviour {
 		}
 		DontDestroyOnLoad(gameObject);
 
-		int mathIndex = Application.persistentDataPath.IndexOf("Library/Caches/");
-		string localCacheFolder = Application.persistentDataPath.Remove(mathIndex) + "Library/Caches/ObbeMex/ObleroBrainWave/cache/";
+		int cachesIndex = Application.persistentDataPath.IndexOf("Library/Caches/");
+		string localCacheFolder = Application.persistentDataPath.Remove(cachesIndex) + "Library/Caches/ObbeMex/ObleroBrainWave/cache/";
 		if (!UsefulFunctions.DirectoryExist(localCacheFolder)) {
 			UsefulFunctions.MakeDirectory(localCacheFolder);
 		}
