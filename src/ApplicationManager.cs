@@ -643,10 +643,10 @@ public class ApplicationManager : MonoBehaviour {
 		    AssetLibrary assetLibrary = GameObject.Find ("ApplicationManager").GetComponent<AssetLibrary>();
 		    switch (loadedLanguageResult)
 		    {
-			    case 1:
+			    case Translation.FONT_EUROPEAN:
 				    normalFont = assetLibrary.europeanFont;
 				    break;
-			    case 2:
+			    case Translation.FONT_JAPANESE:
 				    normalFont = assetLibrary.japaneseFont;
 				    break;
 			    default:
