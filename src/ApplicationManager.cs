@@ -18,7 +18,7 @@ public class ApplicationManager : MonoBehaviour {
     public const int DEMO_UNKNOWN = -1;
     public const int DEMO_YES = 1;
     public const int DEMO_NO = 0;
-    public int viewDemo = -1;
+    public int viewDemo = DEMO_UNKNOWN;
     public static bool PORTRestriction = false;
     private CollectAndSendData collectAndSendDataScript;
     // *************************
@@ -418,9 +418,9 @@ public class ApplicationManager : MonoBehaviour {
 			CollectAndSendData casdScript = GameObject.Find("MainObject").GetComponent<CollectAndSendData>();
 			if (casdScript != null) casdScript.mindMediaFirstTime = true;
 
-			viewDemo = -1;
+			viewDemo = DEMO_UNKNOWN;
 			// -1 is the default "unknown", 1 means "YES" and 0 means "NO".
-			while (viewDemo == -1) {
+			while (viewDemo == DEMO_UNKNOWN) {
 				//wait until user decides.
 				yield return new WaitForSeconds(0.1f);
 			}
