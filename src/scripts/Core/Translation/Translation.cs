@@ -18,7 +18,7 @@ public static class Translation
 		static string[] languageCodes 	= {  "CZ",     "EN_UK",   "EN_US", "FR",   "DE",   "IT",   "JP",     "PL",     "PT", "RO", "ES"};
 		static string[] languageNames 	= { "Czech CZ", "English UK", "English US", "French FR","German DE","Italian IT","Japanese JP","Polish PL","Portuguese PT", "Romanian RO","Spanish ES"};
 		static string currentLanguage = "EN_US";
-		static int currentLanguageID = 2;
+		static int currentLanguageID = (int)language.EN_US;
 		
 		const string fileExtension = ".wlf";
 		
@@ -153,7 +153,7 @@ public static class Translation
 
 						string[] variables = line.Split( new string[]{separator}, StringSplitOptions.None );
 						
-						tr[variables[0].ToString().Trim()] = variables[1].ToString().Trim();
+						tr[variables[0].Trim()] = variables[1].Trim();
 					}
 				}
 
