@@ -595,7 +595,7 @@ public class IntroWizard : MonoBehaviour {
 			float height = 0.0f;
 		
 			switch (wizardStep) {
-				case 1:
+				case STEP1_HELLO:
 					// WINDOW MAIN
 					windowRect = new Rect( (Screen.width - 512) * 0.5f, (Screen.height - 270) * 0.5f, 512.0f, 270.0f);
 
@@ -634,7 +634,7 @@ public class IntroWizard : MonoBehaviour {
 					functionButtonStyle.hover.textColor = Color.black;
 					break;
 					
-				case 2:
+				case STEP2_DO_YOU_HAVE_MWM:
 					// WINDOW MAIN
 					windowRect = new Rect( (Screen.width - 512) * 0.5f, (Screen.height - 270) * 0.5f, 512.0f, 270.0f);
 
@@ -677,7 +677,7 @@ public class IntroWizard : MonoBehaviour {
 					OKButtonStyle.fontSize = 20;
 					break;
 					
-				case 3:
+				case STEP3_DO_YOU_HAVE_ACCOUNT:
 					fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.get_account_message_next")));
 					OKButtonRect = new Rect(windowRect.x + 0.52f * windowRect.width, windowRect.y + 0.75f * windowRect.height, fontSize.x + 10.0f, fontSize.y + 6.0f);
 					
@@ -687,7 +687,7 @@ public class IntroWizard : MonoBehaviour {
 					messageLabelRect = new Rect(windowRect.x + 0.25f * windowRect.width, windowRect.y + 0.15f * windowRect.height, windowRect.width * 0.5f, 0.5f * windowRect.height);
 					break;
 				
-				case 4:
+				case STEP4_BUY_PREMIUM_ACCOUNT:
 					// WINDOW MAIN
 					windowRect = new Rect( (Screen.width - 512) * 0.5f, (Screen.height - 270) * 0.5f, 512.0f, 270.0f);
 
@@ -750,7 +750,7 @@ public class IntroWizard : MonoBehaviour {
 					messageLabelStyle.alignment = TextAnchor.MiddleLeft;
 					break;
 				
-				case 5:
+				case STEP5_WIZARD_FINISHED:
 					// WINDOW MAIN
 					windowRect = new Rect( (Screen.width - 512) * 0.5f, (Screen.height - 256) * 0.5f, 512.0f, 256.0f);
 
