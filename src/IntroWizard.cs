@@ -602,9 +602,9 @@ public class IntroWizard : MonoBehaviour {
 					// WINDOW ELEMENTS
 					pixel = 10;
 					TitleLabelRect = new Rect(pixel, pixel, windowRect.width - 2 * pixel, 60);
-					Vector2 fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step1_ok_button")));
-					fontSize.y += 8.0f; fontSize.x += 8.0f;
-					OKButtonRect = new Rect( pixel, windowRect.height - pixel - fontSize.y, fontSize.x, fontSize.y);
+					Vector2 buttonSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step1_ok_button")));
+					buttonSize.y += 8.0f; buttonSize.x += 8.0f;
+					OKButtonRect = new Rect( pixel, windowRect.height - pixel - buttonSize.y, buttonSize.x, buttonSize.y);
 					messageLabelRect = new Rect( pixel, TitleLabelRect.yMax + pixel, windowRect.width - 2 * pixel, OKButtonRect.y - TitleLabelRect.yMax - 2 * pixel);
 					
 					// TESTIMONIAL
@@ -641,12 +641,12 @@ public class IntroWizard : MonoBehaviour {
 					// WINDOW ELEMENTS
 					pixel = 10;
 					TitleLabelRect = new Rect(pixel, pixel, windowRect.width - 2 * pixel, 60);
-					fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step2_ok_button")));
-					fontSize.y += 8.0f; fontSize.x += 8.0f;
-					OKButtonRect = new Rect( pixel, windowRect.height - pixel - fontSize.y, fontSize.x, fontSize.y);
-					fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step2_function_button")));
-					fontSize.y += 8.0f; fontSize.x += 8.0f;
-					functionButtonRect = new Rect( OKButtonRect.xMax + pixel, OKButtonRect.y, fontSize.x, fontSize.y);
+					buttonSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step2_ok_button")));
+					buttonSize.y += 8.0f; buttonSize.x += 8.0f;
+					OKButtonRect = new Rect( pixel, windowRect.height - pixel - buttonSize.y, buttonSize.x, buttonSize.y);
+					buttonSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step2_function_button")));
+					buttonSize.y += 8.0f; buttonSize.x += 8.0f;
+					functionButtonRect = new Rect( OKButtonRect.xMax + pixel, OKButtonRect.y, buttonSize.x, buttonSize.y);
 					messageLabelRect = new Rect( pixel, TitleLabelRect.yMax + pixel, windowRect.width * 0.7f - 2 * pixel, OKButtonRect.y - TitleLabelRect.yMax - 2 * pixel);
 					ImageLabelRect = new Rect(windowRect.xMax + 40.0f - wizardHeadsetImage.width, windowRect.y - 15.0f, wizardHeadsetImage.width, wizardHeadsetImage.height);
 			
@@ -678,11 +678,11 @@ public class IntroWizard : MonoBehaviour {
 					break;
 					
 				case STEP3_DO_YOU_HAVE_ACCOUNT:
-					fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.get_account_message_next")));
-					OKButtonRect = new Rect(windowRect.x + 0.52f * windowRect.width, windowRect.y + 0.75f * windowRect.height, fontSize.x + 10.0f, fontSize.y + 6.0f);
+					buttonSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.get_account_message_next")));
+					OKButtonRect = new Rect(windowRect.x + 0.52f * windowRect.width, windowRect.y + 0.75f * windowRect.height, buttonSize.x + 10.0f, buttonSize.y + 6.0f);
 					
-					fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.get_account_message_function")));
-					functionButtonRect = new Rect( windowRect.x + 0.48f * windowRect.width - fontSize.x - 10.0f, windowRect.y + 0.75f * windowRect.height, fontSize.x + 10.0f, fontSize.y + 6.0f);
+					buttonSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.get_account_message_function")));
+					functionButtonRect = new Rect( windowRect.x + 0.48f * windowRect.width - buttonSize.x - 10.0f, windowRect.y + 0.75f * windowRect.height, buttonSize.x + 10.0f, buttonSize.y + 6.0f);
 					
 					messageLabelRect = new Rect(windowRect.x + 0.25f * windowRect.width, windowRect.y + 0.15f * windowRect.height, windowRect.width * 0.5f, 0.5f * windowRect.height);
 					break;
@@ -694,12 +694,12 @@ public class IntroWizard : MonoBehaviour {
 					// WINDOW ELEMENTS
 					pixel = 10;
 					TitleLabelRect = new Rect(pixel, pixel, windowRect.width - 2 * pixel, 60);
-					fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step4_ok_button")));
-					fontSize.y += 8.0f; fontSize.x += 8.0f;
-					OKButtonRect = new Rect( pixel, windowRect.height - pixel - fontSize.y, fontSize.x, fontSize.y);
-					fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step4_function_button")));
-					fontSize.y += 8.0f; fontSize.x += 8.0f;
-					functionButtonRect = new Rect( OKButtonRect.xMax + pixel, OKButtonRect.y, fontSize.x, fontSize.y);
+					buttonSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step4_ok_button")));
+					buttonSize.y += 8.0f; buttonSize.x += 8.0f;
+					OKButtonRect = new Rect( pixel, windowRect.height - pixel - buttonSize.y, buttonSize.x, buttonSize.y);
+					buttonSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step4_function_button")));
+					buttonSize.y += 8.0f; buttonSize.x += 8.0f;
+					functionButtonRect = new Rect( OKButtonRect.xMax + pixel, OKButtonRect.y, buttonSize.x, buttonSize.y);
 					messageLabelRect = new Rect( pixel, TitleLabelRect.yMax + pixel, windowRect.width * 0.7f - 2 * pixel, OKButtonRect.y - TitleLabelRect.yMax - 2 * pixel);
 			
 					ImageLabelRect = new Rect(windowRect.xMax + 50.0f - wizardAccountHead.width, windowRect.yMax + 20.0f - wizardAccountHead.height, wizardAccountHead.width, wizardAccountHead.height);
@@ -757,9 +757,9 @@ public class IntroWizard : MonoBehaviour {
 					// WINDOW ELEMENTS
 					pixel = 10;
 					TitleLabelRect = new Rect(pixel, pixel, windowRect.width - 2 * pixel, 60);
-					fontSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step5_ok_button")));
-					fontSize.y += 8.0f; fontSize.x += 8.0f;
-					OKButtonRect = new Rect( pixel, windowRect.height - pixel - fontSize.y, fontSize.x, fontSize.y);
+					buttonSize = OKButtonStyle.CalcSize(new GUIContent(Translation.getTr("intro_wizard.step5_ok_button")));
+					buttonSize.y += 8.0f; buttonSize.x += 8.0f;
+					OKButtonRect = new Rect( pixel, windowRect.height - pixel - buttonSize.y, buttonSize.x, buttonSize.y);
 					messageLabelRect = new Rect( pixel, TitleLabelRect.yMax + pixel, windowRect.width - 2 * pixel, OKButtonRect.y - TitleLabelRect.yMax - 2 * pixel);
 			
 					OKButtonStyle = new GUIStyle(builtInSkin.GetStyle("Button"));
