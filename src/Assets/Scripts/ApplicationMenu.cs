@@ -135,13 +135,13 @@ public class ApplicationMenu : MonoBehaviour
 			builtinSkin.GetStyle("Label").fontSize		= 20;
 			
 			// if resolution height is less than 800 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 800){
+			if(Camera.main.pixelHeight < 800){
 				builtinSkin.GetStyle("Button").fontSize		= 18;
 				builtinSkin.GetStyle("Label").fontSize		= 18;
 			}
 			
 			// if resolution height is less than 720 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 720){
+			if(Camera.main.pixelHeight < 720){
 				builtinSkin.GetStyle("Button").fontSize		= 14;
 				builtinSkin.GetStyle("Label").fontSize		= 14;
 			}
@@ -151,13 +151,13 @@ public class ApplicationMenu : MonoBehaviour
 			mainMenuSubmenuSkin.GetStyle("Label").fontSize		= 20;
 			
 			// if resolution height is less than 800 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 800){
+			if(Camera.main.pixelHeight < 800){
 				mainMenuSubmenuSkin.GetStyle("Button").fontSize		= 18;
 				mainMenuSubmenuSkin.GetStyle("Label").fontSize		= 18;
 			}
 			
 			// if resolution height is less than 720 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 720){
+			if(Camera.main.pixelHeight < 720){
 				mainMenuSubmenuSkin.GetStyle("Button").fontSize		= 14;
 				mainMenuSubmenuSkin.GetStyle("Label").fontSize		= 14;
 			}
@@ -168,13 +168,13 @@ public class ApplicationMenu : MonoBehaviour
 			mainMenuSubmenuTabsSkin.GetStyle("Label").fontSize		= 16;
 			
 			// if resolution height is less than 800 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 800){
+			if(Camera.main.pixelHeight < 800){
 				mainMenuSubmenuTabsSkin.GetStyle("Button").fontSize		= 14;
 				mainMenuSubmenuTabsSkin.GetStyle("Label").fontSize		= 14;
 			}
 			
 			// if resolution height is less than 720 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 720){
+			if(Camera.main.pixelHeight < 720){
 				mainMenuSubmenuTabsSkin.GetStyle("Button").fontSize		= 12;
 				mainMenuSubmenuTabsSkin.GetStyle("Label").fontSize		= 12;
 			}
@@ -188,7 +188,7 @@ public class ApplicationMenu : MonoBehaviour
 			priceStyle.fontSize	= 20;
 			
 			// if resolution height is less than 800 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 800){
+			if(Camera.main.pixelHeight < 800){
 				builtinMoreTransparentSkin.GetStyle("Button").fontSize	= 18;
 				builtinMoreTransparentSkin.GetStyle("Label").fontSize	= 18;
 				
@@ -196,7 +196,7 @@ public class ApplicationMenu : MonoBehaviour
 			}
 			
 			// if resolution height is less than 720 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 720){
+			if(Camera.main.pixelHeight < 720){
 				builtinMoreTransparentSkin.GetStyle("Button").fontSize	= 14;
 				builtinMoreTransparentSkin.GetStyle("Label").fontSize	= 14;
 				
@@ -205,11 +205,11 @@ public class ApplicationMenu : MonoBehaviour
 			
 			mediaUnavailableStyle.fontSize	= 20;
 			// if resolution height is less than 800 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 800){
+			if(Camera.main.pixelHeight < 800){
 				mediaUnavailableStyle.fontSize	= 18;
 			}
 			// if resolution height is less than 720 , use a smaller font size
-			if((float) Camera.main.pixelHeight < 720){
+			if(Camera.main.pixelHeight < 720){
 				mediaUnavailableStyle.fontSize	= 14;
 			}
 			
@@ -326,7 +326,7 @@ public class ApplicationMenu : MonoBehaviour
 							tempButtonSize	= GUI.skin.GetStyle("Button").CalcSize(new GUIContent( str + " 99:99"));
 							int compareValue	= (int)(tempButtonSize.x - (0.8f * SelectBwAppRect.width - 20));
 							if(compareValue > 0){
-								int	excessValue	= (int)(compareValue/10);
+								int	excessValue	= compareValue/10;
 								str	= str.Substring(0 , str.Length - excessValue - 1) + "...";
 							}
 							
@@ -375,7 +375,7 @@ public class ApplicationMenu : MonoBehaviour
 						
 						int compareValue	= (int)(tempButtonSize.x - (0.8f * SelectBwAppRect.width - 20));
 						if(compareValue > 0){
-							int	excessValue	= (int)(compareValue/8);
+							int	excessValue	= compareValue/8;
 							str	= str.Substring(0 , str.Length - excessValue - 1) + "...";
 						}
 						
@@ -418,13 +418,13 @@ public class ApplicationMenu : MonoBehaviour
 
             if (GUI.tooltip == refreshContent.tooltip)
             {
-                GUI.skin.GetStyle("TextField").fontSize = (int)15;
+                GUI.skin.GetStyle("TextField").fontSize = 15;
 				tempTooltipSize = GUI.skin.GetStyle("TextField").CalcSize(new GUIContent(refreshContent.tooltip));
 				GUI.Label(new Rect(Input.mousePosition.x, Camera.main.pixelHeight - Input.mousePosition.y, tempTooltipSize.x, tempTooltipSize.y), refreshContent.tooltip, GUI.skin.GetStyle("TextField"));
             }
 			
 			if(GUI.tooltip == closeContent.tooltip){
-				GUI.skin.GetStyle("TextField").fontSize = (int)15;
+				GUI.skin.GetStyle("TextField").fontSize = 15;
 				tempTooltipSize = GUI.skin.GetStyle("TextField").CalcSize(new GUIContent(closeContent.tooltip));
 				GUI.Label(new Rect(Input.mousePosition.x, Camera.main.pixelHeight - Input.mousePosition.y, tempTooltipSize.x, tempTooltipSize.y), closeContent.tooltip, GUI.skin.GetStyle("TextField"));
 			}
@@ -543,10 +543,10 @@ public class ApplicationMenu : MonoBehaviour
 		mainMenuSubmenuSkin.GetStyle("VerticalScrollbar").fixedWidth	= verticalSliderWidth;
 		mainMenuSubmenuSkin.GetStyle("VerticalScrollbarThumb").fixedWidth	= verticalSliderWidth;
 		
-		refreshContent.image	= (Texture) refreshTexture;
+		refreshContent.image	= refreshTexture;
 		refreshContent.tooltip	= Translation.getTr("main_menu.refresh_list");
 		
-		closeContent.image		= (Texture) closeTexture;
+		closeContent.image		= closeTexture;
 		closeContent.tooltip	= Translation.getTr("general.back_to_menu");
 		
 		purchasedBwApps			= passedPurchasedBwApps;
