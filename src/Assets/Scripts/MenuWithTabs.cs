@@ -500,7 +500,7 @@ public class MenuWithTabs
 			return tabUnselectedStyle;
 	}
 	
-	private void resizeTabRects(int previousSelectedTabIndex)
+	private void resizeTabRects(int clickedTabIndex)
 	{
 		Rect rectangle;
 		switch (tabPosition)
@@ -514,11 +514,11 @@ public class MenuWithTabs
 	
 				tabNamesRect[indexTabSelected] = rectangle;
 		
-				rectangle = (Rect)tabNamesRect[previousSelectedTabIndex];
+				rectangle = (Rect)tabNamesRect[clickedTabIndex];
 	
 				rectangle.width = tabRectangleSize;
 			
-				tabNamesRect[previousSelectedTabIndex] = rectangle;
+				tabNamesRect[clickedTabIndex] = rectangle;
 			
 			break;
 		
