@@ -27,20 +27,20 @@ public class DropDownList : CustomGUIElement {
 		callbackInstance			= _callbackInstance;
 		id							= _id;
 		
-		Texture2D tempTexture		= new Texture2D(1,1);
-		tempTexture.SetPixel(1,1,Color.black);
-		tempTexture.Apply();
+		Texture2D blackTexture		= new Texture2D(1,1);
+		blackTexture.SetPixel(1,1,Color.black);
+		blackTexture.Apply();
 		
-		Texture2D tempTexture1		= new Texture2D(1,1);
-		tempTexture1.SetPixel(1,1,Color.blue);
-		tempTexture1.Apply();
+		Texture2D blueTexture		= new Texture2D(1,1);
+		blueTexture.SetPixel(1,1,Color.blue);
+		blueTexture.Apply();
 		
-        buttonStyle.normal.background = tempTexture;
-        buttonStyle.onNormal.background = tempTexture;
-        buttonStyle.hover.background = tempTexture1;
-        buttonStyle.onHover.background = tempTexture1;
-        buttonStyle.active.background = tempTexture1;
-        buttonStyle.onActive.background = tempTexture1;
+        buttonStyle.normal.background = blackTexture;
+        buttonStyle.onNormal.background = blackTexture;
+        buttonStyle.hover.background = blueTexture;
+        buttonStyle.onHover.background = blueTexture;
+        buttonStyle.active.background = blueTexture;
+        buttonStyle.onActive.background = blueTexture;
 
 	}
 	
