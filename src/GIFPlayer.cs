@@ -66,17 +66,17 @@ public class GIFPlayer
     //---------------------------------------------------------------------------------
     private void FrameRate()
     {
-        int numFrames = 0;
+        int frameIndex = 0;
         int lengthFrames = gifFrames.Length;
 
         float sleepTime = 1.0f / gifFrameRate;
 
         while (gifPlaying && gifThread == Thread.CurrentThread)
         {
-            for (numFrames = 0 ; numFrames < lengthFrames; numFrames++)
+            for (frameIndex = 0 ; frameIndex < lengthFrames; frameIndex++)
             {
                 if (gifPlaying)
-                    gifFrame = numFrames;
+                    gifFrame = frameIndex;
 
                 Thread.Sleep((int)(sleepTime * 1000.0f));
             }
