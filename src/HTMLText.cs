@@ -425,23 +425,23 @@ public class HTMLText
                 int blue = 0;
                 int alpha = 0;
 
-                bool isNaN = int.TryParse(bgcolor.Substring(1, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out red);
+                bool parsed = int.TryParse(bgcolor.Substring(1, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out red);
 
-                if (isNaN)
+                if (parsed)
                 {
-                    isNaN = int.TryParse(bgcolor.Substring(3, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out green);
+                    parsed = int.TryParse(bgcolor.Substring(3, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out green);
 
-                    if (isNaN)
+                    if (parsed)
                     {
-                        isNaN = int.TryParse(bgcolor.Substring(5, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out blue);
+                        parsed = int.TryParse(bgcolor.Substring(5, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out blue);
 
-                        if (isNaN)
+                        if (parsed)
                         {
                             if (bgcolor.Length == 9)
                             {
-                                isNaN = int.TryParse(bgcolor.Substring(7, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out alpha);
+                                parsed = int.TryParse(bgcolor.Substring(7, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out alpha);
 
-                                if (!isNaN)
+                                if (!parsed)
                                     alpha = 0xff;
                             }
                             else
