@@ -203,7 +203,7 @@ public class HTMLText
             int start = 0;
 
             //----------------------------------------------------------------
-            ArrayList colMeasures = new ArrayList();
+            ArrayList colURLs = new ArrayList();
             ArrayList colNames = new ArrayList();
             ArrayList colLinkRect = new ArrayList();
             ArrayList colLinkStyle = new ArrayList();
@@ -313,7 +313,7 @@ public class HTMLText
                                     int size = destinationName.Length;
                                     colNames.Add(destinationName);
 
-                                    colMeasures.Add(xmlLink.Attributes.GetNamedItem("href").Value);
+                                    colURLs.Add(xmlLink.Attributes.GetNamedItem("href").Value);
                                     xmlLink.InnerText = destinationName;
 
                                     int difference = size - xmlLink.InnerText.Length;
@@ -375,7 +375,7 @@ public class HTMLText
             //-------------------
             linkRect = (Rect[])colLinkRect.ToArray(typeof(Rect));
             linkName = (string[])colNames.ToArray(typeof(string));
-            linkURL = (string[])colMeasures.ToArray(typeof(string));
+            linkURL = (string[])colURLs.ToArray(typeof(string));
             linkStyle = (GUIStyle[])colLinkStyle.ToArray(typeof(GUIStyle));
 
             isHTML = true;
