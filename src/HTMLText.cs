@@ -337,23 +337,23 @@ public class HTMLText
                             for (int aux = start; aux < current; aux++)
                             {
                                 //First compute the link rect.
-                                Vector2 a = plainTextStyle.GetCursorPixelPosition(textRect[z], new GUIContent(plainText[z]), plainText[z].ToString().IndexOf(((colNames[aux] as string))));
-                                Vector2 b = plainTextStyle.CalcSize(new GUIContent(colNames[aux] as string));
-                                Rect currentLinkRect = new Rect(a.x - buttonStyle.padding.left, a.y - buttonStyle.padding.top, b.x + buttonStyle.padding.left + buttonStyle.padding.right, b.y);
+                                Vector2 linkPosition = plainTextStyle.GetCursorPixelPosition(textRect[z], new GUIContent(plainText[z]), plainText[z].IndexOf(((colNames[aux] as string))));
+                                Vector2 linkSize = plainTextStyle.CalcSize(new GUIContent(colNames[aux] as string));
+                                Rect currentLinkRect = new Rect(linkPosition.x - buttonStyle.padding.left, linkPosition.y - buttonStyle.padding.top, linkSize.x + buttonStyle.padding.left + buttonStyle.padding.right, linkSize.y);
 
                                 bool finish = false;
 
-                                while (((b.x + buttonStyle.padding.left + buttonStyle.padding.right + currentLinkRect.x) > (backgroundRectangle.xMax)) && !finish)
+                                while (((linkSize.x + buttonStyle.padding.left + buttonStyle.padding.right + currentLinkRect.x) > (backgroundRectangle.xMax)) && !finish)
                                 {
                                     if (colNames[aux].ToString().LastIndexOf(" ") >= 0)
                                         colNames[aux] = colNames[aux].ToString().Substring(0, colNames[aux].ToString().LastIndexOf(" "));
                                     else
                                         finish = true;
 
-                                    b = plainTextStyle.CalcSize(new GUIContent(colNames[aux] as string));
+                                    linkSize = plainTextStyle.CalcSize(new GUIContent(colNames[aux] as string));
                                 }
 
-                                currentLinkRect = new Rect(a.x - buttonStyle.padding.left, a.y - buttonStyle.padding.top, b.x + buttonStyle.padding.left + buttonStyle.padding.right, b.y);
+                                currentLinkRect = new Rect(linkPosition.x - buttonStyle.padding.left, linkPosition.y - buttonStyle.padding.top, linkSize.x + buttonStyle.padding.left + buttonStyle.padding.right, linkSize.y);
                                 colLinkRect.Add(currentLinkRect);
 
                                 tempStyle = new GUIStyle(buttonStyle);
