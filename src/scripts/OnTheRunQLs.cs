@@ -212,7 +212,7 @@ public class OnTheRunQLs : MonoBehaviour {
 		resolutionW = Camera.main.pixelWidth.ToString();
 		resolutionFS = Screen.fullScreen.ToString();
 		if (GameObject.Find("Floor") != null) {
-			mirrorScript = GameObject.Find("Floor").GetComponent<MirrorReflection>() as MirrorReflection;
+			mirrorScript = GameObject.Find("Floor").GetComponent<MirrorReflection>();
 			mirrorScriptEnable = mirrorScript.enabled.ToString();
 			mirrorScriptTextureSize = mirrorScript.m_TextureSize.ToString();
 		}
