@@ -42,7 +42,7 @@ public class OnTheRunQLs : MonoBehaviour {
 	private string antiAliasing = string.Empty;
 
 	// Variables: Soft Vegetation
-	private string softParticles = string.Empty;
+	private string softVegetation = string.Empty;
 	
 	// Variables: VSync Count
 	private string vSyncCount = string.Empty;
@@ -147,7 +147,7 @@ public class OnTheRunQLs : MonoBehaviour {
 			
 			// Soft Vegetation
 			GUI.Label(new Rect(0f, 180f, windowRect.width, 20f), "Soft Vegetation [0,1/bool]: ");
-			softParticles = GUI.TextField(new Rect(windowRect.width / 2f, 180f, windowRect.width / 2f, 20f), softParticles);
+			softVegetation = GUI.TextField(new Rect(windowRect.width / 2f, 180f, windowRect.width / 2f, 20f), softVegetation);
 
 			// VSync Count
 			GUI.Label(new Rect(0f, 200f, windowRect.width, 20f), "VSync Count [1..3]: ");
@@ -205,7 +205,7 @@ public class OnTheRunQLs : MonoBehaviour {
 		textureQuality = QualitySettings.masterTextureLimit.ToString();
 		anisotropicTextures = QualitySettings.anisotropicFiltering.ToString();
 		antiAliasing = QualitySettings.antiAliasing.ToString();
-		softParticles = QualitySettings.softVegetation.ToString();
+		softVegetation = QualitySettings.softVegetation.ToString();
 		vSyncCount = QualitySettings.vSyncCount.ToString();
 		appTargetFramerate = Application.targetFrameRate.ToString();
 		resolutionH = Camera.main.pixelHeight.ToString();
@@ -254,8 +254,8 @@ public class OnTheRunQLs : MonoBehaviour {
 			if (int.TryParse(antiAliasing, out n)) QualitySettings.antiAliasing = n;
 		}
 		if ((settingIndex == 12) || (settingIndex == 0)) {
-			if ((softParticles.ToLower() == "true")||(softParticles.ToLower() == "1")) QualitySettings.softVegetation = true;
-			if ((softParticles.ToLower() == "false")||(softParticles.ToLower() == "0")) QualitySettings.softVegetation = false;
+			if ((softVegetation.ToLower() == "true")||(softVegetation.ToLower() == "1")) QualitySettings.softVegetation = true;
+			if ((softVegetation.ToLower() == "false")||(softVegetation.ToLower() == "0")) QualitySettings.softVegetation = false;
 		}
 		if ((settingIndex == 13) || (settingIndex == 0)) {
 			if (int.TryParse(vSyncCount, out n)) QualitySettings.vSyncCount = n;
