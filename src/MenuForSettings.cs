@@ -78,9 +78,9 @@ public class MenuForSettings : CustomGUIElement
             {
                 GUI.Label((Rect)namesRectList[i], namesList[i].ToString(), elementNameStyle);
 
-                switch ((int)elementTypeList[i])
+                switch ((SettingType)elementTypeList[i])
                 {
-                    case 0:
+                    case SettingType.TOGGLE_BUTTON:
                         if (GUI.Button((Rect)elementRectList[i], ((string[])elementArrayStatesList[i])[(int)elementStateList[i]], elementStyle))
                         {
                             if (callbackInstance != null)
@@ -102,7 +102,7 @@ public class MenuForSettings : CustomGUIElement
 
                         break;
 
-                    case 1:
+                    case SettingType.DROPDOWN_LIST:
                         // An open list is drawn here, where it takes the clicks before the rows below it,
                         // and once more after them all, on top
                         if (dropDownElementsList[i].Active)
