@@ -173,22 +173,22 @@ public class MenuForSettings : CustomGUIElement
             {
                 if (namesRectList.Count == 0)
                 {
-                    currentRect = new Rect(containerRectangle.x + offsetX, containerRectangle.y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, (float)(elementNameStyleFontSize + 10));
+                    currentRect = new Rect(containerRectangle.x + offsetX, containerRectangle.y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, elementNameStyleFontSize + 10);
                 }
                 else
                 {
-                    currentRect = new Rect(containerRectangle.x + offsetX, ((Rect)namesRectList[namesRectList.Count - 1]).yMax + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, (float)(elementNameStyleFontSize + 10));
+                    currentRect = new Rect(containerRectangle.x + offsetX, ((Rect)namesRectList[namesRectList.Count - 1]).yMax + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, elementNameStyleFontSize + 10);
                 }
 
                 namesRectList.Add(currentRect);
 
                 if (elementRectList.Count == 0)
                 {
-                    currentRect = new Rect(containerRectangle.x + containerRectangle.width * 0.5f, containerRectangle.y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, (float)(elementNameStyleFontSize + 10));
+                    currentRect = new Rect(containerRectangle.x + containerRectangle.width * 0.5f, containerRectangle.y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, elementNameStyleFontSize + 10);
                 }
                 else
                 {
-                    currentRect = new Rect(containerRectangle.x + containerRectangle.width * 0.5f, ((Rect)namesRectList[namesRectList.Count - 1]).y, (containerRectangle.width - 2 * offsetX) * 0.5f, (float)(elementNameStyleFontSize + 10));
+                    currentRect = new Rect(containerRectangle.x + containerRectangle.width * 0.5f, ((Rect)namesRectList[namesRectList.Count - 1]).y, (containerRectangle.width - 2 * offsetX) * 0.5f, elementNameStyleFontSize + 10);
                 }
 
                 elementRectList.Add(currentRect);
@@ -197,7 +197,7 @@ public class MenuForSettings : CustomGUIElement
             {
                 if (namesRectList.Count == 0)
                 {
-                    currentRect = new Rect(containerRectangle.x + offsetX, containerRectangle.y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, (float)(elementNameStyleFontSize + 10));
+                    currentRect = new Rect(containerRectangle.x + offsetX, containerRectangle.y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, elementNameStyleFontSize + 10);
                 }
                 else
                 {
@@ -208,7 +208,7 @@ public class MenuForSettings : CustomGUIElement
 
                 if (elementRectList.Count == 0)
                 {
-                    currentRect = new Rect(containerRectangle.x + containerRectangle.width * 0.5f, containerRectangle.y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, (float)(elementNameStyleFontSize + 10));
+                    currentRect = new Rect(containerRectangle.x + containerRectangle.width * 0.5f, containerRectangle.y + offsetY, (containerRectangle.width - 2 * offsetX) * 0.5f, elementNameStyleFontSize + 10);
                 }
                 else
                 {
@@ -331,7 +331,7 @@ public class MenuForSettings : CustomGUIElement
             {
                 foreach (System.Xml.XmlNode ndInfo in settingNodes)
                 {
-                    id_state_list.Add(ndInfo.Attributes["id"].Value.ToString(), ndInfo["state"].InnerXml.ToString());
+                    id_state_list.Add(ndInfo.Attributes["id"].Value, ndInfo["state"].InnerXml);
                 }
             }
         }
