@@ -18,7 +18,7 @@ public class ApplicationManager : MonoBehaviour {
     public const int DEMO_UNKNOWN = -1;
     public const int DEMO_YES = 1;
     public const int DEMO_NO = 0;
-    public int viewDemo = -1;
+    public int viewDemo = DEMO_UNKNOWN;
     public static bool PORTRestriction = false;
     private CollectAndSendData collectAndSendDataScript;
     // *************************
@@ -124,8 +124,8 @@ public class ApplicationManager : MonoBehaviour {
             Destroy(toDie);
         }
 
-        int mathIndex = Application.persistentDataPath.IndexOf("Library/Caches/");
-        localCacheFolder = Application.persistentDataPath.Remove(mathIndex) + "Library/Caches/ObbeMex/ObleroBrainWave/cache/";
+        int cachesIndex = Application.persistentDataPath.IndexOf("Library/Caches/");
+        localCacheFolder = Application.persistentDataPath.Remove(cachesIndex) + "Library/Caches/ObbeMex/ObleroBrainWave/cache/";
         if (!UsefulFunctions.DirectoryExist(localCacheFolder))
         {
             UsefulFunctions.MakeDirectory(localCacheFolder);
@@ -418,9 +418,9 @@ public class ApplicationManager : MonoBehaviour {
 			CollectAndSendData casdScript = GameObject.Find("MainObject").GetComponent<CollectAndSendData>();
 			if (casdScript != null) casdScript.mindMediaFirstTime = true;
 
-			viewDemo = -1;
+			viewDemo = DEMO_UNKNOWN;
 			// -1 is the default "unknown", 1 means "YES" and 0 means "NO".
-			while (viewDemo == -1) {
+			while (viewDemo == DEMO_UNKNOWN) {
 				//wait until user decides.
 				yield return new WaitForSeconds(0.1f);
 			}
@@ -643,10 +643,10 @@ public class ApplicationManager : MonoBehaviour {
 		    AssetLibrary assetLibrary = GameObject.Find ("ApplicationManager").GetComponent<AssetLibrary>();
 		    switch (loadedLanguageResult)
 		    {
-			    case 1:
+			    case Translation.FONT_EUROPEAN:
 				    normalFont = assetLibrary.europeanFont;
 				    break;
-			    case 2:
+			    case Translation.FONT_JAPANESE:
 				    normalFont = assetLibrary.japaneseFont;
 				    break;
 			    default:

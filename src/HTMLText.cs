@@ -203,7 +203,7 @@ public class HTMLText
             int start = 0;
 
             //----------------------------------------------------------------
-            ArrayList colMeasures = new ArrayList();
+            ArrayList colURLs = new ArrayList();
             ArrayList colNames = new ArrayList();
             ArrayList colLinkRect = new ArrayList();
             ArrayList colLinkStyle = new ArrayList();
@@ -313,7 +313,7 @@ public class HTMLText
                                     int size = destinationName.Length;
                                     colNames.Add(destinationName);
 
-                                    colMeasures.Add(xmlLink.Attributes.GetNamedItem("href").Value);
+                                    colURLs.Add(xmlLink.Attributes.GetNamedItem("href").Value);
                                     xmlLink.InnerText = destinationName;
 
                                     int difference = size - xmlLink.InnerText.Length;
@@ -337,23 +337,23 @@ public class HTMLText
                             for (int aux = start; aux < current; aux++)
                             {
                                 //First compute the link rect.
-                                Vector2 a = plainTextStyle.GetCursorPixelPosition(textRect[z], new GUIContent(plainText[z]), plainText[z].ToString().IndexOf(((colNames[aux] as string))));
-                                Vector2 b = plainTextStyle.CalcSize(new GUIContent(colNames[aux] as string));
-                                Rect currentLinkRect = new Rect(a.x - buttonStyle.padding.left, a.y - buttonStyle.padding.top, b.x + buttonStyle.padding.left + buttonStyle.padding.right, b.y);
+                                Vector2 linkPosition = plainTextStyle.GetCursorPixelPosition(textRect[z], new GUIContent(plainText[z]), plainText[z].IndexOf(((colNames[aux] as string))));
+                                Vector2 linkSize = plainTextStyle.CalcSize(new GUIContent(colNames[aux] as string));
+                                Rect currentLinkRect = new Rect(linkPosition.x - buttonStyle.padding.left, linkPosition.y - buttonStyle.padding.top, linkSize.x + buttonStyle.padding.left + buttonStyle.padding.right, linkSize.y);
 
                                 bool finish = false;
 
-                                while (((b.x + buttonStyle.padding.left + buttonStyle.padding.right + currentLinkRect.x) > (backgroundRectangle.xMax)) && !finish)
+                                while (((linkSize.x + buttonStyle.padding.left + buttonStyle.padding.right + currentLinkRect.x) > (backgroundRectangle.xMax)) && !finish)
                                 {
                                     if (colNames[aux].ToString().LastIndexOf(" ") >= 0)
                                         colNames[aux] = colNames[aux].ToString().Substring(0, colNames[aux].ToString().LastIndexOf(" "));
                                     else
                                         finish = true;
 
-                                    b = plainTextStyle.CalcSize(new GUIContent(colNames[aux] as string));
+                                    linkSize = plainTextStyle.CalcSize(new GUIContent(colNames[aux] as string));
                                 }
 
-                                currentLinkRect = new Rect(a.x - buttonStyle.padding.left, a.y - buttonStyle.padding.top, b.x + buttonStyle.padding.left + buttonStyle.padding.right, b.y);
+                                currentLinkRect = new Rect(linkPosition.x - buttonStyle.padding.left, linkPosition.y - buttonStyle.padding.top, linkSize.x + buttonStyle.padding.left + buttonStyle.padding.right, linkSize.y);
                                 colLinkRect.Add(currentLinkRect);
 
                                 tempStyle = new GUIStyle(buttonStyle);
@@ -375,7 +375,7 @@ public class HTMLText
             //-------------------
             linkRect = (Rect[])colLinkRect.ToArray(typeof(Rect));
             linkName = (string[])colNames.ToArray(typeof(string));
-            linkURL = (string[])colMeasures.ToArray(typeof(string));
+            linkURL = (string[])colURLs.ToArray(typeof(string));
             linkStyle = (GUIStyle[])colLinkStyle.ToArray(typeof(GUIStyle));
 
             isHTML = true;
@@ -425,23 +425,23 @@ public class HTMLText
                 int blue = 0;
                 int alpha = 0;
 
-                bool isNaN = int.TryParse(bgcolor.Substring(1, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out red);
+                bool parsed = int.TryParse(bgcolor.Substring(1, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out red);
 
-                if (isNaN)
+                if (parsed)
                 {
-                    isNaN = int.TryParse(bgcolor.Substring(3, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out green);
+                    parsed = int.TryParse(bgcolor.Substring(3, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out green);
 
-                    if (isNaN)
+                    if (parsed)
                     {
-                        isNaN = int.TryParse(bgcolor.Substring(5, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out blue);
+                        parsed = int.TryParse(bgcolor.Substring(5, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out blue);
 
-                        if (isNaN)
+                        if (parsed)
                         {
                             if (bgcolor.Length == 9)
                             {
-                                isNaN = int.TryParse(bgcolor.Substring(7, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out alpha);
+                                parsed = int.TryParse(bgcolor.Substring(7, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out alpha);
 
-                                if (!isNaN)
+                                if (!parsed)
                                     alpha = 0xff;
                             }
                             else
