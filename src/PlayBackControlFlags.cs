@@ -138,7 +138,7 @@ public class PlayBackFlag
                 {
                     result = _freqValues[0] * 100f < partialConditionFreqThreshold[0];
                 }
-                bool temp;
+                bool bandMissed;
                 if (result)
                 {
                     _messageWhyStop += "\nKeep " + freqNames[0] +
@@ -149,19 +149,19 @@ public class PlayBackFlag
                 {                              
                     if (partialConditionFreqSign[tt])
                     {
-                        temp = _freqValues[tt] * 100f > partialConditionFreqThreshold[tt];
+                        bandMissed = _freqValues[tt] * 100f > partialConditionFreqThreshold[tt];
                     }
                     else
                     {
-                        temp = _freqValues[tt] * 100f < partialConditionFreqThreshold[tt];
+                        bandMissed = _freqValues[tt] * 100f < partialConditionFreqThreshold[tt];
                     }
-                    if (temp)
+                    if (bandMissed)
                     {
                         _messageWhyStop += "\nKeep " + freqNames[tt] +
                             (partialConditionFreqSign[tt] ? " below " : " above ") +
                             partialConditionFreqThreshold[tt].ToString() + "%";
                     }
-                    result |= temp;
+                    result |= bandMissed;
                 }
             }
            return result;   
