@@ -42,9 +42,9 @@ public class select_toy : MonoBehaviour
 		impulseVector = new float[nrToys];
 		toyScriptVector = new move_sphere_v2[nrToys]; // preventing NullReferenceException
 		AlgorithmsVectorCurr = new float[10];
-		for (int num = 0; num < nrToys; num++) {
-			dataVectorPrev [num] = 0;
-			impulseVector [num] = 0;
+		for (int i = 0; i < nrToys; i++) {
+			dataVectorPrev [i] = 0;
+			impulseVector [i] = 0;
 		}
 		for (int i = 0; i < nrToys; i++) {
 			currentUpdatedToy = GameObject.Find ("Toy" + (i + 1)).transform;
