@@ -165,7 +165,7 @@ public class Emulator_embeddedPlayerD : MonoBehaviour
 
 		//dolphin sounds
 		soundActiveDolphin = new bool[nrDolphins];
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < nrDolphins; i++)
 			soundActiveDolphin[i] = true;
 
 		selectAudioButtonContent = new GUIContent();
