@@ -886,11 +886,11 @@ public class Emulator_embeddedPlayerD : MonoBehaviour
 										audioButtonHeight);
 
 		//EndButtonRect
-		float extraValueImpliedByResolution = (Screen.width * 0.07f > 64.0f) ? 64.0f : Screen.width * 0.07f;
-		EndButtonRect = new Rect(0.09f * Screen.width - extraValueImpliedByResolution * 0.5f,
+		float minWidth = (Screen.width * 0.07f > 64.0f) ? 64.0f : Screen.width * 0.07f;
+		EndButtonRect = new Rect(0.09f * Screen.width - minWidth * 0.5f,
 									Screen.height * 0.875f,
-									extraValueImpliedByResolution,
-									extraValueImpliedByResolution);
+									minWidth,
+									minWidth);
 
 		EndButtonRectAdapted = new Rect(EndButtonRect.x,
 											Screen.height - EndButtonRect.yMax,
