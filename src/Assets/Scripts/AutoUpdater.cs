@@ -74,7 +74,7 @@ public class AutoUpdater : MonoBehaviour
         "ObleroBrainwave-v126.app"
     };
     // 0 = need reinstall, 1 = need update, 2 = no need to update
-    private int updateType = 2;
+    private int updateType = NONEED;
     private Rect windowRect = new Rect(0, 0, 0, 0);
     private int windowFlag = 0;
     private bool enableGUI = false;
@@ -128,18 +128,18 @@ public class AutoUpdater : MonoBehaviour
             updateLinkText = getVersionURL + updateLinkText;
             if (updateLinkText.IndexOf("installer") >= 0)
             {
-                updateType = 1;
+                updateType = UPDATE;
             }
             if (updateLinkText.IndexOf("download") >= 0)
             {
-                updateType = 0;
+                updateType = REINSTALL;
             }
             if (updateLinkText.IndexOf("ok") >= 0)
             {
-                updateType = 2;
+                updateType = NONEED;
                 Destroy(gameObject);
             }
-            if (updateType != 2)
+            if (updateType != NONEED)
             {
                 while (Application.loadedLevelName != "MainScene")
                 {
@@ -158,16 +158,16 @@ public class AutoUpdater : MonoBehaviour
                 // If no need to download, let're skip!
                 if (UsefulFunctions.FileExist(installerPath + "/" + installerFileName))
                 {
-                    updateType = 1;
+                    updateType = UPDATE;
                     updateStep = 2;
                 }
                 else
                 {
-                    if (updateType == 0)
+                    if (updateType == REINSTALL)
                     {
                         messageLabelContent.text = Translation.getTr("updater.need_reinstall");
                     }
-                    if (updateType == 1)
+                    if (updateType == UPDATE)
                     {
                         messageLabelContent.text = Translation.getTr("updater.new_version") + "\n\n" +
                             Translation.getTr("updater.click_to_download");
@@ -231,7 +231,7 @@ public class AutoUpdater : MonoBehaviour
     {
         switch (windowID)
         {
-            case 1:
+            case UPDATE:
                 GUI.Label(messageLabelRect, messageLabelContent, labelStyle);
                 if (updateStep == 0)
                 {
@@ -303,7 +303,7 @@ public class AutoUpdater : MonoBehaviour
                     }
                 }
                 break;
-            case 0:
+            case REINSTALL:
                 GUI.Label(messageLabelRect, messageLabelContent, labelStyle);
                 if (GUI.Button(OKButtonRect, Translation.getTr("general.ok"), buttonStyle))
                 {
@@ -344,11 +344,11 @@ public class AutoUpdater : MonoBehaviour
     {
         collectAndSendDataScript = GameObject.Find("MainObject").GetComponent<CollectAndSendData>();
         applicationMenuScript = GameObject.Find("ApplicationManager").GetComponent<ApplicationMenu>();
-        if (updateType == 0)
+        if (updateType == REINSTALL)
         {
             messageLabelContent.text = Translation.getTr("updater.need_reinstall");
         }
-        if (updateType == 1 && updateStep == 0)
+        if (updateType == UPDATE && updateStep == 0)
         {
             messageLabelContent.text = Translation.getTr("updater.new_version") + "\n\n" +
                 Translation.getTr("updater.click_to_download");
