@@ -1363,7 +1363,7 @@ public class CollectAndSendData : MonoBehaviour {
 			sBuilder.Append(LogMediaID[i]);
 			sBuilder.Append(cvsMarker);
 		
-			for(j=0;j<5;j++)//band freqs
+			for(j=0;j<nrFreqs;j++)//band freqs
 			{	
 				sBuilder.Append((100*LogStart[j,i]).ToString("#"));
 				sBuilder.Append(cvsMarker);
@@ -1373,7 +1373,7 @@ public class CollectAndSendData : MonoBehaviour {
 				sBuilder.Append(cvsMarker);
 			}
 			
-			for(j=5;j<15;j++)//algorithms (nrFreqs=5)
+			for(j=nrFreqs;j<nrFreqs+nrAlgs;j++)//algorithms
 			{	
 				sBuilder.Append((100*LogStart[j,i]).ToString("#"));
 				sBuilder.Append(cvsMarker);
@@ -1488,7 +1488,7 @@ public class CollectAndSendData : MonoBehaviour {
 
 	public float[] GetAnalysisSamples(int passedFreq)
 	{
-		if(passedFreq < 5)//5 is the total number of bands
+		if(passedFreq < nrFreqs)
 		{
 			for(indexGAS = 0; indexGAS < analysisPeriodLength; indexGAS++)
 			{
@@ -1501,7 +1501,7 @@ public class CollectAndSendData : MonoBehaviour {
 		{
 			for(indexGAS = 0; indexGAS < analysisPeriodLength; indexGAS++)
 			{
-				vectorGAS[indexGAS] = bufferAlgorithms[passedFreq - 5,(bottomIndex+indexGAS)%maxBufferLength];
+				vectorGAS[indexGAS] = bufferAlgorithms[passedFreq - nrFreqs,(bottomIndex+indexGAS)%maxBufferLength];
 			}
 			
 			return vectorGAS;
