@@ -1311,9 +1311,9 @@ public class CollectAndSendData : MonoBehaviour {
 				
 				foreach (System.Xml.XmlNode tempResp in nodeList)
 				{
-					sendingReportMessage += tempResp["title"].InnerXml.ToString();
+					sendingReportMessage += tempResp["title"].InnerXml;
 					sendingReportMessage += "\n\n";
-					sendingReportMessage += tempResp["text"].InnerXml.ToString() + "\n\n";
+					sendingReportMessage += tempResp["text"].InnerXml + "\n\n";
 				}
 				
 			}
