@@ -810,8 +810,8 @@ public class CollectAndSendDataD : MonoBehaviour
 	public int AdaptAnalysisPeriod (float adaptingTime)
 	{
 		int i = 0;
-		while (Math.Truncate((double)bufferMediaTime[(bottomIndex + i) % maxBufferLength])
-		     	< Math.Truncate((double)bufferMediaTime[bottomIndex]) + adaptingTime) {
+		while (Math.Truncate(bufferMediaTime[(bottomIndex + i) % maxBufferLength])
+		     	< Math.Truncate(bufferMediaTime[bottomIndex]) + adaptingTime) {
 			i++;
 		}
 		return i;
