@@ -129,8 +129,7 @@ public class UsefulFunctions
 	
 	public string HTMLDecodeCustom(string pText)
 	{
-		string temp = pText;
-		return temp;
+		return pText;
 	}
 	
 	//
