@@ -157,7 +157,7 @@ namespace Mindset{
 	
 		public void UpdateData(){
 
-			SlidingBufferUpdate((float)dataRaw); 
+			SlidingBufferUpdate(dataRaw); 
 			bufferUpdateLag++;
 		
 			if (bufferUpdateLag >= BUFFER_UPDATE_LENGTH) {
