@@ -430,7 +430,7 @@ namespace Mindset{
 			return attention;
 		}
 
-		private float MeditationAlgorithm(float deltaValue, float thetaValue, float gammaValue) {
+		private float MeditationAlgorithm(float deltaValue, float thetaValue, float betaValue) {
 					
 			return Mathf.Clamp(2*deltaValue,0,1);
 		}
