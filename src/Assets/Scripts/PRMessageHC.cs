@@ -43,7 +43,7 @@ public class PRMessageHC : MonoBehaviour
     Rect PRRect = new Rect(0, 0, 0, 0);
     GUIContent PRContent = new GUIContent();
     GUISkin prMessageGUISkin;
-    bool prHeight = false;
+    bool prepareMessage = false;
     float timeToHideMessage = 0;
     float timeForAnotherMessage = 0;
     float realTime = 0;
@@ -192,7 +192,7 @@ public class PRMessageHC : MonoBehaviour
 
                 }
 
-                prHeight = true;
+                prepareMessage = true;
             }
         }
         if (Application.loadedLevelName == "DolphinGame")
@@ -286,7 +286,7 @@ public class PRMessageHC : MonoBehaviour
                     }
                 }
 
-                prHeight = true;
+                prepareMessage = true;
             }
         }
     }
@@ -304,7 +304,7 @@ public class PRMessageHC : MonoBehaviour
                 computePRheight = false;
             }
 
-            if (prHeight == true)
+            if (prepareMessage == true)
             {
                 if (Camera.main.pixelWidth <= 3000)
                 {
@@ -319,7 +319,7 @@ public class PRMessageHC : MonoBehaviour
                 ComputeMessage(conditionID, conditionShouldBeScoredId);
                 PRContent.text = currentMessage;
                 PRRect.height = specificFontLabelStyle.CalcHeight(PRContent, PRRect.width);
-                prHeight = false;
+                prepareMessage = false;
                 timeToHideMessage = Time.time + displayMessageTime;
 
                 timeForAnotherMessage = timeToHideMessage + Random.Range(minPauseMessageTime, maxPauseMessageTime);
