@@ -334,7 +334,7 @@ namespace Dolphins
 		
 		//Commands by buttons:
 		
-		if (Input.GetKey (KeyCode.F8) || (int) passedKey == (int)KeyCode.F8) {
+		if (Input.GetKey (KeyCode.F8) || passedKey == KeyCode.F8) {
 		if(ifKey) {
 		Eights (dolphinTurnRadius,1,0,1);
 		freeRideAction = true;
@@ -350,13 +350,13 @@ namespace Dolphins
 		freeRideAction = true;
 		}
 		}
-		if (Input.GetKey (KeyCode.F1) || (int) passedKey == (int)KeyCode.F1) {
+		if (Input.GetKey (KeyCode.F1) || passedKey == KeyCode.F1) {
 		if (ifKey) {
 		ComePlay (1);
 		freeRideAction = true;
 		}
 		}
-		if (Input.GetKey (KeyCode.F2) || (int) passedKey == (int)KeyCode.F2) {
+		if (Input.GetKey (KeyCode.F2) || passedKey == KeyCode.F2) {
 		if (ifKey) {
 		GoBack (1);
 		freeRideAction = true;
@@ -386,13 +386,13 @@ namespace Dolphins
 		freeRideAction = true;
 		}
 		}
-		if (Input.GetKey (KeyCode.F3) || (int) passedKey == (int)KeyCode.F3) {
+		if (Input.GetKey (KeyCode.F3) || passedKey == KeyCode.F3) {
 		if(ifKey) {
 		thisDolphinMovements.ScrewBody (360,2,1);
 		freeRideAction = true;
 		}
 		}
-		if (Input.GetKey (KeyCode.F4) || (int) passedKey == (int)KeyCode.F4) {
+		if (Input.GetKey (KeyCode.F4) || passedKey == KeyCode.F4) {
 		if(ifKey) {
 		thisDolphinMovements.ScrewBody (-360,2,1);
 		freeRideAction = true;
