@@ -461,7 +461,7 @@ namespace Dolphins
 					}
 						
 					if(!goTargetSingleActionFlag){
-						PlaySound (soundLibrary.click,1,0,5.0f);
+						PlaySound (soundLibrary.click,wait,once,5.0f);
 					}
 					
 					if ((Mathf.Abs (currentDifferenceAngle.x) <= anglePrecision && Mathf.Abs (currentDifferenceAngle.y) <= anglePrecision && goTargetSingleActionFlag) || circleCountY > maxCircleCount) {
@@ -478,7 +478,7 @@ namespace Dolphins
 						Line (1);
 						thisDolphinMovements.ScrewBody (0,0,0);
 						thisDolphinMovements.Swim (1.0f, 1.5f);
-						PlaySound (soundLibrary.whistle,1,0,5.0f);
+						PlaySound (soundLibrary.whistle,wait,once,5.0f);
 					}				
 				}else{
 					
@@ -491,7 +491,7 @@ namespace Dolphins
 						targetZoneRadius = dolphinMaxForwardSpeed * dolphinMaxForwardSpeed / (dolphinForwardAcceleration*5*2) + 3;
 					}
 					
-					PlaySound (soundLibrary.whistle,0,0,3.0f);
+					PlaySound (soundLibrary.whistle,play_now,once,3.0f);
 				}
 			}
 			return targetZoneFlag;
@@ -550,7 +550,7 @@ namespace Dolphins
 					}
 
 					if(!comePlaySingleActionFlag){
-						PlaySound (soundLibrary.click,1,0,5.0f);
+						PlaySound (soundLibrary.click,wait,once,5.0f);
 					}
 					
 					if ((Mathf.Abs (currentDifferenceAngle.x) <= anglePrecision && Mathf.Abs (currentDifferenceAngle.y) <= anglePrecision && comePlaySingleActionFlag) || circleCountY > maxCircleCount) {
@@ -567,7 +567,7 @@ namespace Dolphins
 						Line (1);
 						thisDolphinMovements.ScrewBody (0,0,0);
 						thisDolphinMovements.Swim (1.0f, 1.5f);
-						PlaySound (soundLibrary.whistle,1,0,4.0f);
+						PlaySound (soundLibrary.whistle,wait,once,4.0f);
 					}				
 				}else{
 					
@@ -582,7 +582,7 @@ namespace Dolphins
 					
 					//This lets the game play pseudo-randomly, it will ask the dolphin to come play again when reach the playZone, if the camera no longer sees it.
 					playZoneRadius = dolphinMaxForwardSpeed * dolphinMaxForwardSpeed / (dolphinForwardAcceleration*5*2);
-					PlaySound (soundLibrary.whistle,0,0,3.0f);
+					PlaySound (soundLibrary.whistle,play_now,once,3.0f);
 					
 					if(Camera.main.WorldToViewportPoint(cameraPointAt.position).x <=0.1f || 
 					   (Camera.main.WorldToViewportPoint(cameraPointAt.position).x >=0.9f ||
@@ -646,7 +646,7 @@ namespace Dolphins
 						}
 					}
 					if(!goBackSingleActionFlag){
-						PlaySound (soundLibrary.click,1,0,5.0f);
+						PlaySound (soundLibrary.click,wait,once,5.0f);
 					}
 					
 					if ((Mathf.Abs (currentDifferenceAngle.x) <= anglePrecision && Mathf.Abs (currentDifferenceAngle.y) <= anglePrecision && goBackSingleActionFlag) || circleCountY > maxCircleCount) {
@@ -663,7 +663,7 @@ namespace Dolphins
 						Line (1);
 						thisDolphinMovements.ScrewBody (0,0,0);
 						thisDolphinMovements.Swim (1.0f, 1.5f);
-						PlaySound (soundLibrary.whistle,1,0,4.0f);
+						PlaySound (soundLibrary.whistle,wait,once,4.0f);
 					}				
 				}else{
 					
@@ -671,7 +671,7 @@ namespace Dolphins
 						Eights (dolphinTurnRadius,1,1,1);
 					
 						if (UnityEngine.Random.Range (0.0f, 100.0f) < 5.0f) {
-							PlaySound (soundLibrary.whistle, 1, 0, 6.0f);
+							PlaySound (soundLibrary.whistle, wait, once, 6.0f);
 						}
 					}else{
 						Line (1);
@@ -795,18 +795,18 @@ namespace Dolphins
 	
 	public void PlaySound (AudioClip passedAudioClip,int playMoment,int looping, float pauseTime=0.0f) {
 	
-		if (playMoment == 0 && thisDolphinBody.sound.clip != passedAudioClip) {
+		if (playMoment == play_now && thisDolphinBody.sound.clip != passedAudioClip) {
 		thisDolphinBody.sound.clip = passedAudioClip;
 		pauseTime = 0.0f;
 		beginPause = Time.realtimeSinceStartup;
 		}
 	
 	
-		if (playMoment == 1 && !thisDolphinBody.sound.isPlaying) {
+		if (playMoment == wait && !thisDolphinBody.sound.isPlaying) {
 			thisDolphinBody.sound.clip = passedAudioClip;
 		}
 		
-		if (looping == 1) {
+		if (looping == looped) {
 			thisDolphinBody.sound.loop = true;
 		}else{
 			thisDolphinBody.sound.loop = false;
