@@ -117,7 +117,7 @@ namespace Dolphins{
 		screwAngle*=screwAngleSign;
 		
 		if(screwAngle==0.0f && timeForOneCicle==0.0f){
-			remainingDegrees=ShortWay(dolphinBones[0].localEulerAngles, defaultRotationStamp[0]).z;
+			remainingDegrees=ShortWay(dolphinBones[dolphinTransform].localEulerAngles, defaultRotationStamp[dolphinTransform]).z;
 			
 			screwBodyRotationSpeed=80.0f*Mathf.Sign(remainingDegrees);
 
@@ -138,7 +138,7 @@ namespace Dolphins{
 		
 		if(screwBodyFlag){
 			
-			dolphinBones[0].RotateAround(dolphinBones[2].position,dolphinBones[0].TransformDirection(Vector3.forward),(screwAngleSign*currentDegrees));
+			dolphinBones[dolphinTransform].RotateAround(dolphinBones[root].position,dolphinBones[dolphinTransform].TransformDirection(Vector3.forward),(screwAngleSign*currentDegrees));
 			
 			remainingDegrees-=currentDegrees;
 		}
