@@ -52,7 +52,7 @@ namespace Dolphins{
 		
 		Vector3 anglesShortWay=new Vector3(0.0f,0.0f,0.0f);
 		
-		bool flag=true;
+		bool stillRotating=true;
 		
 		Vector3 rotatingSpeeds=new Vector3(0.0f,0.0f,0.0f);
 		
@@ -655,7 +655,7 @@ namespace Dolphins{
 	//=====
 	public bool TrsfRotate(Transform trsf,Vector3 targetEulerAngles,Vector3 speeds){
 		
-		flag=false;
+		stillRotating=false;
 		
 		trstLocalEulerAngles=ToValidAngle(trsf.localEulerAngles);
 		
@@ -665,7 +665,7 @@ namespace Dolphins{
 		
 		if(speeds.x!=0.0f && (Mathf.Abs(anglesShortWay.x)>Mathf.Abs(speeds.x)+0.001f)){
 			
-			flag=true;
+			stillRotating=true;
 			}
 		else{
 			speeds.x=0.0f;
@@ -673,7 +673,7 @@ namespace Dolphins{
 			
 		if(speeds.y!=0.0f && (Mathf.Abs(anglesShortWay.y)>Mathf.Abs(speeds.y)+0.001f)){
 			
-			flag=true;
+			stillRotating=true;
 			}
 		else{
 			speeds.y=0.0f;
@@ -681,16 +681,16 @@ namespace Dolphins{
 			
 		if(speeds.z!=0.0f && (Mathf.Abs(anglesShortWay.z)>Mathf.Abs(speeds.z)+0.001f)){
 			
-			flag=true;
+			stillRotating=true;
 			}
 		else{
 			speeds.z=0.0f;
 			}
 		
-		if(flag){
+		if(stillRotating){
 				trsf.localRotation=Quaternion.Euler(trstLocalEulerAngles.x+speeds.x,trstLocalEulerAngles.y+speeds.y,trstLocalEulerAngles.z+speeds.z);
 			}
-		return !flag;
+		return !stillRotating;
 	}//TrsfRotate
 	//=======
 	public bool TrsfTranslate(Transform trsf,Vector3 targetPos,Vector3 speeds){
