@@ -167,17 +167,17 @@ public class SelectCameraMode : MonoBehaviour
 				camIndex4Reset = false;
 			}
 			float angleFromDefault = Quaternion.Angle(defaultCameraRotation, gameCamera.localRotation);
-			Vector3 vec3Value = Camera.main.WorldToViewportPoint(cameraPointAt.position);
-			if (vec3Value.x < 0.3f && vec3Value.x >= 0.0f)
+			Vector3 viewportPoint = Camera.main.WorldToViewportPoint(cameraPointAt.position);
+			if (viewportPoint.x < 0.3f && viewportPoint.x >= 0.0f)
 			{
 				lookRight = false;
 				lookLeft = true;
 			}
-			if (vec3Value.x > 0.7f && vec3Value.x <= 1.0f) {
+			if (viewportPoint.x > 0.7f && viewportPoint.x <= 1.0f) {
 				lookRight = true;
 				lookLeft = false;
 			}
-			if (vec3Value.x > 0.45f && vec3Value.x < 0.55f) {
+			if (viewportPoint.x > 0.45f && viewportPoint.x < 0.55f) {
 				lookRight = false;
 				lookLeft = false;
 			}
