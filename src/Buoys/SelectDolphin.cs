@@ -196,7 +196,7 @@ public class SelectDolphin : MonoBehaviour {
 		// Initial one dolphin legacy and active functions on:
 		dolphinScriptVector[0].SetActiveOn();
 
-        dolphinNew = GameObject.Find("dolphin@swim1".ToString()).transform;
+        dolphinNew = GameObject.Find("dolphin@swim1").transform;
 		selectCameraModeScript.SetCurrentDolphin(dolphinNew);
 
 
