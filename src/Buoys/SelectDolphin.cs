@@ -371,7 +371,7 @@ public class SelectDolphin : MonoBehaviour {
 
 
         ////// Fading effect while headset not worn correctly: /////
-        if (mainScript.mindsetConnection.Data.GetDataPoorSignal() < 60 && mainScript.mindsetConnection.GetConnectStatus() == 0)
+        if (mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD && mainScript.mindsetConnection.GetConnectStatus() == mainScript.mindsetConnection.CONNECTED)
             fadeEffectActive = true;
         else
             fadeEffectActive = false;
