@@ -38,9 +38,9 @@ public class MoveWaterSurface : MonoBehaviour
             amplitude = Random.Range(0.01f, 0.04f);
         }
 
-        float XX = Mathf.Cos(timeTime * 0.01f) * 3 + 5;
-        float YY = Mathf.Sin(timeTime * 0.01f) * 3 + 5;
-        waterSurfaceMeshRenderer.materials[0].mainTextureScale = new Vector2(XX, XX);
-        waterSurfaceMeshRenderer.materials[1].mainTextureScale = new Vector2(YY, YY);
+        float water1Scale = Mathf.Cos(timeTime * 0.01f) * 3 + 5;
+        float water2Scale = Mathf.Sin(timeTime * 0.01f) * 3 + 5;
+        waterSurfaceMeshRenderer.materials[0].mainTextureScale = new Vector2(water1Scale, water1Scale);
+        waterSurfaceMeshRenderer.materials[1].mainTextureScale = new Vector2(water2Scale, water2Scale);
     }
 }
