@@ -52,7 +52,7 @@ namespace Dolphins{
 		
 		Vector3 anglesShortWay=new Vector3(0.0f,0.0f,0.0f);
 		
-		bool flag=true;
+		bool stillRotating=true;
 		
 		Vector3 rotatingSpeeds=new Vector3(0.0f,0.0f,0.0f);
 		
@@ -117,7 +117,7 @@ namespace Dolphins{
 		screwAngle*=screwAngleSign;
 		
 		if(screwAngle==0.0f && timeForOneCicle==0.0f){
-			remainingDegrees=ShortWay(dolphinBones[0].localEulerAngles, defaultRotationStamp[0]).z;
+			remainingDegrees=ShortWay(dolphinBones[dolphinTransform].localEulerAngles, defaultRotationStamp[dolphinTransform]).z;
 			
 			screwBodyRotationSpeed=80.0f*Mathf.Sign(remainingDegrees);
 
@@ -138,7 +138,7 @@ namespace Dolphins{
 		
 		if(screwBodyFlag){
 			
-			dolphinBones[0].RotateAround(dolphinBones[2].position,dolphinBones[0].TransformDirection(Vector3.forward),(screwAngleSign*currentDegrees));
+			dolphinBones[dolphinTransform].RotateAround(dolphinBones[root].position,dolphinBones[dolphinTransform].TransformDirection(Vector3.forward),(screwAngleSign*currentDegrees));
 			
 			remainingDegrees-=currentDegrees;
 		}
@@ -655,7 +655,7 @@ namespace Dolphins{
 	//=====
 	public bool TrsfRotate(Transform trsf,Vector3 targetEulerAngles,Vector3 speeds){
 		
-		flag=false;
+		stillRotating=false;
 		
 		trstLocalEulerAngles=ToValidAngle(trsf.localEulerAngles);
 		
@@ -665,7 +665,7 @@ namespace Dolphins{
 		
 		if(speeds.x!=0.0f && (Mathf.Abs(anglesShortWay.x)>Mathf.Abs(speeds.x)+0.001f)){
 			
-			flag=true;
+			stillRotating=true;
 			}
 		else{
 			speeds.x=0.0f;
@@ -673,7 +673,7 @@ namespace Dolphins{
 			
 		if(speeds.y!=0.0f && (Mathf.Abs(anglesShortWay.y)>Mathf.Abs(speeds.y)+0.001f)){
 			
-			flag=true;
+			stillRotating=true;
 			}
 		else{
 			speeds.y=0.0f;
@@ -681,16 +681,16 @@ namespace Dolphins{
 			
 		if(speeds.z!=0.0f && (Mathf.Abs(anglesShortWay.z)>Mathf.Abs(speeds.z)+0.001f)){
 			
-			flag=true;
+			stillRotating=true;
 			}
 		else{
 			speeds.z=0.0f;
 			}
 		
-		if(flag){
+		if(stillRotating){
 				trsf.localRotation=Quaternion.Euler(trstLocalEulerAngles.x+speeds.x,trstLocalEulerAngles.y+speeds.y,trstLocalEulerAngles.z+speeds.z);
 			}
-		return !flag;
+		return !stillRotating;
 	}//TrsfRotate
 	//=======
 	public bool TrsfTranslate(Transform trsf,Vector3 targetPos,Vector3 speeds){
