@@ -239,8 +239,8 @@ public class GUIDisplay : MonoBehaviour {
 	private int unableToConnect;
 	private int connecting;
 	
-	private bool poorSignal;
-	private bool prevPoorSignal;		
+	private bool goodSignal;
+	private bool prevGoodSignal;		
 	
 	private int poorSignalThreshold;
 
@@ -661,9 +661,9 @@ public class GUIDisplay : MonoBehaviour {
 
 		
 		connectionStatus = mainScript.mindsetConnection.GetConnectStatus();
-		poorSignal = (mainScript.mindsetConnection.Data.GetDataPoorSignal() < poorSignalThreshold) ? true : false;
+		goodSignal = (mainScript.mindsetConnection.Data.GetDataPoorSignal() < poorSignalThreshold) ? true : false;
 		
-		if(poorSignal) {
+		if(goodSignal) {
 			dataAttention = mainScript.mindsetConnection.Data.GetDataAttention() * 100;
 			dataMeditation = mainScript.mindsetConnection.Data.GetDataMeditation() * 100;
 			dataJoy = mainScript.mindsetConnection.Data.GetDataJoy() * 100;
@@ -682,7 +682,7 @@ public class GUIDisplay : MonoBehaviour {
 			}
 		}
         
-		if((connectionStatus != prevConnectionStatus) || (poorSignal != prevPoorSignal)) {
+		if((connectionStatus != prevConnectionStatus) || (goodSignal != prevGoodSignal)) {
 			updateHelpState = true;
 			updateDisconnectState = true;
 			updatePoorSignalState = true;
@@ -703,7 +703,7 @@ public class GUIDisplay : MonoBehaviour {
 		}
 		lastTimeStamp = timeStamp;
 
-		prevPoorSignal = poorSignal;
+		prevGoodSignal = goodSignal;
 		prevConnectionStatus = connectionStatus;
 	    
 	}
@@ -1241,14 +1241,14 @@ public class GUIDisplay : MonoBehaviour {
 		}
 		
 		if(updatePoorSignalState) {
-			if (poorSignal){
+			if (goodSignal){
 				poorSignalButtonStyle.normal.background = poorSignalGreenTexture;
 				poorSignalButtonStyle.hover.background = poorSignalGreenTexture;
 				poorSignalButtonStyle.active.background = poorSignalGreenTexture;
 				poorSignalButtonContent.text = Translation.getTr("gui.signal_ok");
 				poorSignalButtonContent.tooltip = Translation.getTr("gui.signal_ok");
 			}
-			if (!poorSignal){
+			if (!goodSignal){
 				poorSignalButtonStyle.normal.background = poorSignalRedTexture;
 				poorSignalButtonStyle.hover.background = poorSignalRedTexture;
 				poorSignalButtonStyle.active.background = poorSignalRedTexture;
@@ -1283,7 +1283,7 @@ public class GUIDisplay : MonoBehaviour {
 		}
 
 		if(updateNeuroSkyHeadset) {
-			if (poorSignal){
+			if (goodSignal){
 				Stop();
 				NeuroSkyHeadsetStyle.normal.background = NeuroSkyConnectedTexture;
 				NeuroSkyHeadsetStyle.hover.background = NeuroSkyConnectedTexture;
@@ -1291,7 +1291,7 @@ public class GUIDisplay : MonoBehaviour {
 				NeuroSkyHeadsetContent.text = Translation.getTr("gui.signal_ok");
 				NeuroSkyHeadsetContent.tooltip = Translation.getTr("gui.signal_ok");
 			}
-			if (!poorSignal){
+			if (!goodSignal){
 				Play();	
 				NeuroSkyHeadsetContent.text = Translation.getTr("gui.signal_poor");
 				NeuroSkyHeadsetContent.tooltip = Translation.getTr("gui.signal_poor");

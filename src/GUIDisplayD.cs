@@ -117,7 +117,7 @@ public class GUIDisplayD : MonoBehaviour {
 	
 	//values of connection status's attributes
 	private int connectionStatus, prevConnectionStatus, connected, disconnected, unableToConnect, connecting;
-	private bool poorSignal, prevPoorSignal;
+	private bool goodSignal, prevGoodSignal;
 	private int poorSignalThreshold;
 	
 	//variables for change detection, in order to update help menu only when needed
@@ -404,8 +404,8 @@ public class GUIDisplayD : MonoBehaviour {
 	
 	void Update () {
 		connectionStatus = mainScript.mindsetConnection.GetConnectStatus ();
-		poorSignal = mainScript.mindsetConnection.Data.GetDataPoorSignal () < poorSignalThreshold;
-		if (poorSignal) {
+		goodSignal = mainScript.mindsetConnection.Data.GetDataPoorSignal () < poorSignalThreshold;
+		if (goodSignal) {
 			dataAttention = mainScript.mindsetConnection.Data.GetDataAttention () * 100f;
 			dataMeditation = mainScript.mindsetConnection.Data.GetDataMeditation () * 100f;
 			dataJoy = mainScript.mindsetConnection.Data.GetDataJoy () * 100f;
@@ -424,14 +424,14 @@ public class GUIDisplayD : MonoBehaviour {
 		}
 		
 		//determine if the help menu needs update
-		if (connectionStatus != prevConnectionStatus || poorSignal != prevPoorSignal) {
+		if (connectionStatus != prevConnectionStatus || goodSignal != prevGoodSignal) {
 			updateHelpState = true;
 			updateDisconnectState = true;
 			updatePoorSignalState = true;
 			updateNeuroSkyHeadset = true;
 		}
 		
-		prevPoorSignal = poorSignal;
+		prevGoodSignal = goodSignal;
 		prevConnectionStatus = connectionStatus;
 	}
 	
@@ -884,14 +884,14 @@ public class GUIDisplayD : MonoBehaviour {
 
 		//need poor signal button update
 		if (updatePoorSignalState) {
-			if(poorSignal) {
+			if(goodSignal) {
 				poorSignalButtonStyle.normal.background = poorSignalGreenTexture;
 				poorSignalButtonStyle.hover.background = poorSignalGreenTexture;
 				poorSignalButtonStyle.active.background = poorSignalGreenTexture;
 				poorSignalButtonContent.text = Translation.getTr("gui.signal_ok");
 				poorSignalButtonContent.tooltip = Translation.getTr("gui.signal_ok");
 			}
-			if(!poorSignal) {
+			if(!goodSignal) {
 				poorSignalButtonStyle.normal.background = poorSignalRedTexture;
 				poorSignalButtonStyle.hover.background = poorSignalRedTexture;
 				poorSignalButtonStyle.active.background = poorSignalRedTexture;
@@ -926,7 +926,7 @@ public class GUIDisplayD : MonoBehaviour {
 
 		//need NeuroSkyheadset transform update
 		if (updateNeuroSkyHeadset) {
-			if(poorSignal) {
+			if(goodSignal) {
 				Stop();
 				NeuroSkyHeadsetStyle.normal.background = NeuroSkyConnectedTexture;
 				NeuroSkyHeadsetStyle.hover.background = NeuroSkyConnectedTexture;
@@ -934,7 +934,7 @@ public class GUIDisplayD : MonoBehaviour {
 				NeuroSkyHeadsetContent.text = Translation.getTr("gui.signal_ok");
 				NeuroSkyHeadsetContent.tooltip = Translation.getTr("gui.signal_ok");
 			}
-			if(!poorSignal) {
+			if(!goodSignal) {
 				Play();
 				NeuroSkyHeadsetContent.text = Translation.getTr("gui.signal_poor");
 				NeuroSkyHeadsetContent.tooltip = Translation.getTr("gui.signal_poor");
