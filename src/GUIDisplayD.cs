@@ -496,19 +496,19 @@ public class GUIDisplayD : MonoBehaviour {
 			menuTabSpacing = 5;
 
 			// menu parameters
-			float menuExponent = 0.55f;
+			float scaleWidth = 0.55f;
 
 			// resolutions lower than 1366
 			if(screenWidth < 1366) {
-				menuExponent = 0.65f;
+				scaleWidth = 0.65f;
 			}
 			// resolutions lower than 1024
 			if(screenWidth < 1024) {
-				menuExponent = 0.8f;
+				scaleWidth = 0.8f;
 			}
 
 			// compute dimensions
-			menuWindowRect = new Rect(helpButtonRect.xMax - Screen.width * menuExponent, helpButtonRect.yMax + menuTabHeight, Screen.width * menuExponent, 0.75f * Screen.height);
+			menuWindowRect = new Rect(helpButtonRect.xMax - Screen.width * scaleWidth, helpButtonRect.yMax + menuTabHeight, Screen.width * scaleWidth, 0.75f * Screen.height);
 			menuWindowInnerRect = new Rect(menuWindowRect.x + 15, menuWindowRect.y + 10, menuWindowRect.width - 10, menuWindowRect.height - 20);
 			tabInfoRect = new Rect(menuWindowRect.x + menuTabBorder, menuWindowRect.y - menuTabHeight, (menuWindowRect.width - 2 * menuTabBorder - 3 * menuTabSpacing)/4, menuTabHeight);
 			tabControlsRect = new Rect(tabInfoRect.xMax + menuTabSpacing, menuWindowRect.y - menuTabHeight, (menuWindowRect.width - 2 * menuTabBorder - 3 * menuTabSpacing)/4, menuTabHeight);
