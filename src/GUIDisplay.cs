@@ -879,7 +879,7 @@ public class GUIDisplay : MonoBehaviour {
 			}
 			meterHorizOffset = 5;
 			tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(attentionLabelContent);
-			labelMeterOffset = -(meterHeightCoeff*(float)Screen.height + tempTextFieldSize.y) * 0.5f;
+			labelMeterOffset = -(meterHeightCoeff*Screen.height + tempTextFieldSize.y) * 0.5f;
 			meterToMeterOffset = 0.015f*Screen.height;
 			
 			attentionScrollbarRect.x = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
@@ -889,7 +889,7 @@ public class GUIDisplay : MonoBehaviour {
 				attentionScrollbarRect.yMin = ((0.025f * Screen.height) + (0.07f * Screen.width)) * 1.5f;
 			}
 			attentionScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-			attentionScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+			attentionScrollbarRect.height = meterHeightCoeff * Screen.height;
 			
 			tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(attentionLabelContent);
 			attentionLabelRect.width = tempTextFieldSize.x;
@@ -900,7 +900,7 @@ public class GUIDisplay : MonoBehaviour {
 			joyScrollbarRect.xMin = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 			joyScrollbarRect.yMin = attentionLabelRect.yMax + meterToMeterOffset;
 			joyScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-			joyScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+			joyScrollbarRect.height = meterHeightCoeff * Screen.height;
 			
 			tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(joyLabelContent);
 			joyLabelRect.width = tempTextFieldSize.x;
@@ -911,7 +911,7 @@ public class GUIDisplay : MonoBehaviour {
 			meditationScrollbarRect.xMin = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 			meditationScrollbarRect.y = joyLabelRect.yMax + meterToMeterOffset;
 			meditationScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-			meditationScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+			meditationScrollbarRect.height = meterHeightCoeff * Screen.height;
 			
 			tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(meditationLabelContent);
 			meditationLabelRect.width = tempTextFieldSize.x;
@@ -926,7 +926,7 @@ public class GUIDisplay : MonoBehaviour {
 				studyfocusScrollbarRect.x = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 				studyfocusScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				studyfocusScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-				studyfocusScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+				studyfocusScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
 				tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(studyfocusLabelContent);
 				studyfocusLabelRect.width = tempTextFieldSize.x;
@@ -940,7 +940,7 @@ public class GUIDisplay : MonoBehaviour {
 				stressreductionScrollbarRect.x = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 				stressreductionScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				stressreductionScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-				stressreductionScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+				stressreductionScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
 				tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(stressreductionLabelContent);
 				stressreductionLabelRect.width = tempTextFieldSize.x;
@@ -954,7 +954,7 @@ public class GUIDisplay : MonoBehaviour {
 				schumannresonanceScrollbarRect.x = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 				schumannresonanceScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				schumannresonanceScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-				schumannresonanceScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+				schumannresonanceScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
 				tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(schumannresonanceLabelContent);
 				schumannresonanceLabelRect.width = tempTextFieldSize.x;
@@ -968,7 +968,7 @@ public class GUIDisplay : MonoBehaviour {
 				creativerelaxationScrollbarRect.x = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 				creativerelaxationScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				creativerelaxationScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-				creativerelaxationScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+				creativerelaxationScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
 				tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(creativerelaxationLabelContent);
 				creativerelaxationLabelRect.width = tempTextFieldSize.x;
@@ -982,7 +982,7 @@ public class GUIDisplay : MonoBehaviour {
 				deepmeditationScrollbarRect.x = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 				deepmeditationScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				deepmeditationScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-				deepmeditationScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+				deepmeditationScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
 				tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(deepmeditationLabelContent);
 				deepmeditationLabelRect.width = tempTextFieldSize.x;
@@ -996,7 +996,7 @@ public class GUIDisplay : MonoBehaviour {
 				innerpeaceScrollbarRect.x = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 				innerpeaceScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				innerpeaceScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-				innerpeaceScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+				innerpeaceScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
 				tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(innerpeaceLabelContent);
 				innerpeaceLabelRect.width = tempTextFieldSize.x;
@@ -1010,7 +1010,7 @@ public class GUIDisplay : MonoBehaviour {
 				empathyScrollbarRect.x = Screen.width/2f + applicationManagerScript.playerScreenRect.xMax/2f - meterWidthCoeff * Screen.width / 100f/2f + meterHorizOffset;
 				empathyScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				empathyScrollbarRect.width = meterWidthCoeff * Screen.width / 100f;
-				empathyScrollbarRect.height = meterHeightCoeff * (float)Screen.height;
+				empathyScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
 				tempTextFieldSize = AlgorithmsLabelStyle.CalcSize(empathyLabelContent);
 				empathyLabelRect.width = tempTextFieldSize.x;
@@ -1095,13 +1095,13 @@ public class GUIDisplay : MonoBehaviour {
 				switchNoHeadsetText = Translation.getTr("help.info.switch_sample_mode");
 			}
 			switchNoHeadsetRect.width = defaultButtonStyle.CalcSize(new GUIContent(Translation.getTr("help.info.switch_no_headset_mode"))).x;
-			switchNoHeadsetRect.height = (float)(MenuWithTabsTextStyle.fontSize + 12);
+			switchNoHeadsetRect.height = MenuWithTabsTextStyle.fontSize + 12;
 			switchNoHeadsetRect.x = menuWindowRect.x + menuWindowRect.width / 2f - switchNoHeadsetRect.width / 2f;
 			switchNoHeadsetRect.y = menuWindowRect.y + 10;
 
 			chooseLanguageButtonContent = new GUIContent(Translation.getTr("gui.choose_language"));
 			chooseLanguageButtonRect.width = defaultButtonStyle.CalcSize(chooseLanguageButtonContent).x;
-			chooseLanguageButtonRect.height = (float)(MenuWithTabsTextStyle.fontSize + 12);
+			chooseLanguageButtonRect.height = MenuWithTabsTextStyle.fontSize + 12;
 			chooseLanguageButtonRect.x = menuWindowRect.x + menuWindowRect.width / 2f - chooseLanguageButtonRect.width / 2f;
         	if (Application.loadedLevelName == "MainScene"){
         		chooseLanguageButtonRect.y = switchNoHeadsetRect.yMax + 10;

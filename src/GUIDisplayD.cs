@@ -1432,7 +1432,7 @@ public class GUIDisplayD : MonoBehaviour {
 				if(Application.loadedLevelName == "DolphinGame") {
 					BuoyScript3O1 buoyScript = GameObject.Find("Buoys").GetComponent<BuoyScript3O1>();
 					buoyScript.isVisible = isGUIVisible;
-					Camera guiCamera = (Camera) GameObject.Find ("CameraGUIBuoy").GetComponent<Camera>();
+					Camera guiCamera = GameObject.Find ("CameraGUIBuoy").GetComponent<Camera>();
 					if(isGUIVisible) {
 						guiCamera.cullingMask |= 1024;
 					}else {
