@@ -273,7 +273,7 @@ public class GUIDisplay : MonoBehaviour {
 	private float fadeInTime = 4f;
 	private float standStillTime = 2f;
 	private float alpha = 0;
-	private float pi = 3.1415927f;
+	private float pi = Mathf.PI;
 	private float localTime = -0.75f;
 	private float factor = 0f;
 	private bool soundFadeOut = false;
@@ -740,7 +740,7 @@ public class GUIDisplay : MonoBehaviour {
 			
 			LabelPercentageStyle.fontSize = 20;		
 			LabelPercentageStyle.alignment = TextAnchor.MiddleCenter;
-			if(Translation.getCurrentLanguageID() == 6)
+			if(Translation.getCurrentLanguageID() == (int)Translation.language.JP)
 			{
 				tempTextFieldSize = LabelPercentageStyle.CalcSize(new GUIContent("100%" + "\n" + Translation.getTr("algorithm_name.alpha")));
 			}
