@@ -603,10 +603,10 @@ public class GUIDisplayD : MonoBehaviour {
 
 			meditationGUIObjectPoint = new Vector3(meditationScrollbarRect.x, meditationScrollbarRect.y + meditationScrollbarRect.height / 2, 0);
 			
-			float tempHeight = meditationLabelRect.yMax;
+			float heightOrigin = meditationLabelRect.yMax;
 			if(toggleStudy || showMoreAlgorithmsWindow) {
 				studyfocusScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				studyfocusScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				studyfocusScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				studyfocusScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				studyfocusScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -616,12 +616,12 @@ public class GUIDisplayD : MonoBehaviour {
 				studyfocusLabelRect.x = studyfocusScrollbarRect.xMax-10 - studyfocusLabelRect.width;
 				studyfocusLabelRect.y = studyfocusScrollbarRect.yMax + labelMeterOffset;
 
-				tempHeight = studyfocusLabelRect.yMax;
+				heightOrigin = studyfocusLabelRect.yMax;
 			}
 
 			if(toggleStress || showMoreAlgorithmsWindow) {
 				stressreductionScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				stressreductionScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				stressreductionScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				stressreductionScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				stressreductionScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -631,12 +631,12 @@ public class GUIDisplayD : MonoBehaviour {
 				stressreductionLabelRect.x = stressreductionScrollbarRect.xMax-10 - stressreductionLabelRect.width;
 				stressreductionLabelRect.y = stressreductionScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = stressreductionLabelRect.yMax;
+				heightOrigin = stressreductionLabelRect.yMax;
 			}
 
 			if(toggleSchumann || showMoreAlgorithmsWindow) {
 				schumannresonanceScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				schumannresonanceScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				schumannresonanceScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				schumannresonanceScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				schumannresonanceScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -646,12 +646,12 @@ public class GUIDisplayD : MonoBehaviour {
 				schumannresonanceLabelRect.x = schumannresonanceScrollbarRect.xMax-10 - schumannresonanceLabelRect.width;
 				schumannresonanceLabelRect.y = schumannresonanceScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = schumannresonanceLabelRect.yMax;
+				heightOrigin = schumannresonanceLabelRect.yMax;
 			}
 
 			if(toggleCreative || showMoreAlgorithmsWindow) {
 				creativerelaxationScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				creativerelaxationScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				creativerelaxationScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				creativerelaxationScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				creativerelaxationScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -661,12 +661,12 @@ public class GUIDisplayD : MonoBehaviour {
 				creativerelaxationLabelRect.x = creativerelaxationScrollbarRect.xMax-10 - creativerelaxationLabelRect.width;
 				creativerelaxationLabelRect.y = creativerelaxationScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = creativerelaxationLabelRect.yMax;
+				heightOrigin = creativerelaxationLabelRect.yMax;
 			}
 
 			if(toggleDeepMeditation || showMoreAlgorithmsWindow) {
 				deepmeditationScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				deepmeditationScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				deepmeditationScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				deepmeditationScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				deepmeditationScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -676,12 +676,12 @@ public class GUIDisplayD : MonoBehaviour {
 				deepmeditationLabelRect.x = deepmeditationScrollbarRect.xMax-10 - deepmeditationLabelRect.width;
 				deepmeditationLabelRect.y = deepmeditationScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = deepmeditationLabelRect.yMax;
+				heightOrigin = deepmeditationLabelRect.yMax;
 			}
 
 			if(toggleInnerPeace || showMoreAlgorithmsWindow) {
 				innerpeaceScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				innerpeaceScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				innerpeaceScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				innerpeaceScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				innerpeaceScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -691,12 +691,12 @@ public class GUIDisplayD : MonoBehaviour {
 				innerpeaceLabelRect.x = innerpeaceScrollbarRect.xMax-10 - innerpeaceLabelRect.width;
 				innerpeaceLabelRect.y = innerpeaceScrollbarRect.yMax + labelMeterOffset;
 
-				tempHeight = innerpeaceLabelRect.yMax;
+				heightOrigin = innerpeaceLabelRect.yMax;
 			}
 
 			if(toggleEmpathy || showMoreAlgorithmsWindow) {
 				empathyScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				empathyScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				empathyScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				empathyScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				empathyScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -706,13 +706,13 @@ public class GUIDisplayD : MonoBehaviour {
 				empathyLabelRect.x = empathyScrollbarRect.xMax-10 - empathyLabelRect.width;
 				empathyLabelRect.y = empathyScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = empathyLabelRect.yMax;
+				heightOrigin = empathyLabelRect.yMax;
 			}
 
 			showMoreAlgorithmsButtonStyle.fontSize = AlgorithmsLabelStyle.fontSize;
 			tempTextFieldSize = showMoreAlgorithmsButtonStyle.CalcSize(moreAlgorithmsButtonContent);
 			moreAlgorithmsButtonRect.x = attentionScrollbarRect.xMax - (tempTextFieldSize.x + 20);
-			moreAlgorithmsButtonRect.y = tempHeight + meterToMeterOffset * 0.8f;
+			moreAlgorithmsButtonRect.y = heightOrigin + meterToMeterOffset * 0.8f;
 			moreAlgorithmsButtonRect.width = tempTextFieldSize.x + 20;
 			moreAlgorithmsButtonRect.height = tempTextFieldSize.y;
 			moreAlgorithmsTriangleButtonRect.x = moreAlgorithmsButtonRect.xMax - 20 - 5;
