@@ -1996,8 +1996,8 @@ public class GUIDisplay : MonoBehaviour {
 		gifPlaying = false;
 	}
 	
-	void OnApplicationPause(bool flag){
-		if(flag){
+	void OnApplicationPause(bool paused){
+		if(paused){
 			if(applicationManagerScript.userID.Length == 0){ // If this is the demo version of the app then play the logo when the screen is unpaused
 				SplashScreenPlay();
 			}
