@@ -117,7 +117,7 @@ public class GUIDisplayD : MonoBehaviour {
 	
 	//values of connection status's attributes
 	private int connectionStatus, prevConnectionStatus, connected, disconnected, unableToConnect, connecting;
-	private bool poorSignal, prevPoorSignal;
+	private bool goodSignal, prevGoodSignal;
 	private int poorSignalThreshold;
 	
 	//variables for change detection, in order to update help menu only when needed
@@ -404,8 +404,8 @@ public class GUIDisplayD : MonoBehaviour {
 	
 	void Update () {
 		connectionStatus = mainScript.mindsetConnection.GetConnectStatus ();
-		poorSignal = mainScript.mindsetConnection.Data.GetDataPoorSignal () < poorSignalThreshold;
-		if (poorSignal) {
+		goodSignal = mainScript.mindsetConnection.Data.GetDataPoorSignal () < poorSignalThreshold;
+		if (goodSignal) {
 			dataAttention = mainScript.mindsetConnection.Data.GetDataAttention () * 100f;
 			dataMeditation = mainScript.mindsetConnection.Data.GetDataMeditation () * 100f;
 			dataJoy = mainScript.mindsetConnection.Data.GetDataJoy () * 100f;
@@ -424,14 +424,14 @@ public class GUIDisplayD : MonoBehaviour {
 		}
 		
 		//determine if the help menu needs update
-		if (connectionStatus != prevConnectionStatus || poorSignal != prevPoorSignal) {
+		if (connectionStatus != prevConnectionStatus || goodSignal != prevGoodSignal) {
 			updateHelpState = true;
 			updateDisconnectState = true;
 			updatePoorSignalState = true;
 			updateNeuroSkyHeadset = true;
 		}
 		
-		prevPoorSignal = poorSignal;
+		prevGoodSignal = goodSignal;
 		prevConnectionStatus = connectionStatus;
 	}
 	
@@ -496,19 +496,19 @@ public class GUIDisplayD : MonoBehaviour {
 			menuTabSpacing = 5;
 
 			// menu parameters
-			float menuExponent = 0.55f;
+			float scaleWidth = 0.55f;
 
 			// resolutions lower than 1366
 			if(screenWidth < 1366) {
-				menuExponent = 0.65f;
+				scaleWidth = 0.65f;
 			}
 			// resolutions lower than 1024
 			if(screenWidth < 1024) {
-				menuExponent = 0.8f;
+				scaleWidth = 0.8f;
 			}
 
 			// compute dimensions
-			menuWindowRect = new Rect(helpButtonRect.xMax - Screen.width * menuExponent, helpButtonRect.yMax + menuTabHeight, Screen.width * menuExponent, 0.75f * Screen.height);
+			menuWindowRect = new Rect(helpButtonRect.xMax - Screen.width * scaleWidth, helpButtonRect.yMax + menuTabHeight, Screen.width * scaleWidth, 0.75f * Screen.height);
 			menuWindowInnerRect = new Rect(menuWindowRect.x + 15, menuWindowRect.y + 10, menuWindowRect.width - 10, menuWindowRect.height - 20);
 			tabInfoRect = new Rect(menuWindowRect.x + menuTabBorder, menuWindowRect.y - menuTabHeight, (menuWindowRect.width - 2 * menuTabBorder - 3 * menuTabSpacing)/4, menuTabHeight);
 			tabControlsRect = new Rect(tabInfoRect.xMax + menuTabSpacing, menuWindowRect.y - menuTabHeight, (menuWindowRect.width - 2 * menuTabBorder - 3 * menuTabSpacing)/4, menuTabHeight);
@@ -603,10 +603,10 @@ public class GUIDisplayD : MonoBehaviour {
 
 			meditationGUIObjectPoint = new Vector3(meditationScrollbarRect.x, meditationScrollbarRect.y + meditationScrollbarRect.height / 2, 0);
 			
-			float tempHeight = meditationLabelRect.yMax;
+			float heightOrigin = meditationLabelRect.yMax;
 			if(toggleStudy || showMoreAlgorithmsWindow) {
 				studyfocusScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				studyfocusScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				studyfocusScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				studyfocusScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				studyfocusScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -616,12 +616,12 @@ public class GUIDisplayD : MonoBehaviour {
 				studyfocusLabelRect.x = studyfocusScrollbarRect.xMax-10 - studyfocusLabelRect.width;
 				studyfocusLabelRect.y = studyfocusScrollbarRect.yMax + labelMeterOffset;
 
-				tempHeight = studyfocusLabelRect.yMax;
+				heightOrigin = studyfocusLabelRect.yMax;
 			}
 
 			if(toggleStress || showMoreAlgorithmsWindow) {
 				stressreductionScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				stressreductionScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				stressreductionScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				stressreductionScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				stressreductionScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -631,12 +631,12 @@ public class GUIDisplayD : MonoBehaviour {
 				stressreductionLabelRect.x = stressreductionScrollbarRect.xMax-10 - stressreductionLabelRect.width;
 				stressreductionLabelRect.y = stressreductionScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = stressreductionLabelRect.yMax;
+				heightOrigin = stressreductionLabelRect.yMax;
 			}
 
 			if(toggleSchumann || showMoreAlgorithmsWindow) {
 				schumannresonanceScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				schumannresonanceScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				schumannresonanceScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				schumannresonanceScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				schumannresonanceScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -646,12 +646,12 @@ public class GUIDisplayD : MonoBehaviour {
 				schumannresonanceLabelRect.x = schumannresonanceScrollbarRect.xMax-10 - schumannresonanceLabelRect.width;
 				schumannresonanceLabelRect.y = schumannresonanceScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = schumannresonanceLabelRect.yMax;
+				heightOrigin = schumannresonanceLabelRect.yMax;
 			}
 
 			if(toggleCreative || showMoreAlgorithmsWindow) {
 				creativerelaxationScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				creativerelaxationScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				creativerelaxationScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				creativerelaxationScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				creativerelaxationScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -661,12 +661,12 @@ public class GUIDisplayD : MonoBehaviour {
 				creativerelaxationLabelRect.x = creativerelaxationScrollbarRect.xMax-10 - creativerelaxationLabelRect.width;
 				creativerelaxationLabelRect.y = creativerelaxationScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = creativerelaxationLabelRect.yMax;
+				heightOrigin = creativerelaxationLabelRect.yMax;
 			}
 
 			if(toggleDeepMeditation || showMoreAlgorithmsWindow) {
 				deepmeditationScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				deepmeditationScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				deepmeditationScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				deepmeditationScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				deepmeditationScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -676,12 +676,12 @@ public class GUIDisplayD : MonoBehaviour {
 				deepmeditationLabelRect.x = deepmeditationScrollbarRect.xMax-10 - deepmeditationLabelRect.width;
 				deepmeditationLabelRect.y = deepmeditationScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = deepmeditationLabelRect.yMax;
+				heightOrigin = deepmeditationLabelRect.yMax;
 			}
 
 			if(toggleInnerPeace || showMoreAlgorithmsWindow) {
 				innerpeaceScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				innerpeaceScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				innerpeaceScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				innerpeaceScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				innerpeaceScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -691,12 +691,12 @@ public class GUIDisplayD : MonoBehaviour {
 				innerpeaceLabelRect.x = innerpeaceScrollbarRect.xMax-10 - innerpeaceLabelRect.width;
 				innerpeaceLabelRect.y = innerpeaceScrollbarRect.yMax + labelMeterOffset;
 
-				tempHeight = innerpeaceLabelRect.yMax;
+				heightOrigin = innerpeaceLabelRect.yMax;
 			}
 
 			if(toggleEmpathy || showMoreAlgorithmsWindow) {
 				empathyScrollbarRect.x = Screen.width / 2f + emulator_embeddedPlayerScriptD.playerScreenRect.xMax/2 - meterWidthCoeff * Screen.width / 100 / 2 + meterHorizOffset;
-				empathyScrollbarRect.yMin = tempHeight + meterToMeterOffset;
+				empathyScrollbarRect.yMin = heightOrigin + meterToMeterOffset;
 				empathyScrollbarRect.width = meterWidthCoeff * Screen.width / 100;
 				empathyScrollbarRect.height = meterHeightCoeff * Screen.height;
 				
@@ -706,13 +706,13 @@ public class GUIDisplayD : MonoBehaviour {
 				empathyLabelRect.x = empathyScrollbarRect.xMax-10 - empathyLabelRect.width;
 				empathyLabelRect.y = empathyScrollbarRect.yMax + labelMeterOffset; 
 
-				tempHeight = empathyLabelRect.yMax;
+				heightOrigin = empathyLabelRect.yMax;
 			}
 
 			showMoreAlgorithmsButtonStyle.fontSize = AlgorithmsLabelStyle.fontSize;
 			tempTextFieldSize = showMoreAlgorithmsButtonStyle.CalcSize(moreAlgorithmsButtonContent);
 			moreAlgorithmsButtonRect.x = attentionScrollbarRect.xMax - (tempTextFieldSize.x + 20);
-			moreAlgorithmsButtonRect.y = tempHeight + meterToMeterOffset * 0.8f;
+			moreAlgorithmsButtonRect.y = heightOrigin + meterToMeterOffset * 0.8f;
 			moreAlgorithmsButtonRect.width = tempTextFieldSize.x + 20;
 			moreAlgorithmsButtonRect.height = tempTextFieldSize.y;
 			moreAlgorithmsTriangleButtonRect.x = moreAlgorithmsButtonRect.xMax - 20 - 5;
@@ -884,14 +884,14 @@ public class GUIDisplayD : MonoBehaviour {
 
 		//need poor signal button update
 		if (updatePoorSignalState) {
-			if(poorSignal) {
+			if(goodSignal) {
 				poorSignalButtonStyle.normal.background = poorSignalGreenTexture;
 				poorSignalButtonStyle.hover.background = poorSignalGreenTexture;
 				poorSignalButtonStyle.active.background = poorSignalGreenTexture;
 				poorSignalButtonContent.text = Translation.getTr("gui.signal_ok");
 				poorSignalButtonContent.tooltip = Translation.getTr("gui.signal_ok");
 			}
-			if(!poorSignal) {
+			if(!goodSignal) {
 				poorSignalButtonStyle.normal.background = poorSignalRedTexture;
 				poorSignalButtonStyle.hover.background = poorSignalRedTexture;
 				poorSignalButtonStyle.active.background = poorSignalRedTexture;
@@ -926,7 +926,7 @@ public class GUIDisplayD : MonoBehaviour {
 
 		//need NeuroSkyheadset transform update
 		if (updateNeuroSkyHeadset) {
-			if(poorSignal) {
+			if(goodSignal) {
 				Stop();
 				NeuroSkyHeadsetStyle.normal.background = NeuroSkyConnectedTexture;
 				NeuroSkyHeadsetStyle.hover.background = NeuroSkyConnectedTexture;
@@ -934,7 +934,7 @@ public class GUIDisplayD : MonoBehaviour {
 				NeuroSkyHeadsetContent.text = Translation.getTr("gui.signal_ok");
 				NeuroSkyHeadsetContent.tooltip = Translation.getTr("gui.signal_ok");
 			}
-			if(!poorSignal) {
+			if(!goodSignal) {
 				Play();
 				NeuroSkyHeadsetContent.text = Translation.getTr("gui.signal_poor");
 				NeuroSkyHeadsetContent.tooltip = Translation.getTr("gui.signal_poor");
@@ -1432,7 +1432,7 @@ public class GUIDisplayD : MonoBehaviour {
 				if(Application.loadedLevelName == "DolphinGame") {
 					BuoyScript3O1 buoyScript = GameObject.Find("Buoys").GetComponent<BuoyScript3O1>();
 					buoyScript.isVisible = isGUIVisible;
-					Camera guiCamera = (Camera) GameObject.Find ("CameraGUIBuoy").GetComponent<Camera>();
+					Camera guiCamera = GameObject.Find ("CameraGUIBuoy").GetComponent<Camera>();
 					if(isGUIVisible) {
 						guiCamera.cullingMask |= 1024;
 					}else {
