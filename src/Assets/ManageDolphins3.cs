@@ -34,7 +34,7 @@ public class ManageDolphins3 : MonoBehaviour {
 		private bool currentConnectStatus;
 		private bool  lastConnectStatus = true;
 		
-		private BuoyScript3 buoyScript2;
+		private BuoyScript3 buoyScript3;
 		
 /*
  * 	Internal variables
@@ -68,7 +68,7 @@ public class ManageDolphins3 : MonoBehaviour {
 			
 			selectCameraModeScript = GameObject.Find("Main Camera").transform.GetComponent<SelectCameraMode>();
 			
-			buoyScript2 = GameObject.Find("Buoys").transform.GetComponent<BuoyScript3>();
+			buoyScript3 = GameObject.Find("Buoys").transform.GetComponent<BuoyScript3>();
 			
 			nrFrequencies = mainScript.NUMBER_OF_FREQUENCIES;
 			
@@ -146,7 +146,7 @@ public class ManageDolphins3 : MonoBehaviour {
 							if(timeSustained[i] >= SUSTAIN_TIME_THRESHOLD){
 								frequenciesScores[i] ++;
 								timeSustained[i] = 0.0f;
-								buoyScript2.UpdateScore(frequenciesScores);
+								buoyScript3.UpdateScore(frequenciesScores);
 							}
 						}
 						else{ 
