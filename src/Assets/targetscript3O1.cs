@@ -4,7 +4,7 @@ using System.Collections;
 public class targetscript3O1 : MonoBehaviour {
     public GameObject recognisedDolphin;
     private DolphinsAppsLibrary dolphinAppsLibrary;
-    private BuoyScript3O1 buoyScript301;
+    private BuoyScript3O1 buoyScript3O1;
     private Transform buoysFather;
     private Behaviour thisHalo;
     private Transform recognisedDolphinHead;
@@ -34,7 +34,7 @@ public class targetscript3O1 : MonoBehaviour {
     void Awake() {
         dolphinAppsLibrary = GameObject.Find("MainObject").GetComponent<DolphinsAppsLibrary>();
         buoysFather = GameObject.Find("Buoys").transform;
-        buoyScript301 = GameObject.Find("Buoys").GetComponent<BuoyScript3O1>();
+        buoyScript3O1 = GameObject.Find("Buoys").GetComponent<BuoyScript3O1>();
         recognisedDolphin = dolphinAppsLibrary.recognisedDolphin;
         oceanCenter = dolphinAppsLibrary.oceanCenter;
     }
@@ -78,7 +78,7 @@ public class targetscript3O1 : MonoBehaviour {
         }
     }
     void OnCollisionEnter(Collision collision) {
-        if (!pushing && !dolphinFlickFlack && gameMode == 2 && buoyScript301.superscore) {
+        if (!pushing && !dolphinFlickFlack && gameMode == 2 && buoyScript3O1.superscore) {
             if (collision.transform.name == recognisedDolphin.name
              && Vector3.Distance(transform.position, recognisedDolphinHead.position) <= collisionDistance
              && thisMesh.vertexCount == currentGameBuoyModel.vertexCount)
@@ -88,7 +88,7 @@ public class targetscript3O1 : MonoBehaviour {
         }
     }
     void ExplodeBuoy(Transform passedDolphinTransform) {
-        buoyIndexShouldBePushed = buoyScript301.currentBuoyModelIndex;
+        buoyIndexShouldBePushed = buoyScript3O1.currentBuoyModelIndex;
 
         StartCoroutine(PushBuoy(4.0f, passedDolphinTransform));
     }
@@ -101,7 +101,7 @@ public class targetscript3O1 : MonoBehaviour {
         passedDolphinTransform.parent.gameObject.GetComponent<ManageDolphins3O1>().isPushingBuoy = true;
         passedDolphinTransform.gameObject.GetComponent<DolphinAnimatingGame3O1>().isPushingBuoy = true;
 
-        buoyScript301.ComputeScore(thisMesh);
+        buoyScript3O1.ComputeScore(thisMesh);
 
         const float refreshingTime = 0.5f;
         int iterations = (int)(pushingTime / refreshingTime);
@@ -130,7 +130,7 @@ public class targetscript3O1 : MonoBehaviour {
         passedDolphinTransform.gameObject.GetComponent<DolphinAnimatingGame3O1>().FlickFlack();
         dolphinFlickFlack = true;
 
-        buoyScript301.PushedBuoy(thisMesh, buoyIndexShouldBePushed);
+        buoyScript3O1.PushedBuoy(thisMesh, buoyIndexShouldBePushed);
 
         buoyMovingVector = newBuoyPos - prevBuoyPos;
         buoyMovingVector *= (2 * Time.deltaTime) / refreshingTime;
