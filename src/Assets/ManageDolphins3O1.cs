@@ -216,14 +216,14 @@ public class ManageDolphins3O1 : MonoBehaviour {
 		GUI.depth = 9;
 		if(!dificultyLevelChosed && mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD) {
 			GUI.skin = startRecButtonSkin;
-			float whereX = 100;
-			float whereY = 20;
+			float buttonSize = 100;
+			float spaceBetween = 20;
 			GUI.skin.GetStyle("Label").fontSize = 18;
 			
-			GUI.Label(new Rect(Camera.main.pixelWidth/2-200,Camera.main.pixelHeight/2-1.5f*whereX-2*whereY-30, 400, 30),  Translation.getTr("dolphin_game.choose_difficulty"));
+			GUI.Label(new Rect(Camera.main.pixelWidth/2-200,Camera.main.pixelHeight/2-1.5f*buttonSize-2*spaceBetween-30, 400, 30),  Translation.getTr("dolphin_game.choose_difficulty"));
 				
 			GUI.skin.GetStyle("Button").fontSize = 18;
-			if(GUI.Button(new Rect(Camera.main.pixelWidth/2-0.5f*whereX, Camera.main.pixelHeight/2-1.5f*whereX-whereY, whereX, whereX), new GUIContent(Translation.getTr("dolphin_game.easy")))) {
+			if(GUI.Button(new Rect(Camera.main.pixelWidth/2-0.5f*buttonSize, Camera.main.pixelHeight/2-1.5f*buttonSize-spaceBetween, buttonSize, buttonSize), new GUIContent(Translation.getTr("dolphin_game.easy")))) {
 				SUSTAIN_DATA_THRESHOLD = 0.3f;
 				dificultyLevelChosed = true;
 				buoyScript3O1.dificultyLevelChosed = true;
@@ -234,7 +234,7 @@ public class ManageDolphins3O1 : MonoBehaviour {
 				}
 			}
 			
-			if(GUI.Button(new Rect(Camera.main.pixelWidth/2-0.5f*whereX, Camera.main.pixelHeight/2-0.5f*whereX, whereX, whereX), new GUIContent(Translation.getTr("dolphin_game.medium")))) {
+			if(GUI.Button(new Rect(Camera.main.pixelWidth/2-0.5f*buttonSize, Camera.main.pixelHeight/2-0.5f*buttonSize, buttonSize, buttonSize), new GUIContent(Translation.getTr("dolphin_game.medium")))) {
 				SUSTAIN_DATA_THRESHOLD = 0.5f;
 				dificultyLevelChosed = true;
 				buoyScript3O1.dificultyLevelChosed = true;
@@ -245,7 +245,7 @@ public class ManageDolphins3O1 : MonoBehaviour {
 				}
 			}
 			
-			if(GUI.Button(new Rect(Camera.main.pixelWidth/2-0.5f*whereX, Camera.main.pixelHeight/2+0.5f*whereX+whereY, whereX, whereX), new GUIContent(Translation.getTr("dolphin_game.hard")))) {
+			if(GUI.Button(new Rect(Camera.main.pixelWidth/2-0.5f*buttonSize, Camera.main.pixelHeight/2+0.5f*buttonSize+spaceBetween, buttonSize, buttonSize), new GUIContent(Translation.getTr("dolphin_game.hard")))) {
 				SUSTAIN_DATA_THRESHOLD = 0.75f;
 				dificultyLevelChosed = true;
 				buoyScript3O1.dificultyLevelChosed = true;
