@@ -56,7 +56,7 @@ public class DolphinAnimatingGame2 : MonoBehaviour {
 			setBaseZoneFlag = false;
 		}
 
-		if(mainScript.mindsetConnection.GetConnectStatus() == 0 && mainScript.mindsetConnection.Data.GetDataPoorSignal() < 60) {
+		if(mainScript.mindsetConnection.GetConnectStatus() == mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD) {
 
 			if(mean > thisDolphinDataThreshold) {
 				dolphinAction = true;

@@ -79,7 +79,7 @@ public class DolphinAnimatingGame3O1 : MonoBehaviour {
 			if(Time.time > flickFlackStartTime + 2.0f)
 				flickFlack = false;
 			
-		}else if(mainDScript.mindsetConnection.GetConnectStatus() == 0 && mainDScript.mindsetConnection.Data.GetDataPoorSignal() < 60.0f)
+		}else if(mainDScript.mindsetConnection.GetConnectStatus() == mainDScript.mindsetConnection.CONNECTED && mainDScript.mindsetConnection.Data.GetDataPoorSignal() < mainDScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD)
 		{
 			dolphinAction = mean > thisDolphinDataThreshold;
 			if (isPushingBuoy) dolphinAction = true;

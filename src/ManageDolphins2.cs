@@ -87,9 +87,9 @@ public class ManageDolphins2 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		currentConnectStatus = (mainScript.mindsetConnection.GetConnectStatus() == 0 && mainScript.mindsetConnection.Data.GetDataPoorSignal() < 60);
+		currentConnectStatus = (mainScript.mindsetConnection.GetConnectStatus() == mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD);
 		if (currentConnectStatus) {
-			if(mainScript.mindsetConnection.Data.GetDataValuesStatus() == 1) { // data is ready to be read (was updated)
+			if(mainScript.mindsetConnection.Data.GetDataValuesStatus() == mainScript.mindsetConnection.Data.DATA_CHANGED) { // data is ready to be read (was updated)
 
 				if(lastConnectStatus != currentConnectStatus) {
 					buoyModel.transform.parent.BroadcastMessage("UpdateGameMode", 2);

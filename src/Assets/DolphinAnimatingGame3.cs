@@ -66,7 +66,7 @@ public class DolphinAnimatingGame3 : MonoBehaviour
 			}
 			
 			
-			if(mainScript.mindsetConnection.GetConnectStatus() == 0 && mainScript.mindsetConnection.Data.GetDataPoorSignal() < 60.0f){
+			if(mainScript.mindsetConnection.GetConnectStatus() == mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD){
 
 				dolphinAction = mean > thisDolphinDataThreshold;
 				

@@ -118,11 +118,11 @@ public class ManageDolphins3 : MonoBehaviour {
 		void Update ()
 		{		
 			
-			currentConnectStatus = mainScript.mindsetConnection.GetConnectStatus() == 0 && mainScript.mindsetConnection.Data.GetDataPoorSignal() < 60.0f;
+			currentConnectStatus = mainScript.mindsetConnection.GetConnectStatus() == mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD;
 			
 			if(currentConnectStatus)
 			{
-				if (mainScript.mindsetConnection.Data.GetDataValuesStatus() == 1)
+				if (mainScript.mindsetConnection.Data.GetDataValuesStatus() == mainScript.mindsetConnection.Data.DATA_CHANGED)
 		        {
 		        	if(lastConnectStatus != currentConnectStatus){
 						buoyModel.transform.parent.BroadcastMessage("UpdateGameMode", 2);

@@ -124,11 +124,11 @@ public class ManageDolphins3O1 : MonoBehaviour {
     void Update() {
         if (buoyScript3O1.dificultyLevelChosed)
         {
-            currentConnectStatus = (mainScript.mindsetConnection.GetConnectStatus() == 0 && mainScript.mindsetConnection.Data.GetDataPoorSignal() < 60);
+            currentConnectStatus = (mainScript.mindsetConnection.GetConnectStatus() == mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD);
 
             if (currentConnectStatus)
             {
-                if (mainScript.mindsetConnection.Data.GetDataValuesStatus() == 1)
+                if (mainScript.mindsetConnection.Data.GetDataValuesStatus() == mainScript.mindsetConnection.Data.DATA_CHANGED)
                 {
                     if (lastConnectStatus != currentConnectStatus)
                     {

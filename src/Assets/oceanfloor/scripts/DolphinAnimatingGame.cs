@@ -57,7 +57,7 @@ public class DolphinAnimatingGame : MonoBehaviour {
 			setBaseZoneFlag = false;
 		}	
 		
-		if (mainScript.mindsetConnection.GetConnectStatus()==0 && mainScript.mindsetConnection.Data.GetDataPoorSignal()<60.0f) {
+		if (mainScript.mindsetConnection.GetConnectStatus()==mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal()<mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD) {
 			dolphinAction = mean>thisDolphinDataThreshold;
 			if (thisDolphinActive && Input.anyKey && thisDolphin.scenarios.FreeRide(Input.GetAxis("Vertical"),Input.GetAxis("Horizontal"),Input.anyKey,KeyCode.Joystick1Button0)) {
 					
