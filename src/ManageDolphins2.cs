@@ -33,7 +33,7 @@ public class ManageDolphins2 : MonoBehaviour {
 
 	float[] mean = new float[5];
 	int[] topIndex = {99,99,99,99,99};
-	float[ , ] smoothBuffer = new float[5,100];
+	float[ , ] smoothBuffer = new float[5,smoothBufferLength];
 
 	BuoyScript2 buoyScript2;
 	float[] timeSustained = new float[5];
