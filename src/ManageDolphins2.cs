@@ -79,7 +79,7 @@ public class ManageDolphins2 : MonoBehaviour {
 		}
 		
 		dolphinScriptVector[1].SetActiveOn();
-		dolphinNew = GameObject.Find("dolphin@swim2".ToString()).transform;
+		dolphinNew = GameObject.Find("dolphin@swim2").transform;
 		selectCameraModeScript.SetCurrentDolphin(dolphinNew);
 		lastTimeStamp	 = Time.realtimeSinceStartup;
 	}

@@ -107,7 +107,7 @@ public class ManageDolphins3 : MonoBehaviour {
             }	
 			dolphinScriptVector[1].SetActiveOn();
 			
-			dolphinNew = GameObject.Find("dolphin@swim2".ToString()).transform;
+			dolphinNew = GameObject.Find("dolphin@swim2").transform;
 			selectCameraModeScript.SetCurrentDolphin(dolphinNew);
 			
 			lastTimeStamp = 	Time.realtimeSinceStartup;

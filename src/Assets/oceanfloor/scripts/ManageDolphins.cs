@@ -80,7 +80,7 @@ public class ManageDolphins : MonoBehaviour
 		
 		dolphinScriptVector[1].SetActiveOn();
 		
-		dolphinNew = GameObject.Find("dolphin@swim2".ToString()).transform;
+		dolphinNew = GameObject.Find("dolphin@swim2").transform;
 		selectCameraModeScript.SetCurrentDolphin(dolphinNew);
 	}
 	
@@ -111,7 +111,7 @@ public class ManageDolphins : MonoBehaviour
 	void SmoothValues(float[] newValues) {
 		for (int i = 0; i<5; i++) {
 			mean[i] = mean[i]-smoothBuffer[i,topIndex[i]]/smoothBufferLength;
-			smoothBuffer[i,topIndex[i]] = (float)newValues[i];
+			smoothBuffer[i,topIndex[i]] = newValues[i];
 			mean[i] = mean[i]+newValues[i]/smoothBufferLength;
 			topIndex[i] = (topIndex[i]+1)%smoothBufferLength;
 		}
