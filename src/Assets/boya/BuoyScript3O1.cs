@@ -36,8 +36,8 @@ public class BuoyScript3O1 : MonoBehaviour {
 
 	private Vector3							poolCenter = new Vector3(0.0f, 0.0f, 0.0f);
 
-	private GameObject[]					buoys = new GameObject[3];
-	private Transform[]						dolphinCurrentTargets = new Transform[3];
+	private GameObject[]					buoys = new GameObject[numberOfModels * numberOfModelSets];
+	private Transform[]						dolphinCurrentTargets = new Transform[numberOfModels];
 
 	public int								algorithmShouldBeScored = -1;	// -1 no algorithm colly attempted to be pushed
 	public int								algorithmScored = -1;			// -1 no algorithm colly pushed
@@ -97,7 +97,7 @@ public class BuoyScript3O1 : MonoBehaviour {
 	private GUISkin							startRecButtonSkin;	
 	public GUISkin							buoyScriptSkin;
 
-	private Color[]							FrequencyAssociatedColors = new Color[3];
+	private Color[]							FrequencyAssociatedColors = new Color[numberOfModels];
 
 	private string[] 						highscoreTableHead = new string[6] { Translation.getTr("highscore.date_time"), Translation.getTr("highscore.number_of_sessions"), Translation.getTr("highscore.attention_points"), Translation.getTr("highscore.inner_calm_points"), Translation.getTr("highscore.joy_points"), Translation.getTr("highscore.total_points") };
  	private int[] 							highscoreColumnsWidth = new int[6] { 19, 17, 15, 17, 11, 11 };
@@ -253,7 +253,7 @@ void Start()
 	
 	poolCenter = oceanCenter.position;
 
-	for (int i = 0; i < 3; i++){
+	for (int i = 0; i < numberOfModels*numberOfModelSets; i++){
 		buoys[i] = Instantiate(buoysModels[i % numberOfModels], UnityEngine.Random.insideUnitSphere * poolRadius + poolCenter, UnityEngine.Random.rotation) as GameObject;
 		buoys[i].transform.renderer.material.color = FrequencyAssociatedColors[i % numberOfModels];
 		buoys[i].transform.parent = buoysModels[0].transform.parent;
@@ -328,7 +328,7 @@ void Start()
 void Update()
 {
 	/* move colly across the pool start */
-	for(buoyIndex = 0; buoyIndex < 3; buoyIndex++)
+	for(buoyIndex = 0; buoyIndex < numberOfModels*numberOfModelSets; buoyIndex++)
 	{
 		if(buoys[buoyIndex] == null) 
 		{
@@ -351,7 +351,7 @@ void Update()
 
 	if(buoyPushed != null)
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < numberOfModels; i++)
 		{
 			Mesh buoyModelMesh = buoysModels[i].GetComponent<MeshFilter>().mesh;
 		
@@ -775,7 +775,7 @@ void OnGUI()
 /*display gui buoy start*/
 void DisplayGUIBuoy()
 {
-	for (int i = 0; i < 3; i++)
+	for (int i = 0; i < numberOfModels; i++)
 	{
 		Mesh buoyModelMesh = buoysModels[i].GetComponent<MeshFilter>().mesh;
 		
@@ -793,7 +793,7 @@ void DisplayGUIBuoy()
 
 void DontDisplayGUIBuoy()
 {
-	for (int i = 0; i < 3; i++)
+	for (int i = 0; i < numberOfModels; i++)
 	{
 			GUIBuoys[i].renderer.enabled = false;
 	}
@@ -803,7 +803,7 @@ void DontDisplayGUIBuoy()
 /*d start*/
 public void ComputeCurrentTargets()
 {
-	for(int i = 0; i < 3; i++)
+	for(int i = 0; i < numberOfModels; i++)
 	{
 		dolphinCurrentTargets[i] = buoys[i + ((UnityEngine.Random.Range(0, 100))%numberOfModelSets) * numberOfModels].transform;
 	}
