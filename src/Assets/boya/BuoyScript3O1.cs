@@ -457,7 +457,7 @@ void Update()
 
 void OnGUI()
 {
-	GUI.depth = highScoreTableLength;
+	GUI.depth = 10;
 	
 	// labels start
 	GUI.skin = buoyScriptSkin;
@@ -1181,7 +1181,7 @@ public void UpdateResolution(){
 	/* highscore content resolution end */
 	
 	/*update objects to align with buoy start*/
-	updateResFlag = highScoreTableLength;
+	updateResFlag = 10;
 	/*update objects to align with buoy end*/
 	
 	/*update high score content start*/
