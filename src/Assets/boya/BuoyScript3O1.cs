@@ -607,7 +607,7 @@ void OnGUI()
 	/*dispay freq. specific var. start */
 
 		//joyScore
-		GUI.color = FrequencyAssociatedColors[2];
+		GUI.color = FrequencyAssociatedColors[JOY_SCORE];
 		LabelJoyScoreContent = new GUIContent(joyScore.ToString() + "/" + joyPrompted.ToString() );
 		tempTextFieldSize = GUI.skin.GetStyle("TextField").CalcSize(new GUIContent( "00000"));
 		LabelJoyScoreRect.width = tempTextFieldSize.x;
@@ -620,7 +620,7 @@ void OnGUI()
 		GUI.Label(new Rect(LabelJoyScoreRect.x + LabelJoyScoreRect.width/2 - tempTextFieldSize.x*0.5f, LabelJoyScoreRect.y-tempTextFieldSize.y, tempTextFieldSize.x, tempTextFieldSize.y), Translation.getTr("algorithm_name.joy"));
 
 		//meditationScore
-		GUI.color = FrequencyAssociatedColors[1];
+		GUI.color = FrequencyAssociatedColors[MEDITATION_SCORE];
 		LabelMeditationScoreContent = new GUIContent(meditationScore.ToString() + "/" + meditationPrompted.ToString() );
 		tempTextFieldSize = GUI.skin.GetStyle("TextField").CalcSize(new GUIContent( "00000"));
 		LabelMeditationScoreRect.width = tempTextFieldSize.x;
@@ -633,7 +633,7 @@ void OnGUI()
 		GUI.Label(new Rect(LabelMeditationScoreRect.x + LabelMeditationScoreRect.width/2 - tempTextFieldSize.x*0.5f, LabelMeditationScoreRect.y-tempTextFieldSize.y, tempTextFieldSize.x, tempTextFieldSize.y), Translation.getTr("algorithm_name.inner_calm"));
 
 		//attention score
-		GUI.color = FrequencyAssociatedColors[0];
+		GUI.color = FrequencyAssociatedColors[ATTENTION_SCORE];
 		LabelAttentionScoreContent = new GUIContent(attentionScore.ToString() + "/" + attentionPrompted.ToString() );
 		tempTextFieldSize = GUI.skin.GetStyle("TextField").CalcSize(new GUIContent( "00000"));
 		LabelAttentionScoreRect.width = tempTextFieldSize.x;
