@@ -34,7 +34,7 @@ public class ManageDolphins3 : MonoBehaviour {
 		private bool currentConnectStatus;
 		private bool  lastConnectStatus = true;
 		
-		private BuoyScript3 buoyScript2;
+		private BuoyScript3 buoyScript3;
 		
 /*
  * 	Internal variables
@@ -68,7 +68,7 @@ public class ManageDolphins3 : MonoBehaviour {
 			
 			selectCameraModeScript = GameObject.Find("Main Camera").transform.GetComponent<SelectCameraMode>();
 			
-			buoyScript2 = GameObject.Find("Buoys").transform.GetComponent<BuoyScript3>();
+			buoyScript3 = GameObject.Find("Buoys").transform.GetComponent<BuoyScript3>();
 			
 			nrFrequencies = mainScript.NUMBER_OF_FREQUENCIES;
 			
@@ -107,7 +107,7 @@ public class ManageDolphins3 : MonoBehaviour {
             }	
 			dolphinScriptVector[1].SetActiveOn();
 			
-			dolphinNew = GameObject.Find("dolphin@swim2".ToString()).transform;
+			dolphinNew = GameObject.Find("dolphin@swim2").transform;
 			selectCameraModeScript.SetCurrentDolphin(dolphinNew);
 			
 			lastTimeStamp = 	Time.realtimeSinceStartup;
@@ -118,11 +118,11 @@ public class ManageDolphins3 : MonoBehaviour {
 		void Update ()
 		{		
 			
-			currentConnectStatus = mainScript.mindsetConnection.GetConnectStatus() == 0 && mainScript.mindsetConnection.Data.GetDataPoorSignal() < 60.0f;
+			currentConnectStatus = mainScript.mindsetConnection.GetConnectStatus() == mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD;
 			
 			if(currentConnectStatus)
 			{
-				if (mainScript.mindsetConnection.Data.GetDataValuesStatus() == 1)
+				if (mainScript.mindsetConnection.Data.GetDataValuesStatus() == mainScript.mindsetConnection.Data.DATA_CHANGED)
 		        {
 		        	if(lastConnectStatus != currentConnectStatus){
 						buoyModel.transform.parent.BroadcastMessage("UpdateGameMode", 2);
@@ -146,7 +146,7 @@ public class ManageDolphins3 : MonoBehaviour {
 							if(timeSustained[i] >= SUSTAIN_TIME_THRESHOLD){
 								frequenciesScores[i] ++;
 								timeSustained[i] = 0.0f;
-								buoyScript2.UpdateScore(frequenciesScores);
+								buoyScript3.UpdateScore(frequenciesScores);
 							}
 						}
 						else{ 

@@ -80,16 +80,16 @@ public class ManageDolphins : MonoBehaviour
 		
 		dolphinScriptVector[1].SetActiveOn();
 		
-		dolphinNew = GameObject.Find("dolphin@swim2".ToString()).transform;
+		dolphinNew = GameObject.Find("dolphin@swim2").transform;
 		selectCameraModeScript.SetCurrentDolphin(dolphinNew);
 	}
 	
 	// Update is called once per frame
 	void Update ()
 	{
-		currentConnectStatus = (mainScript.mindsetConnection.GetConnectStatus()==0 && mainScript.mindsetConnection.Data.GetDataPoorSignal()<60.0f);
+		currentConnectStatus = (mainScript.mindsetConnection.GetConnectStatus()==mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal()<mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD);
 		if (currentConnectStatus) {
-			if (mainScript.mindsetConnection.Data.GetDataValuesStatus()==1) {
+			if (mainScript.mindsetConnection.Data.GetDataValuesStatus()==mainScript.mindsetConnection.Data.DATA_CHANGED) {
 				if (lastConnectStatus != currentConnectStatus) {
 					buoyModel.transform.parent.BroadcastMessage("UpdateGameMode",2);
 					lastConnectStatus = currentConnectStatus;
@@ -111,7 +111,7 @@ public class ManageDolphins : MonoBehaviour
 	void SmoothValues(float[] newValues) {
 		for (int i = 0; i<5; i++) {
 			mean[i] = mean[i]-smoothBuffer[i,topIndex[i]]/smoothBufferLength;
-			smoothBuffer[i,topIndex[i]] = (float)newValues[i];
+			smoothBuffer[i,topIndex[i]] = newValues[i];
 			mean[i] = mean[i]+newValues[i]/smoothBufferLength;
 			topIndex[i] = (topIndex[i]+1)%smoothBufferLength;
 		}

@@ -33,7 +33,7 @@ public class ManageDolphins2 : MonoBehaviour {
 
 	float[] mean = new float[5];
 	int[] topIndex = {99,99,99,99,99};
-	float[ , ] smoothBuffer = new float[5,100];
+	float[ , ] smoothBuffer = new float[5,smoothBufferLength];
 
 	BuoyScript2 buoyScript2;
 	float[] timeSustained = new float[5];
@@ -79,7 +79,7 @@ public class ManageDolphins2 : MonoBehaviour {
 		}
 		
 		dolphinScriptVector[1].SetActiveOn();
-		dolphinNew = GameObject.Find("dolphin@swim2".ToString()).transform;
+		dolphinNew = GameObject.Find("dolphin@swim2").transform;
 		selectCameraModeScript.SetCurrentDolphin(dolphinNew);
 		lastTimeStamp	 = Time.realtimeSinceStartup;
 	}
@@ -87,9 +87,9 @@ public class ManageDolphins2 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		currentConnectStatus = (mainScript.mindsetConnection.GetConnectStatus() == 0 && mainScript.mindsetConnection.Data.GetDataPoorSignal() < 60);
+		currentConnectStatus = (mainScript.mindsetConnection.GetConnectStatus() == mainScript.mindsetConnection.CONNECTED && mainScript.mindsetConnection.Data.GetDataPoorSignal() < mainScript.mindsetConnection.Data.POORSIGNAL_THRESHOLD);
 		if (currentConnectStatus) {
-			if(mainScript.mindsetConnection.Data.GetDataValuesStatus() == 1) { // data is ready to be read (was updated)
+			if(mainScript.mindsetConnection.Data.GetDataValuesStatus() == mainScript.mindsetConnection.Data.DATA_CHANGED) { // data is ready to be read (was updated)
 
 				if(lastConnectStatus != currentConnectStatus) {
 					buoyModel.transform.parent.BroadcastMessage("UpdateGameMode", 2);
