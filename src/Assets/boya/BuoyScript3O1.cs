@@ -457,7 +457,7 @@ void Update()
 
 void OnGUI()
 {
-	GUI.depth = 10;
+	GUI.depth = highScoreTableLength;
 	
 	// labels start
 	GUI.skin = buoyScriptSkin;
@@ -1181,7 +1181,7 @@ public void UpdateResolution(){
 	/* highscore content resolution end */
 	
 	/*update objects to align with buoy start*/
-	updateResFlag = 10;
+	updateResFlag = highScoreTableLength;
 	/*update objects to align with buoy end*/
 	
 	/*update high score content start*/
