@@ -981,14 +981,14 @@ public class CollectAndSendData : MonoBehaviour {
 				if(GUI.Button(OKButtonRect, Translation.getTr("general.yes")) || (currentEvent.type == EventType.keyDown && currentEvent.keyCode == KeyCode.Return))
 				{
 					mindMediaFirstTime = false;
-					applicationManagerScript.viewDemo = 1;
+					applicationManagerScript.viewDemo = ApplicationManager.DEMO_YES;
 				}
 
 				NoButtonRect = new Rect(0.65f*windowRect.width, 0.75f*windowRect.height, 0.2f*windowRect.width, 50);		
 				if(GUI.Button(NoButtonRect, Translation.getTr("general.no")))
 				{
 					mindMediaFirstTime = false;
-					applicationManagerScript.viewDemo = 0;
+					applicationManagerScript.viewDemo = ApplicationManager.DEMO_NO;
 				}
 
 				GUI.skin = uploadButtonSkin;
